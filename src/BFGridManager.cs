@@ -1,0 +1,211 @@
+using UnityEngine;
+using System.Collections;
+using System;
+
+public delegate void OnItemChangeDelegate();
+
+/// <summary>
+/// Keeps the item list, forwards item clicks and recentres the grid as items are added or removed.
+/// </summary>
+public class BFGridManager : MonoBehaviour
+{
+	OnItemClickDelegate iClickDel;
+	OnItemChangeDelegate iChangeDel;
+
+	UIGrid grid;
+
+	public ArrayList listItem = new ArrayList();
+
+    bool turningGridPos = true;
+
+	Vector3 iniPos;
+
+    public UIWidget.Pivot pivot = UIWidget.Pivot.Center;
+
+	// Use this for initialization
+	void Awake ()
+	{
+		grid = GetComponent<UIGrid>();
+
+		Transform trans = grid.gameObject.transform;
+
+		// Children without a BFGridItem yield null here, and AddItem would then throw.
+		for(int i = 0; i < trans.childCount; i++)
+		{
+			BFGridItem item = trans.GetChild(i).GetComponent<BFGridItem>();
+			AddItem(item);
+		}
+
+		// Captured after the initial items are added, so it holds the position after their
+		// recentring.
+		iniPos = transform.position;
+	}
+
+	public UIGrid Grid
+	{
+		get
+		{
+			return grid;
+		}
+	}
+
+	public int Size
+	{
+		get
+		{
+			return listItem.Count;
+		}
+	}
+
+	public float CellWidth
+	{
+		get
+		{
+			return grid.cellWidth;
+		}
+	}
+
+	public float CellHeight
+	{
+		get
+		{
+			return grid.cellHeight;
+		}
+	}
+
+	// Update is called once per frame
+	void Update () {
+	}
+
+	public void RegisterItemClickListener(OnItemClickDelegate listener)
+	{
+		if(listener != null){
+			iClickDel += listener;
+		}
+	}
+	
+	public void UnregisterItemClickListener(OnItemClickDelegate listener)
+	{
+		if(listener != null){
+			iClickDel -= listener;
+		}
+	}
+
+	public void RegisterItemChangeListener(OnItemChangeDelegate listener)
+	{
+		if(listener != null){
+			iChangeDel += listener;
+		}
+	}
+	
+	public void UnregisterItemChangeListener(OnItemChangeDelegate listener)
+	{
+		if(listener != null){
+			iChangeDel -= listener;
+		}
+	}
+
+	/// <summary>
+	/// Throws for an index outside 0..Size-1.
+	/// </summary>
+	public BFGridItem GetItem(int index)
+	{
+		return (BFGridItem)listItem[index];
+	}
+
+	public BFGridItem AddItem(GameObject itemGo)
+	{
+        GameObject go = (GameObject)Instantiate(itemGo, grid.transform.position, Quaternion.Euler(Vector3.zero));
+
+        BFGridItem item = go.GetComponent<BFGridItem>();
+
+        AddItem(item);
+
+        return item;
+	}
+
+	public void AddItem(BFGridItem item)
+	{
+		Transform trans = item.gameObject.transform;
+
+		trans.parent = grid.transform;
+		
+		trans.localScale = Vector3.one;
+
+		// Indexes are assigned on add and not renumbered on removal, so after a removal they can
+		// skip or exceed Size-1.
+		item.index = listItem.Count;
+
+		listItem.Add(item);
+
+		item.RegisterItemClickListener(OnItemClick);
+
+		// Lets NGUI lay out the children again on its next update.
+		grid.repositionNow = true;
+
+        item.SetParentGrid(this);
+
+        Reposition();
+	}
+
+	public void RemoveItem(BFGridItem item)
+	{
+		item.UnRegisterItemClickListener(OnItemClick);
+
+		listItem.Remove(item);
+
+        // Destroy is deferred to frame end, so the child still counts in the grid transform during
+        // the listener call below.
+        Destroy(item.gameObject);
+
+        grid.repositionNow = true;
+
+        Reposition();
+	}
+
+	/// <summary>
+	/// Listeners run before the move, then the grid is shifted from its original position to centre
+	/// the filled cells.
+	/// </summary>
+	void Reposition()
+	{
+		if (iChangeDel != null)
+		{
+			iChangeDel();
+		}
+
+
+		// Restoring the original position first keeps the shifts from accumulating across calls.
+		transform.position = iniPos;
+
+		Vector3 pos = transform.localPosition;
+
+        if (pivot == UIWidget.Pivot.Center)
+        {
+            if (grid.arrangement == UIGrid.Arrangement.Horizontal)
+            {
+                // E.g. maxPerLine 5, three items, cellWidth 100 shifts x by (5-3)*100/2 = 100.
+                pos.x += (grid.maxPerLine - listItem.Count) * (grid.cellWidth) / 2;
+            }
+            else
+            {
+                pos.y += (grid.maxPerLine - listItem.Count) * (grid.cellHeight) / 2;
+            }
+        }
+        else if (pivot == UIWidget.Pivot.Top)
+        {
+            
+        }
+		
+		transform.localPosition = pos;
+	}
+	
+	public void OnItemClick(int index)
+	{
+		if (iClickDel != null)
+		{
+			iClickDel(index);
+		}
+
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CameraFollower : MonoBehaviour
+{
+	public CameraFollower() {}
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+		
+	}
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class DRankItem : DGridItem {
+
+	public UILabel userIndex;
+	public UILabel userName;
+	public UILabel userCoin;
+	public UILabel userLevel;
+	public UILabel userGem;
+    public UITexture UserAvatar;
+
+	private string links;
+	private bool avatarDownloaded = false;
+	private bool haveData = false;
+    private bool downLoadFinish = false;
+	/// <summary>
+	/// The index argument is what the row displays as its position, independent of the grid index.
+	/// </summary>
+	public void SetData(PlayerRankItem item, int index)
+	{
+        userIndex.text = index.ToString();
+        userCoin.text = item.balance.ToString();
+        userName.text = item.fbName;
+        userLevel.text = item.level.ToString();
+        userGem.text = item.gem.ToString();
+        // The avatar link is the public Facebook Graph picture for the player's fb id.
+        links = "https://graph.facebook.com/" + item.fbId +  "/picture?type=large";
+        
+        haveData = true;
+	}
+
+    void Update()
+	{
+        // The download starts from Update so the coroutine runs only once the object is active;
+        // the flag prevents starting it twice.
+        if (!avatarDownloaded && haveData)
+		{
+			avatarDownloaded = true;
+			StartCoroutine(DownloadImage(UserAvatar, links));
+		}
+    }
+    /// <summary>
+    /// If the object is disabled before the picture arrives, the flag is reset so the download
+    /// restarts on the next Update.
+    /// </summary>
+    void OnDisable()
+    {
+        if (!downLoadFinish)
+        {
+            avatarDownloaded = false;
+        }
+    }
+	public IEnumerator DownloadImage(UITexture attachTexture, string url)
+	{
+		WWW www = new WWW(url);
+		while (!www.isDone)
+		{
+			yield return null;		
+		}
+
+		// A texture already assigned is never overwritten; failures inside the try are ignored and
+		// leave the avatar empty.
+		if (attachTexture.mainTexture == null)
+		{
+			try{
+                Texture2D texture = www.texture;
+                Shader shader = Shader.Find("Unlit/Transparent Colored");
+                if (shader != null && texture != null)
+                {
+					attachTexture.mainTexture = texture;
+                    downLoadFinish = true;
+                }
+			}
+			catch{
+				
+			}
+		}
+	}
+}

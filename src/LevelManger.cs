@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LevelManger : MonoBehaviour{
+	
+	void Start (){
+	}
+		
+	void Update () {	
+	}
+}

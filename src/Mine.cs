@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+
+[System.Serializable]
+public class MineUpgrade
+{
+    public float yieldCreate;
+    public Cost cost;
+}
+
+public class Mine : BaseGameObject
+{
+    public const float PERCENT_BUILDING_HP = 30.0f;
+
+    [HideInInspector]
+    public Transform mineTransform;
+
+    public string mineName;
+    public float hpStoneAge;
+    public float hpToolAge;
+    public float hpBronzeAge;
+    public float hpIronAge;
+    public float timeDelay;
+    public float timeUpgrade;
+    public MineType type;
+    public Cost cost;
+
+    public List<MineUpgrade> mineUpgrades;
+    public int timeCreateYield = 1;
+
+    public float yieldCreate
+    {
+        get;
+        set;
+    }
+
+    /// <summary>
+    /// Ages 0 to 3 pick the stone, tool, bronze and iron HP. Any other age gives 0.
+    /// </summary>
+    public float GetHPByAge()
+    {
+        if (GameManager.GetInstance.age == 0)
+        {
+            return hpStoneAge;
+        }
+        else if (GameManager.GetInstance.age == 1)
+        {
+            return hpToolAge;
+        }
+        else if (GameManager.GetInstance.age == 2)
+        {
+            return hpBronzeAge;
+        }
+        else if (GameManager.GetInstance.age == 3)
+        {
+            return hpIronAge;
+        }
+
+        return 0;
+    }
+}

@@ -1,0 +1,5 @@
+using System.Collections.Generic;
+
+public class QueueMessage {
+    public Dictionary<string, string> queueList = new Dictionary<string, string>();
+}

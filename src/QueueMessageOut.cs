@@ -1,0 +1,7 @@
+/// <summary>
+/// Carries only an integer tag.
+/// </summary>
+public class QueueMessageOut
+{
+    public int tag;
+}

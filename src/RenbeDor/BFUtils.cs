@@ -1,0 +1,174 @@
+using System;
+using UnityEngine;
+using System.Text;
+
+namespace RenbeDor
+{
+	public class BFUtils
+	{
+		/// <summary>
+		/// The upper four bytes are ORed onto the same bits as the lower four, so the result mixes
+		/// both halves into one int.
+		/// </summary>
+		public static int getLong(byte a0, byte a1, byte a2, byte a3, byte a4, byte a5, byte a6, byte a7)
+		{
+			int ret = (a0 << 24) | (a1 << 16) | (a2 << 8) | (a3) |
+			(a4 << 24) | (a5 << 16) | (a6 << 8) | (a7);
+			return ret;
+		}
+		
+		public static int getInt(byte a0, byte a1, byte a2, byte a3)
+		{
+			// Big-endian; bytes promote to int, so a0 of 0x80 or more gives a negative result.
+			int ret = (a0 << 24) | (a1 << 16) | (a2 << 8) | (a3);
+			return ret;
+		}
+		
+		public static short getShort(byte a0, byte a1)
+		{
+			short ret = (short)((a0 << 8) | (a1));
+			return ret;
+		}
+
+		public static byte[] toBytes(int a)
+		{
+			int size = 4;
+			byte[] ret = new byte[size];
+			
+	        for (int i = 0; i < size; i++) 
+	        {
+	            // Writes big-endian: most significant byte first, e.g. 0x01020304 gives 01 02 03
+	            // 04.
+	            ret[i] = (byte) ((a >> 8 * (size - 1 - i)) & 0xff);
+	        }	
+			
+			return ret;
+		}
+
+		public static byte[] toBytes(long a)
+		{
+			int size = 8;
+			byte[] ret = new byte[size];
+			
+	        for (int i = 0; i < size; i++) 
+	        {
+	            ret[i] = (byte) ((a >> 8 * (size - 1 - i)) & 0xff);
+	        }	
+			
+			return ret;
+		}
+
+		public static byte[] toBytes(short a)
+		{
+			int size = 2;
+			byte[] ret = new byte[size];
+			
+	        for (int i = 0; i < size; i++) 
+	        {
+	            ret[i] = (byte) ((a >> 8 * (size - 1 - i)) & 0xff);
+	        }	
+			
+			return ret;
+		}
+
+		/// <summary>
+		/// Writes a two-byte big-endian length and then the UTF-8 bytes; a length above 32767 turns
+		/// negative in the short and wraps in the header.
+		/// </summary>
+		public static byte[] toBytes(string str)
+		{
+			byte[] temp = Encoding.UTF8.GetBytes(str);
+			byte[] ret = new byte[temp.Length + 2];
+			
+			byte[] header = toBytes((short)temp.Length);
+			
+			// Because of big endian
+			ret[0] = header[0];
+			ret[1] = header[1];
+			
+			for(int i = 0; i < temp.Length; i++)
+			{
+				ret[2+i] = temp[i];
+			}
+			
+			return ret;
+		}
+		
+		public static long getCurTime()
+		{
+			// DateTime ticks are 100 ns, so dividing by 10000 gives milliseconds in local time.
+			return System.DateTime.Now.Ticks / 10000;
+		}
+
+		/// <summary>
+		/// Word-wraps the GUIText by measuring each word on screen and breaking the line once the
+		/// width in pixels is passed.
+		/// </summary>
+		public static void DrawText(GameObject textObject, Vector3 position, int width) 
+		{
+			GUIText mGuiText = textObject.GetComponent<GUIText>();
+			
+			string[] arr = mGuiText.text.Split(' ');
+			
+			string newString = string.Empty;
+			
+			Rect bounds = new Rect();
+			
+			for (int i = 0; i < arr.Length; i++) 
+			{
+				// The text is reset on each word only to measure it; the final text is set after
+				// the loop.
+				mGuiText.text = newString + arr[i].Trim() + " ";
+				
+				bounds = mGuiText.GetScreenRect();
+				
+				if (bounds.width > width) 
+				{
+					newString = newString + '\n' + arr[i].Trim() + " ";
+				} 
+				else 
+				{
+					newString = mGuiText.text;
+				}
+			}
+			
+			mGuiText.text = newString;
+			
+			textObject.transform.position = position;
+		}
+
+		public static string GetSystemInfo()
+		{
+			return string.Format(
+				"deviceModel:{0}, deviceName:{1}, deviceType:{2}, operatingSystem:{3}, systemMemorySize:{4}",
+				SystemInfo.deviceModel,
+				SystemInfo.deviceName,
+				SystemInfo.deviceType,
+				SystemInfo.operatingSystem,
+				SystemInfo.systemMemorySize
+			);
+		} 
+
+		public static void LoadNGUIPrefab<T>(ref T component, string path) where T:MonoBehaviour
+		{
+			GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(path));
+			
+			component = go.GetComponent<T>();
+
+            UIRoot root = GameObject.FindObjectOfType<UIRoot>();
+
+            // Without a UIRoot the object is left unparented at scale 0.01 and inactive.
+            if (root == null)
+            {
+				go.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
+                go.SetActive(false);
+                return;
+            }
+            
+            component.gameObject.transform.parent = root.gameObject.transform;
+            component.gameObject.transform.localScale = Vector3.one;
+			
+			component.gameObject.SetActive(false);
+		}
+	}
+}

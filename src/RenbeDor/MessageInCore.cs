@@ -1,0 +1,14 @@
+namespace RenbeDor
+{
+	public abstract class MessageInCore : MessageIn
+	{
+		public MessageInCore ()
+		{
+		}
+
+		public MessageInCore(byte[] data){
+			this.data = data;
+			readHeader();
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class TroopManager : MonoBehaviour
+{
+	/// <summary>
+	/// TROOP_ADD is never assigned, so it keeps the default 0. That keeps it distinct from
+	/// TROOP_SUB, which is 1.
+	/// </summary>
+	public static int TROOP_SUB = 1;
+	public static int TROOP_ADD;
+	private static TroopManager instance;
+	private IDictionary<TroopAgeType, int> troopMap;
+	private IDictionary<int, int> troopGroups;
+
+	public static TroopManager GetInstance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = FindObjectOfType<TroopManager>();
+			}
+			return instance;
+		}
+	}
+	public void AddTroop(TroopAgeType person)
+	{
+		PutTroop(person, TROOP_ADD, 0);
+	}
+
+	public void SubTroop(TroopAgeType person)
+	{
+		PutTroop(person, TROOP_SUB, 0);
+	}
+
+	public void AddTroopByNumber(TroopAgeType person, int number)
+	{
+		PutTroop(person, TROOP_ADD, number);
+	}
+
+	/// <summary>
+	/// The first entry for a type is set to numberAdd, or to 1 when numberAdd is 0 or less. This
+	/// holds even for a TROOP_SUB call. After that, each call moves the count by exactly one and
+	/// ignores numberAdd. Counts can go below zero.
+	/// </summary>
+	public void PutTroop(TroopAgeType person, int type, int numberAdd)
+	{
+		if (!GetTroopMap().ContainsKey(person))
+		{
+			GetTroopMap().Add(person, numberAdd > 0 ? numberAdd : 1);
+		}
+		else
+		{
+			var t = GetTroopMap().SingleOrDefault(d => d.Key.Equals(person));
+			int tv = t.Value + (type == TROOP_ADD ? 1 : -1);
+			GetTroopMap()[person] = tv;
+		}
+	}
+
+	public int GetNumberTroop(TroopAgeType person)
+	{
+		if (!GetTroopMap().ContainsKey(person))
+		{
+			return 0;
+		}
+		var t = GetTroopMap().SingleOrDefault(d => d.Key.Equals(person));
+		return t.Value;
+	}
+
+	public IDictionary<TroopAgeType, int> GetTroopMap()
+	{
+		if (troopMap == null)
+		{
+			troopMap = new Dictionary<TroopAgeType, int>();
+		}
+		return troopMap;
+	}
+
+	public IDictionary<int, int> GetTroopGroup()
+	{
+		if (troopGroups == null)
+		{
+			troopGroups = new Dictionary<int, int>();
+		}
+		return troopGroups;
+	}
+
+	public void AddTroopGroup(int group)
+	{
+		if (GetTroopGroup().ContainsKey(group))
+		{
+			int t = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value + 1;
+			GetTroopGroup()[group] = t;
+		}
+		else
+		{
+			GetTroopGroup().Add(group, 1);
+		}
+	}
+
+	/// <summary>
+	/// A group that has never been added is left absent rather than set to -1.
+	/// </summary>
+	public void SubTroopGroup(int group)
+	{
+		if (GetTroopGroup().ContainsKey(group))
+		{
+			int t = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value - 1;
+			GetTroopGroup()[group] = t;
+		}
+	}
+
+	/// <summary>
+	/// Returns 0 for an unknown group, since SingleOrDefault gives the default pair.
+	/// </summary>
+	public int GetNumberGroup(int group)
+	{
+		var t = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value;
+		return t;
+	}
+}
