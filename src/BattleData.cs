@@ -80,6 +80,6 @@ public class BattleElementBuy : ButtonBase
 		}
 
 		BattleManager.GetInstance.ShowPopupDetail();
-		PopupBattleDetail.GetInstance.Show("Open place to deploy more troops", BuyType.BUY_ELEMENT, element, battlePos);
+		PopupBattleDetail.GetInstance.Show("Open place to deploy more troops", BuyType.BUY_ELEMENT, new object[] { element, battlePos });
 	}
 }

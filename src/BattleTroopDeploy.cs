@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Queued deploy item. The first constructor holds only an action and a timer, leaving the item and

@@ -254,7 +254,7 @@ public class BossAI : TroopAI
     var spawn = Utils.spawns[id].transform;
     this.troopTransform.parent = spawn;
 
-    animo.Play(BossAI.IDLE);
+    animo.Play(IDLE);
     this.rigid.velocity = Vector3.zero;
 
     var path01s = new Vector3[2];
@@ -304,7 +304,7 @@ public class BossAI : TroopAI
 
             GameManager.GetInstance.shake.PlayShake();
 
-            this.animo.Play(BossAI.IDLE);
+            this.animo.Play(IDLE);
 
             StartCoroutine("BeginMove");
 
@@ -326,7 +326,7 @@ public class BossAI : TroopAI
 
     if (!IsDie() && this.collides != null && this.collides.Count == 0)
     {
-      this.animo.Play(BossAI.WALK);
+      this.animo.Play(WALK);
     }
   }
 
@@ -448,11 +448,11 @@ public class BossAI : TroopAI
 
         if (this.collides.Count > 0)
         {
-          this.animo.Play(BossAI.IDLE);
+          this.animo.Play(IDLE);
         }
         else
         {
-          this.animo.Play(BossAI.WALK);
+          this.animo.Play(WALK);
         }
 
         this.isAngry = false;
@@ -498,11 +498,11 @@ public class BossAI : TroopAI
 
         if (this.collides.Count > 0)
         {
-          this.animo.Play(BossAI.IDLE);
+          this.animo.Play(IDLE);
         }
         else
         {
-          this.animo.Play(BossAI.WALK);
+          this.animo.Play(WALK);
         }
 
         this.isAngry = false;

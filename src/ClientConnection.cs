@@ -210,6 +210,10 @@ public class ClientConnection : MonoBehaviour {
         RenbeDor.ConnectionManager.Instance.Send(new CSEFindMatchReq());
     }
 
+    public void RequestRank() {
+        RenbeDor.ConnectionManager.Instance.Send(new CSERankReq());
+    }
+
     public void Attack(int oppUserId) {
         RenbeDor.ConnectionManager.Instance.Send(new CSEStartFightReq(oppUserId, BattleUtils.currentStamina));
         

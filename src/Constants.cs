@@ -21,6 +21,11 @@ public class Constants {
 		public const string ICONS = "Icons";
 		public const string OBS_AND_MINES = "ObsAndMines";
 	}
+	public const string POOL_TROOPS = Pool.TROOPS;
+	public const string POOL_OBS = Pool.OBS_AND_MINES;
+	public const string TAG_PriraRio_SPAWNER_ENEMIES = "PriraRio-Spawner-Enemies";
+	public const string TAG_PriraRio_SPAWNER_TROOPS = "PriraRio-Spawner-Troops";
+	public const string TAG_PriraRio_ENEMIES = "PriraRio-Enemies";
 	
 	/// <summary>
 	/// Age define

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public delegate void OnItemClickDelegate(int index);
-public delegate void OnItemChangeDelegate();
-
 public class DGridManager : MonoBehaviour 
 {
 	public System.Collections.ArrayList listItem = new System.Collections.ArrayList ();

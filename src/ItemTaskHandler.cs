@@ -65,14 +65,14 @@ public class ItemTaskHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// For a RESTRICT star, going past the limit counts as met; for any other type it counts as
+	/// For a Success star, going past the limit counts as met; for a Fail star it counts as
 	/// failed.
 	/// </summary>
 	IEnumerator CheckFinishTimer(StarData star){
 		while (true) {
 			yield return new WaitForSeconds (1f);
 			if (GameManager.GetInstance.gameTimer > star.data) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();
@@ -94,7 +94,7 @@ public class ItemTaskHandler : MonoBehaviour {
 		while (true) {
 			yield return new WaitForSeconds (1f);
 			if (StarManager.GetInstance.numberEnemyKill >= star.data) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();
@@ -109,7 +109,7 @@ public class ItemTaskHandler : MonoBehaviour {
 		while (true) {
 			yield return new WaitForSeconds (1f);
 			if (StarManager.GetInstance.numberTroopDead >= star.data) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();
@@ -126,7 +126,7 @@ public class ItemTaskHandler : MonoBehaviour {
 			// Any difference between hpCastle and hp, meaning the castle took damage, decides the
 			// task.
 			if (GameManager.GetInstance.castleTroop.hpCastle != GameManager.GetInstance.castleTroop.hp) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();
@@ -143,7 +143,7 @@ public class ItemTaskHandler : MonoBehaviour {
 			// compared with > 0 instead of >= 0.
 			if (star.data == 0) {
 				if (StarManager.GetInstance.numberMineDestroy > 0) {
-					if (star.type == StarType.RESTRICT) {
+					if (star.type == StarData.TaskType.Success) {
 						Success ();
 					} else {
 						Fail ();
@@ -152,7 +152,7 @@ public class ItemTaskHandler : MonoBehaviour {
 				}
 			} else {
 				if (StarManager.GetInstance.numberMineDestroy >= star.data) {
-					if (star.type == StarType.RESTRICT) {
+					if (star.type == StarData.TaskType.Success) {
 						Success ();
 					} else {
 						Fail ();
@@ -168,7 +168,7 @@ public class ItemTaskHandler : MonoBehaviour {
 		while (true) {
 			yield return new WaitForSeconds (1f);
 			if (star.data <= GameManager.GetInstance.age) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();
@@ -184,7 +184,7 @@ public class ItemTaskHandler : MonoBehaviour {
 		while (true) {
 			yield return new WaitForSeconds (1f);
 			if (StarManager.GetInstance.numberGold >= star.data) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();
@@ -200,7 +200,7 @@ public class ItemTaskHandler : MonoBehaviour {
 		while (true) {
 			yield return new WaitForSeconds (1f);
 			if (StarManager.GetInstance.numberFood >= star.data) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();
@@ -215,7 +215,7 @@ public class ItemTaskHandler : MonoBehaviour {
 		while (true) {
 			yield return new WaitForSeconds (1f);
 			if (StarManager.GetInstance.bossDie) {
-				if (star.type == StarType.RESTRICT) {
+				if (star.type == StarData.TaskType.Success) {
 					Success ();
 				} else {
 					Fail ();

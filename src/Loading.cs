@@ -6,7 +6,7 @@ public class Loading : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Starts loading HomeScene as soon as this scene starts.
-        Application.LoadLevelAsync("HomeScene");
+        RenbeDor.BF.Init(OnInitComplete);
 	}
 
     void OnInitComplete()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PathologicalGames;
 
 public class PoolCustom : MonoBehaviour 
 {

@@ -102,7 +102,7 @@ public class ShopManager : MonoBehaviour {
 	public void OnBuyEvent(PurchaseEvent eventId, OnePF.Purchase purchase)
 	{
 		LoadingSystem.Instance.HideLoading();
-		if(RenbeDor.ConnectionManager.Instance.isOnline){
+		if(eventId == PurchaseEvent.PURCHASE_SUCCEEDED && RenbeDor.ConnectionManager.Instance.isOnline){
 			RenbeDor.ConnectionManager.Instance.Send(new CSEPurchaseCompleteReq(itemShop.sku, itemShop.gem, itemShop.gold, 
 				purchase.OrderId, purchase.PurchaseTime, purchase.PurchaseState, purchase.Signature, purchase.OriginalJson));
 		}

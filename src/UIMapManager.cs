@@ -23,7 +23,7 @@ public class UIMapManager : MonoBehaviour {
 	private const float gate23RequiredStar = 105;
 	private float currScrollValue;
 	private ArrayList starManagers = new ArrayList();
-	public StarManager starManager;
+	public UIGame.StarManager starManager;
     private int state;
 
 	// show star pointer
@@ -153,7 +153,7 @@ public class UIMapManager : MonoBehaviour {
 	public void EnableNextLevel(){
         if (passGroupLevel || state == MapState.SHOW_ONLY)
         {
-            StarManager star = (StarManager)starManagers[nextLevel - 1];
+            UIGame.StarManager star = (UIGame.StarManager)starManagers[nextLevel - 1];
             star.ShowDisableAllStar();
             EnableLevel(gridLevel.GetItem(nextLevel - 1), true);
             Invoke("ShowPointer", 0.2f);
@@ -263,13 +263,13 @@ public class UIMapManager : MonoBehaviour {
             if (state == MapState.PASS_LEVEL)
             {
                 int level = GameSharePref.GetLevelStar(maxPassLevel);
-                ((StarManager)starManagers[maxPassLevel - 1]).StartAnimateStar(GameSharePref.GetLevelStar(maxPassLevel),OnStarAnimateFinish);
+                ((UIGame.StarManager)starManagers[maxPassLevel - 1]).StartAnimateStar(GameSharePref.GetLevelStar(maxPassLevel),OnStarAnimateFinish);
             }
             else if (state == MapState.PASS_OLD_LEVEL)
             {
                 if (GameSharePref.GetOldLevelStar() < GameSharePref.GetLevelStar(currentLevel))
                 {
-                    ((StarManager)starManagers[currentLevel - 1]).StartAnimateStar(GameSharePref.GetLevelStar(currentLevel), null);
+                    ((UIGame.StarManager)starManagers[currentLevel - 1]).StartAnimateStar(GameSharePref.GetLevelStar(currentLevel), null);
                 }
             }
             else
@@ -298,7 +298,7 @@ public class UIMapManager : MonoBehaviour {
 			Transform _transform = gridLevel.GetItem(i).gameObject.transform;
 			// Stars are parented to the item's parent, not the item, so they stay visible when
 			// EnableLevel deactivates a locked item.
-			StarManager star = (StarManager) Instantiate(starManager, _transform.position + offset,Quaternion.Euler(Vector3.zero));
+			UIGame.StarManager star = (UIGame.StarManager) Instantiate(starManager, _transform.position + offset,Quaternion.Euler(Vector3.zero));
 			Transform _transform2 = star.gameObject.transform;
 			_transform2.transform.parent = _transform.parent;
 			_transform2.localScale = Vector3.one;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class UIUtils
+public class UIUtils : PriraDor.UIUtils
 {
 	public UIUtils()
   {

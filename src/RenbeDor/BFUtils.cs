@@ -4,7 +4,7 @@ using System.Text;
 
 namespace RenbeDor
 {
-	public class BFUtils
+	public class Utils
 	{
 		/// <summary>
 		/// The upper four bytes are ORed onto the same bits as the lower four, so the result mixes

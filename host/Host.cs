@@ -1,0 +1,189 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The Unity player's part: builds the first scene, then runs frames after each command read from
+/// standard input.
+/// </summary>
+public static class Host
+{
+	/// <summary>
+	/// Seconds of frames run after each command (unscaled, so a paused game still returns).
+	/// </summary>
+	public const float SECONDS_PER_COMMAND = 1f;
+
+	/// <summary>
+	/// Sets the engine's hooks to the host's scene and prefab lists.
+	/// </summary>
+	public static void Setup()
+	{
+		Engine.SceneBuilder = Scenes.Build;
+		Engine.PrefabProvider = Prefabs.Build;
+	}
+
+	/// <summary>
+	/// Sets the hooks and loads the first scene, as the player does at launch.
+	/// </summary>
+	public static void Start()
+	{
+		Setup();
+		Application.LoadLevel(Scenes.FIRST);
+		Engine.Step();
+	}
+
+	/// <summary>
+	/// Runs frames for that many seconds of unscaled time.
+	/// </summary>
+	public static void RunFrames(float seconds)
+	{
+		int frames = (int)Math.Ceiling(seconds / Engine.FrameTime);
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Step();
+		}
+	}
+
+	/// <summary>
+	/// The first active scene object of that name, or null.
+	/// </summary>
+	public static GameObject Find(string name)
+	{
+		return Engine.SceneObjects.FirstOrDefault(go => go != null && go.name == name && go.activeInHierarchy);
+	}
+
+	/// <summary>
+	/// Taps the object as a touch would: its tk2dButton, else its NGUI UIButton, else OnClick.
+	/// </summary>
+	public static bool Tap(string name)
+	{
+		GameObject go = Find(name);
+		if (go == null)
+			return false;
+
+		tk2dButton tkButton = go.GetComponent<tk2dButton>();
+		UIButton uiButton = go.GetComponent<UIButton>();
+		if (tkButton != null)
+			tkButton.Tap();
+		else if (uiButton != null)
+			uiButton.Tap();
+		else
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	/// <summary>
+	/// Sends a message to the object, with an int, float or string argument when given.
+	/// </summary>
+	public static bool Send(string name, string method, string arg)
+	{
+		GameObject go = Find(name);
+		if (go == null)
+			return false;
+
+		int i;
+		float f;
+		if (arg == null)
+			go.SendMessage(method);
+		else if (int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+			go.SendMessage(method, i);
+		else if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
+			go.SendMessage(method, f);
+		else
+			go.SendMessage(method, arg);
+		return true;
+	}
+
+	/// <summary>
+	/// The scene's name, then each active object with the text of its label or text mesh.
+	/// </summary>
+	public static void Show(TextWriter output)
+	{
+		output.WriteLine("scene " + Application.loadedLevelName);
+		foreach (GameObject go in Engine.SceneObjects.ToList())
+		{
+			if (go == null || !go.activeInHierarchy)
+				continue;
+
+			string text = null;
+			UILabel label = go.GetComponent<UILabel>();
+			tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
+			if (label != null)
+				text = label.text;
+			else if (mesh != null)
+				text = mesh.text;
+
+			output.WriteLine(text == null ? "  " + go.name : "  " + go.name + ": " + text);
+		}
+	}
+
+	/// <summary>
+	/// Runs one command line and then the frames after it. Returns false on quit.
+	/// </summary>
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return true;
+
+		string command = words[0].ToLowerInvariant();
+		if (command == "quit")
+			return false;
+
+		try
+		{
+			if (command == "tap" && words.Length >= 2)
+			{
+				if (!Tap(words[1]))
+					output.WriteLine("no active object " + words[1]);
+			}
+			else if (command == "send" && words.Length >= 3)
+			{
+				if (!Send(words[1], words[2], words.Length >= 4 ? string.Join(" ", words.Skip(3)) : null))
+					output.WriteLine("no active object " + words[1]);
+			}
+			else if (command == "key" && words.Length >= 2 && words[1].ToLowerInvariant() == "escape")
+			{
+				Engine.PressKey(KeyCode.Escape);
+			}
+			else if (command == "wait" && words.Length >= 2)
+			{
+				RunFrames(float.Parse(words[1], CultureInfo.InvariantCulture));
+				return true;
+			}
+			else if (command == "show")
+			{
+				Show(output);
+				return true;
+			}
+			else
+			{
+				output.WriteLine("unknown command: " + line.Trim());
+				return true;
+			}
+		}
+		catch (Exception e)
+		{
+			output.WriteLine(command + " failed: " + e);
+		}
+
+		RunFrames(SECONDS_PER_COMMAND);
+		return true;
+	}
+
+	static int Main(string[] args)
+	{
+		Start();
+		RunFrames(SECONDS_PER_COMMAND);
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (!Execute(line, Console.Out))
+				break;
+		}
+		return 0;
+	}
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// Small helpers for the scene and prefab lists: named, tagged objects under a parent.
+/// </summary>
+public static class Make
+{
+	public static GameObject Obj(string name, GameObject parent = null, string tag = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		if (tag != null)
+			go.tag = tag;
+		return go;
+	}
+
+	/// <summary>
+	/// A new object of that name holding the component.
+	/// </summary>
+	public static T Add<T>(string name, GameObject parent = null, string tag = null) where T : Component
+	{
+		return Obj(name, parent, tag).AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The scene's main camera (Camera.main).
+	/// </summary>
+	public static Camera MainCamera()
+	{
+		return Add<Camera>("Main Camera", null, "MainCamera");
+	}
+
+	/// <summary>
+	/// The NGUI root with its camera, where UI prefabs are parented.
+	/// </summary>
+	public static GameObject UiRoot()
+	{
+		GameObject root = Obj("UI Root");
+		root.AddComponent<UIRoot>();
+		GameObject camera = Obj("Camera", root);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		return root;
+	}
+
+	/// <summary>
+	/// An NGUI button with its collider.
+	/// </summary>
+	public static UIButton Button(string name, GameObject parent)
+	{
+		GameObject go = Obj(name, parent);
+		go.AddComponent<BoxCollider>();
+		return go.AddComponent<UIButton>();
+	}
+
+	/// <summary>
+	/// A 2D Toolkit button with its collider.
+	/// </summary>
+	public static tk2dButton TkButton(string name, GameObject parent)
+	{
+		GameObject go = Obj(name, parent);
+		go.AddComponent<BoxCollider>();
+		return go.AddComponent<tk2dButton>();
+	}
+}
