@@ -21,11 +21,11 @@ public class AreaDangerHandler : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only "Team-Troops" colliders count. The troop's parent GameObject is used as the key, and
+    /// Only "PriraRio-Troops" colliders count. The troop's parent GameObject is used as the key, and
     /// the same troop is never listed twice.
     /// </summary>
     void OnTriggerEnter2D(Collider2D col) {
-        if(string.Equals (col.tag, "Team-Troops", System.StringComparison.Ordinal)) {
+        if(string.Equals (col.tag, "PriraRio-Troops", System.StringComparison.Ordinal)) {
             TroopAI troopAI = col.GetComponent<TroopAI>();
             GameObject spawn = troopAI.troopTransform.parent.gameObject;
             List<TroopAI> lst = areaDict.SingleOrDefault(d => d.Key.Equals(spawn)).Value; 

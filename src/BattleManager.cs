@@ -474,7 +474,7 @@ public class BattleManager : MonoBehaviour
     }
     public bool CheckCanDropTroop(Vector3 pos, GameObject myTroop)
     {
-        GameObject[] arrayTroop = GameObject.FindGameObjectsWithTag("DevTeam-Troops");
+        GameObject[] arrayTroop = GameObject.FindGameObjectsWithTag("PriraRio-Troops");
         foreach (GameObject d in arrayTroop)
         {
             if (d.transform == null || d.transform.parent == null || d.Equals(myTroop))

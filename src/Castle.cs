@@ -57,6 +57,7 @@ public class Castle : BaseGameObject
         if (castleType == CastleType.Castle_Troop)
         {
             hp = GameManager.GetInstance.levelData.troopCastleHP;
+            hp += GameItemManager.GetInstance.IncreaseHpCastle(hp);
         }
         else
         {
@@ -208,6 +209,7 @@ public class Castle : BaseGameObject
         }
 		else
 		{
+			Utils.SendUseGemAndCoinInGame();
 			Utils.SendStatsLevelComplete(false);
 		}
     }
@@ -228,6 +230,7 @@ public class Castle : BaseGameObject
         }
 		else
 		{
+			Utils.SendUseGemAndCoinInGame();
 			Utils.SendStatsLevelComplete(true);
 		}
     }

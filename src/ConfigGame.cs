@@ -169,9 +169,9 @@ public class ConfigGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns a handler only while playing the level just after the max saved one, and only if a
-    /// troop unlocks there. For example, with max saved 4 and current level 5, it returns the troop
-    /// with levelUnlock 5.
+    /// Returns a handler only while playing the max saved level, for the troop that the next level
+    /// unlocks. For example, with max saved 4 and current level 4, it returns the troop with
+    /// levelUnlock 5.
     /// </summary>
     public TroopIconHandler GetNewTroop()
     {
@@ -179,7 +179,7 @@ public class ConfigGame : MonoBehaviour
 
         foreach (TroopIconHandler iconHandler in troopIcons)
         {
-            if (iconHandler.levelUnlock == level && GameManager.GetInstance.currentLevel == iconHandler.levelUnlock)
+            if (iconHandler.levelUnlock == level && GameManager.GetInstance.currentLevel + 1 == iconHandler.levelUnlock)
             {
                 return iconHandler;
             }

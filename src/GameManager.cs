@@ -198,10 +198,6 @@ public class GameManager : HeroesBase {
 	{
 		goldMine = levelData.initGold;
 		foodMine = levelData.initFood;
-		StartCoroutine (TimerUtils.TimerHandle (1, true, action => {
-			gameTimer++;
-			txtTimer.text = gameTimer.ToString ();
-		}));
 		// init gold and wood mines
 		if (!IsAutoMode ()) {
 			if (levelData.goldPos != null) {
@@ -499,6 +495,7 @@ public class GameManager : HeroesBase {
 
 	public void OnMessageReport (string title, string message)
 	{
+		NoticeServer.GetInstance.Show (message);
 	}
 
 	//////////////////////////////

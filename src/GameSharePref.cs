@@ -151,6 +151,7 @@ public class GameSharePref : MonoBehaviour {
                     }
                 }
                 queue.queueList.Clear();
+                SaveQueueToPreference(queue);
             }
         }
     }

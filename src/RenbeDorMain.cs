@@ -101,11 +101,10 @@ public class RenbeDorMain : MonoBehaviour {
             }
         }
         
-		// Takes from the end of the list, so when several are queued the last added runs first;
-		// one per frame.
+		// Takes from the front of the list, so queued messages run in arrival order; one per frame.
 		if(RenbeDor.RenbeDorContext.listMI.Count > 0){
-            RenbeDor.MessageIn temp = (RenbeDor.MessageIn)RenbeDor.RenbeDorContext.listMI[RenbeDor.RenbeDorContext.listMI.Count-1];
-			RenbeDor.RenbeDorContext.listMI.RemoveAt(RenbeDor.RenbeDorContext.listMI.Count-1);
+            RenbeDor.MessageIn temp = (RenbeDor.MessageIn)RenbeDor.RenbeDorContext.listMI[0];
+			RenbeDor.RenbeDorContext.listMI.RemoveAt(0);
 			temp.execute();
 		}
 	}

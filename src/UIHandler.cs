@@ -16,12 +16,10 @@ public class UIHandler : MonoBehaviour
 
 	protected EventDelegate mNGUIEventDelegate;
 
-	/// <summary>
-	/// The NGUI event calls the named method of this object.
-	/// </summary>
+	// The NGUI event calls the named method of this handler.
 	protected void initEventDelegate(string methodName)
 	{
-		mNGUIEventDelegate = new EventDelegate(delegate() { gameObject.SendMessage(methodName); });
+		mNGUIEventDelegate = new EventDelegate(this, methodName);
 	}
 
 	// NGUI sends OnClick to the clicked button.

@@ -385,14 +385,14 @@ public class UIPopupInfo : MonoBehaviour {
         {
             // The reason tag uses the new level minus one: upgrading from 1 to 2 sends "up_01_"
             // plus the prefix.
-            ConnectionManager.Instance.Send(new CSEUseGemCoinsReq(upgradeCoin, 0, "up_0" + (currentLevel -1) + "_" + troopAi.prefix));
+            ConnectionManager.Instance.Send(new CSEUseGemCoinsReq(0, upgradeCoin, "up_0" + (currentLevel -1) + "_" + troopAi.prefix));
             ConnectionManager.Instance.Send(new CSESaveTroopJsonReq(GameSharePref.GetTroopPowerJson()));
         }
         else
         {
             // Offline, the spend is recorded through SaveJson with a readable reason instead of
             // being sent.
-            CSEUseGemCoinsReq.SaveJson(upgradeCoin, 0, "upgrade troop: " + troopAi.troopName);
+            CSEUseGemCoinsReq.SaveJson(0, upgradeCoin, "upgrade troop: " + troopAi.troopName);
         }
         // Reset only after the whole upgrade has been applied.
         isAnimating = false;

@@ -66,7 +66,7 @@ public static class Utils
         if (spawns == null)
         {
             // The cache is never refreshed, so after a scene reload it can hold destroyed objects.
-            spawns = GameObject.FindGameObjectsWithTag("TeamDev-Spawner-Troops").OrderBy(d => d.name).ToArray();
+            spawns = GameObject.FindGameObjectsWithTag("PriraRio-Spawner-Troops").OrderBy(d => d.name).ToArray();
         }
         return spawns[row];
     }
@@ -75,7 +75,7 @@ public static class Utils
     {
         if (spawns == null)
         {
-            spawns = GameObject.FindGameObjectsWithTag("TeamDev-Spawner-Troops").OrderBy(d => d.name).ToArray();
+            spawns = GameObject.FindGameObjectsWithTag("PriraRio-Spawner-Troops").OrderBy(d => d.name).ToArray();
         }
         foreach (var item in spawns)
         {
@@ -96,7 +96,7 @@ public static class Utils
     {
         if (spawns == null)
         {
-            spawns = GameObject.FindGameObjectsWithTag("TeamDev-Spawner-Troops").OrderBy(d => d.name).ToArray();
+            spawns = GameObject.FindGameObjectsWithTag("PriraRio-Spawner-Troops").OrderBy(d => d.name).ToArray();
         }
         for (int i = 0; i < spawns.Length; i++)
         {

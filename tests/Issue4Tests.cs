@@ -83,8 +83,15 @@ public class Issue4Tests
 	[Fact]
 	public void DataManagerKeepsAValueAcrossAFreshInstance()
 	{
+		string folder = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
 		DataManager.Instance.SaveString("fullname", "Linda");
 		DataManager.Instance.SaveInt("usertype", RenbeDorContext.TYPE_LOGIN_FB);
+
+		// Elsewhere the value is not there; back in its folder it is read again from the file.
+		string other = Path.Combine(Path.GetTempPath(), "issue4-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", other);
+		Assert.Equal("", new DataManager().GetString("fullname"));
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
 
 		DataManager fresh = new DataManager();
 		Assert.Equal("Linda", fresh.GetString("fullname"));

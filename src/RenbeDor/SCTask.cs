@@ -36,7 +36,7 @@ namespace RenbeDor
 				String link = this.readUTF();
 				String picture = this.readUTF();
 				String name = this.readUTF();
-				BF.FBPostFeed(caption, description, link, picture, name);
+				BF.FBPostFeed(caption, name, description, link, picture);
 				break;
 			}
 		}

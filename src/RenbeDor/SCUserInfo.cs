@@ -32,6 +32,7 @@ namespace RenbeDor
                     PlayerPrefs.SetString("language", "en");
                 }
             }
+            GameSharePref.SendAllQueueMKessage();
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's EventDelegate: a callback (or a target's method by name) kept in the event lists of widgets and tweeners.
+// Stand-in for NGUI's EventDelegate: a callback (or a behaviour's method by name) kept in the event lists of widgets and tweeners.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -19,28 +19,16 @@ public class EventDelegate
 		mMethodName = methodName;
 	}
 
-	// A callback whose behaviour was destroyed is skipped, as its target no longer exists.
-	bool isValid
-	{
-		get
-		{
-			if (mCallback != null)
-			{
-				Object owner = mCallback.Target as Object;
-				return !(mCallback.Target is Object) || owner != null;
-			}
-			return mTarget != null && !string.IsNullOrEmpty(mMethodName);
-		}
-	}
-
+	// A callback on a behaviour that was destroyed is skipped.
 	public void Execute()
 	{
-		if (!isValid) return;
 		if (mCallback != null)
 		{
+			if (mCallback.Target is Object && (Object)mCallback.Target == null) return;
 			mCallback();
 			return;
 		}
+		if (mTarget == null) return;
 		for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
 		{
 			MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
@@ -74,7 +62,7 @@ public class EventDelegate
 		return del;
 	}
 
-	// Two delegates are equal when they call the same method on the same object.
+	// Two delegates are equal when they call the same method on the same object, so a new wrapper finds the one added before.
 	public override bool Equals(object obj)
 	{
 		EventDelegate other = obj as EventDelegate;

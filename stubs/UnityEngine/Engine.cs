@@ -133,6 +133,7 @@ namespace UnityEngine
 			buildDepth = 0;
 			pendingLevel = null;
 			Resources.ClearCache();
+			PhysicsWorld.Reset();
 			Time.Reset();
 			keysNow.Clear();
 			keysPending.Clear();

@@ -97,6 +97,8 @@ namespace UnityEngine
 	{
 		static HashSet<Tuple<Component, Component>> touching = new HashSet<Tuple<Component, Component>>();
 
+		internal static void Reset() { touching.Clear(); }
+
 		internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
 		{
 			Vector3 s = t.lossyScale;
