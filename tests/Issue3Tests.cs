@@ -7,7 +7,7 @@ using Xunit;
 
 // Issue 3: the troop stat table read from JSON and applied by TroopUtils, and the star rule of
 // ItemTaskHandler.
-public class Issue3Tests
+public class Issue3Tests : IDisposable
 {
 	const string PowerJson = "{\"troop_power\":["
 		+ "{\"name\":\"club_man\",\"hp\":250,\"attack\":12,\"armor\":1,\"range\":0,\"speed\":3.5,\"attack_time\":1.2,\"cooldown\":5},"
@@ -17,6 +17,11 @@ public class Issue3Tests
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "issue3-" + Guid.NewGuid()));
 		PlayerPrefs.DeleteAll();
+		Engine.Reset();
+	}
+
+	public void Dispose()
+	{
 		Engine.Reset();
 	}
 
