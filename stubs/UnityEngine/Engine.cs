@@ -352,8 +352,11 @@ namespace UnityEngine
 		internal static void Keep(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).go : null);
-			if (go != null)
-				go.transform.root.gameObject.kept = true;
+			// Unity's rule: only a root object is kept across scene loads.
+			if (go != null && go.transform.parent == null)
+				go.kept = true;
+			else if (go != null)
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects: " + go.name);
 		}
 
 		// ---- scenes and prefabs ----
