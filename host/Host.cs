@@ -20,6 +20,9 @@ public static class Host
 	/// </summary>
 	public static void Setup()
 	{
+		// The project's layers that the code also uses by number: 8 troops, 9 enemies.
+		LayerMask.NameToLayer("PriraRio-Troops");
+		LayerMask.NameToLayer("PriraRio-Enemies");
 		Engine.SceneBuilder = Scenes.Build;
 		Engine.PrefabProvider = Prefabs.Build;
 	}
@@ -63,6 +66,8 @@ public static class Host
 		if (go == null)
 			return false;
 
+		// A touch is also the left mouse button for Input.
+		Engine.PressKey(KeyCode.Mouse0);
 		tk2dButton tkButton = go.GetComponent<tk2dButton>();
 		UIButton uiButton = go.GetComponent<UIButton>();
 		if (tkButton != null)
@@ -175,15 +180,22 @@ public static class Host
 
 	static int Main(string[] args)
 	{
+		// The game's log goes to standard error, the answers to the commands to standard output.
+		TextWriter output = Console.Out;
+		Console.SetOut(Console.Error);
+
 		Start();
 		RunFrames(SECONDS_PER_COMMAND);
 
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			if (!Execute(line, Console.Out))
+			if (!Execute(line, output))
 				break;
 		}
+		output.Flush();
+		// The game's connection thread would keep the process alive.
+		Environment.Exit(0);
 		return 0;
 	}
 }

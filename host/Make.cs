@@ -5,14 +5,38 @@ using UnityEngine;
 /// </summary>
 public static class Make
 {
+	/// <summary>
+	/// A new object under the parent with its local position, rotation and scale as given (as in
+	/// a scene or prefab made in the editor).
+	/// </summary>
 	public static GameObject Obj(string name, GameObject parent = null, string tag = null)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
-			go.transform.parent = parent.transform;
+			go.transform.SetParent(parent.transform, false);
 		if (tag != null)
 			go.tag = tag;
 		return go;
+	}
+
+	/// <summary>
+	/// A progress bar with its bar sprite (a placeholder bar would have none).
+	/// </summary>
+	public static ProgressBarTimer ProgressBar(string name, GameObject parent)
+	{
+		ProgressBarTimer bar = Add<ProgressBarTimer>(name, parent);
+		bar.energyBar = Add<tk2dClippedSprite>("energyBar", bar.gameObject);
+		return bar;
+	}
+
+	/// <summary>
+	/// An hp bar with its bar sprite.
+	/// </summary>
+	public static ProgressHpBar HpBar(string name, GameObject parent)
+	{
+		ProgressHpBar bar = Add<ProgressHpBar>(name, parent);
+		bar.hpBar = Add<tk2dClippedSprite>("hpBar", bar.gameObject);
+		return bar;
 	}
 
 	/// <summary>

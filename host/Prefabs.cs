@@ -158,25 +158,33 @@ public static class Prefabs
 
 	// ---- the game world of a level or an arena fight ----
 
-	static readonly StarData[] TASKS = {
-		Task(StarManager.FINISH_WITH_TIMER, "Finish within %", StarData.TaskType.Fail),
-		Task(StarManager.KILL_ENEMY, "Kill % enemies", StarData.TaskType.Success),
-		Task(StarManager.TROOP_DEAD, "Lose fewer than % troops", StarData.TaskType.Fail),
-		Task(StarManager.CASTLE_HP, "Keep your castle undamaged", StarData.TaskType.Fail),
-		Task(StarManager.MINE_NOT_LOSE, "Lose no more than % mines", StarData.TaskType.Fail),
-		Task(StarManager.AGE_UPGRADE, "Reach the % age", StarData.TaskType.Success),
-		Task(StarManager.YIELD_MINE_GOLD_PRODUCT, "Produce % gold", StarData.TaskType.Success),
-		Task(StarManager.YIELD_MINE_FOOD_PRODUCT, "Produce % food", StarData.TaskType.Success),
-		Task(StarManager.KILL_BOSS, "Kill the boss", StarData.TaskType.Success),
-	};
+	/// <summary>
+	/// The level tasks (StarManager's ids 1..9) with the briefing texts, where "%" is the level's
+	/// number; each shows in a copy of the task prefab.
+	/// </summary>
+	static List<StarData> Tasks(ItemTaskHandler taskPref)
+	{
+		List<StarData> list = new List<StarData>();
+		list.Add(Task(StarManager.FINISH_WITH_TIMER, "Finish within %", StarData.TaskType.Fail, taskPref));
+		list.Add(Task(StarManager.KILL_ENEMY, "Kill % enemies", StarData.TaskType.Success, taskPref));
+		list.Add(Task(StarManager.TROOP_DEAD, "Lose fewer than % troops", StarData.TaskType.Fail, taskPref));
+		list.Add(Task(StarManager.CASTLE_HP, "Keep your castle undamaged", StarData.TaskType.Fail, taskPref));
+		list.Add(Task(StarManager.MINE_NOT_LOSE, "Lose no more than % mines", StarData.TaskType.Fail, taskPref));
+		list.Add(Task(StarManager.AGE_UPGRADE, "Reach the % age", StarData.TaskType.Success, taskPref));
+		list.Add(Task(StarManager.YIELD_MINE_GOLD_PRODUCT, "Produce % gold", StarData.TaskType.Success, taskPref));
+		list.Add(Task(StarManager.YIELD_MINE_FOOD_PRODUCT, "Produce % food", StarData.TaskType.Success, taskPref));
+		list.Add(Task(StarManager.KILL_BOSS, "Kill the boss", StarData.TaskType.Success, taskPref));
+		return list;
+	}
 
-	static StarData Task(int id, string description, StarData.TaskType type)
+	static StarData Task(int id, string description, StarData.TaskType type, ItemTaskHandler taskPref)
 	{
 		StarData data = new StarData();
 		data.taskId = id;
 		data.description = description;
 		data.iconName = "task_" + id;
 		data.type = type;
+		data.taskPref = taskPref;
 		return data;
 	}
 
@@ -194,6 +202,7 @@ public static class Prefabs
 		root.AddComponent<TroopManager>();
 		root.AddComponent<ScreenResolutionManager>();
 		SoundTrackManager sound = root.AddComponent<SoundTrackManager>();
+		// the four clips that its sound ids index
 		sound.soundList = new List<AudioClip> { new AudioClip(), new AudioClip(), new AudioClip(), new AudioClip() };
 		sound.musicBG = root.AddComponent<AudioSource>();
 		GameObject holder = Troops.Holder(root);
@@ -211,7 +220,6 @@ public static class Prefabs
 		}
 		config.troopIcons = icons.ToArray();
 		config.enemies = Troops.Enemies(holder);
-		config.mines = new MineClickHandler[] { MineSlot("nav_food", MineType.Food, holder), MineSlot("nav_gold", MineType.Gold, holder) };
 		config.obsMap = new List<Obstacle>();
 		config.hiddenObs = new List<HiddenObstacle>();
 
@@ -246,12 +254,14 @@ public static class Prefabs
 		for (int i = 1; i <= 10; i++) {
 			Make.Obj("_Item" + i.ToString("00"), hud, "PriraRio-Troop-Items");
 		}
-		game.prefIconHandler = Make.Obj("prefIconHandler", holder);
-		game.prefIconHandler.AddComponent<ProgressBarTimer>();
+		game.prefIconHandler = Make.ProgressBar("prefIconHandler", holder).gameObject;
 		game.mineGroupButton = Make.Obj("_MineGroupButtons", hud);
 		ButtonMineGroupManager mineButtons = game.mineGroupButton.AddComponent<ButtonMineGroupManager>();
 		mineButtons.buttonUpgrade = Make.TkButton("_ButtonBuildAndUpgrade", game.mineGroupButton);
 		mineButtons.buttonUpgrade.gameObject.AddComponent<tk2dSprite>();
+		config.mines = new MineClickHandler[] { MineSlot("nav_food", MineType.Food, mineButtons, holder), MineSlot("nav_gold", MineType.Gold, mineButtons, holder) };
+		// no slot chosen yet: a slot prefab rather than a blank slot in the bar
+		mineButtons.mineClickHandler = config.mines[1];
 		PanelBuyTroop panelBuy = Make.Add<PanelBuyTroop>("_PanelBuyTroop", hud);
 		panelBuy.btnAdd = Make.TkButton("_ButtonAdd", panelBuy.gameObject);
 		panelBuy.btnAdd.gameObject.AddComponent<tk2dSprite>();
@@ -270,25 +280,15 @@ public static class Prefabs
 		speed.gameObject.AddComponent<ButtonSpeed>();
 		tk2dButton autoDeploy = Make.TkButton("_ButtonAutoDeploy", hud);
 		autoDeploy.gameObject.AddComponent<ButtonAutoDeploy>();
-		Magic("_MagicFire", MagicType.Fire, hud);
-		Magic("_MagicIce", MagicType.Ice, hud);
-		Magic("_MagicSacred", MagicType.BuffHp, hud);
+		Magic("_MagicFire", MagicType.Fire, hud, holder);
+		Magic("_MagicIce", MagicType.Ice, hud, holder);
+		Magic("_MagicSacred", MagicType.BuffHp, hud, holder);
 		MiniMapManager miniMap = Make.Add<MiniMapManager>("_MiniMap", hud);
 		miniMap.spawnTroops = new Transform[0];
 		miniMap.navigates = new GameObject[0];
 
 		StarManager stars = Make.Add<StarManager>("_StarManager", hud);
-		ItemTaskHandler taskPref = Make.Add<ItemTaskHandler>("_Task", holder, "PriraRio-Task");
-		stars.taskList = new List<StarData>();
-		foreach (StarData task in TASKS) {
-			StarData data = new StarData();
-			data.taskId = task.taskId;
-			data.description = task.description;
-			data.iconName = task.iconName;
-			data.type = task.type;
-			data.taskPref = taskPref;
-			stars.taskList.Add(data);
-		}
+		stars.taskList = Tasks(Make.Add<ItemTaskHandler>("_Task", holder, "PriraRio-Task"));
 
 		NoticeGame notice = Make.Add<NoticeGame>("_NoticeGame", hud);
 		notice.panel01 = Make.Obj("panel01", notice.gameObject);
@@ -352,23 +352,26 @@ public static class Prefabs
 	{
 		GameObject go = Make.Obj(name, matrix, tag);
 		go.layer = LayerMask.NameToLayer(layer);
-		go.transform.localPosition = new Vector3(0, -Constants.TILE_HEIGHT, 0);
+		go.transform.localPosition = new Vector3(0, -Constants.TILE_HEIGHT / 2, 0);
 		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
 		box.size = new Vector2(Constants.TILE_WIDTH, Constants.TILE_HEIGHT * 5);
 		Castle castle = go.AddComponent<Castle>();
 		castle.castleType = type;
+		castle.progressHp = Make.HpBar("progressHp", go);
 		return castle;
 	}
 
 	/// <summary>
 	/// A mine slot (ConfigGame.mines: 0 food, 1 gold) with the mine it builds.
 	/// </summary>
-	static MineClickHandler MineSlot(string name, MineType type, GameObject holder)
+	static MineClickHandler MineSlot(string name, MineType type, ButtonMineGroupManager buttons, GameObject holder)
 	{
 		GameObject go = Make.Obj(name, holder);
 		go.AddComponent<tk2dSprite>();
+		go.AddComponent<Renderer>();
 		go.AddComponent<BoxCollider>();
 		MineClickHandler slot = go.AddComponent<MineClickHandler>();
+		slot.groupButton = buttons;
 
 		GameObject mineObj = Make.Obj(name + "_mine", holder, "PriraRio-Mines");
 		mineObj.layer = LayerMask.NameToLayer("PriraRio-Mines");
@@ -384,6 +387,8 @@ public static class Prefabs
 		mine.timeDelay = 5;
 		mine.timeUpgrade = 5;
 		mine.cost = new Cost(0, 50);
+		mine.progressBar = Make.ProgressBar("progressBar", mineObj);
+		mine.progressHp = Make.HpBar("progressHp", mineObj);
 		mine.mineUpgrades = new List<MineUpgrade>();
 		for (int i = 1; i <= 4; i++) {
 			MineUpgrade upgrade = new MineUpgrade();
@@ -392,22 +397,30 @@ public static class Prefabs
 			mine.mineUpgrades.Add(upgrade);
 		}
 		slot.mineAI = mine;
+		// not built yet: the field points at the mine prefab, not at a blank mine in the slot
+		slot.mineSpawn = mine;
 		return slot;
 	}
 
 	static AgeIconHandler AgeButton(GameObject parent)
 	{
 		tk2dButton button = Make.TkButton("_ButtonAge", parent);
-		return button.gameObject.AddComponent<AgeIconHandler>();
+		AgeIconHandler age = button.gameObject.AddComponent<AgeIconHandler>();
+		age.progressBar = Make.ProgressBar("progressBar", button.gameObject);
+		return age;
 	}
 
-	static void Magic(string name, MagicType type, GameObject parent)
+	/// <summary>
+	/// A spell button with the spell prefab it casts.
+	/// </summary>
+	static void Magic(string name, MagicType type, GameObject parent, GameObject holder)
 	{
 		GameObject go = Make.Obj(name, parent);
 		go.AddComponent<BoxCollider>();
 		Make.Obj("_Timer", go);
 		MagicEffectHandler handler = go.AddComponent<MagicEffectHandler>();
-		handler.magic = Make.Add<Magic>(name + "_magic", go);
+		handler.progressBar = Make.ProgressBar("progressBar", go);
+		handler.magic = Make.Add<Magic>(name + "_magic", holder);
 		handler.magic.magicType = type;
 	}
 

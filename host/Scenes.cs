@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -100,7 +99,9 @@ public static class Scenes
 	{
 		Make.MainCamera();
 		GameObject root = Make.UiRoot();
-		GameObject holder = Troops.Holder(null);
+		// BattleConfig keeps itself across scene loads, so its bar items and their troops live under it
+		BattleConfig config = Make.Add<BattleConfig>("BattleConfig");
+		GameObject holder = Troops.Holder(config.gameObject);
 		BattleManager battle = Make.Add<BattleManager>("BattleManager");
 		battle.matrix = Make.Obj("_Matrix", battle.gameObject).transform;
 		battle.uiRoot = root;
@@ -135,7 +136,6 @@ public static class Scenes
 		battle.panelRemove = Make.Obj("panelRemove", battle.gameObject).transform;
 		battle.panelRemove.gameObject.AddComponent<BoxCollider>();
 
-		BattleConfig config = Make.Add<BattleConfig>("BattleConfig");
 		config.itemList = new List<BattleItemTroop>();
 		foreach (Troops.Kind kind in Troops.KINDS) {
 			GameObject go = Make.Obj(kind.prefix, holder, "PriraRio-IconTroop");
@@ -155,7 +155,7 @@ public static class Scenes
 		tk2dButton buyTroop = Make.TkButton("ButtonBuyTroop", battle.gameObject);
 		buyTroop.gameObject.AddComponent<ButtonBuyTroopManager>();
 		battle.shop = Prefabs.WindowShop();
-		battle.shop.transform.parent = root.transform;
+		battle.shop.transform.SetParent(root.transform, false);
 		battle.shop.SetActive(false);
 		battle.popupDetail = Make.Obj("PopupBattleDetail", root);
 		battle.popupDetail.AddComponent<PopupBattleDetail>();
@@ -175,6 +175,7 @@ public static class Scenes
 		BoardManager board = Make.Add<BoardManager>("BoardManager", root);
 		board.avatarTroop = Avatar("avatarTroop", board.gameObject);
 		board.avatarEnemy = Avatar("avatarEnemy", board.gameObject);
+		board.avatarEnemy.IsEnemy = true;
 		board.popupInfo = Make.Obj("PopupBattleAccInformation", root);
 		board.popupInfo.AddComponent<PopupBattleAccInformation>();
 		board.popupInfo.SetActive(false);
@@ -215,7 +216,7 @@ public static class Scenes
 		rank.tabItem = new TabItem[2];
 		for (int i = 0; i < rank.tabItem.Length; i++) {
 			TabItem tab = Make.Add<TabItem>("tab" + (i + 1), rank.gameObject);
-			tab.grid = Make.Add<DGridManager>("grid", tab.gameObject);
+			tab.grid = Prefabs.Grid<DGridManager>("grid", tab.gameObject);
 			tab.rankItemPrefab = row;
 			rank.tabItem[i] = tab;
 		}

@@ -140,7 +140,8 @@ public static class Troops
 		bool enemy = tag == TAG_ENEMIES;
 		GameObject go = Make.Obj(name, holder, tag);
 		go.layer = LayerMask.NameToLayer(tag);
-		go.transform.localScale = new Vector3(BaseGameObject.BASE_SCALE, BaseGameObject.BASE_SCALE, 1);
+		// in the world's scale (a lane scales 0.01), so a unit is BASE_SCALE in its lane
+		go.transform.localScale = new Vector3(BaseGameObject.BASE_SCALE / 100f, BaseGameObject.BASE_SCALE / 100f, 1);
 		go.AddComponent<tk2dSprite>();
 		go.AddComponent<tk2dSpriteAnimator>();
 		go.AddComponent<BoxCollider2D>();
@@ -172,7 +173,7 @@ public static class Troops
 			upgrade.speed = 5;
 			upgrade.timeAttack = 5;
 			upgrade.timeDelay = 10;
-			upgrade.cost = new Cost(0, 100 * level);
+			upgrade.cost = new Cost(0, level == 3 ? 40 : 10 * level);
 			ai.troopUpgrades.Add(upgrade);
 		}
 		ai.bulletType = enemy ? BulletType.BulletEnemy : BulletType.BulletAlly;
@@ -182,8 +183,11 @@ public static class Troops
 		ai.rangeEnd = Make.Obj("rangeEnd", go).transform;
 		ai.shot = Make.Obj("shot", go).transform;
 		ai.shot.localPosition = new Vector3(enemy ? -0.6f : 0.6f, 0, 0);
+		ai.progressHp = Make.HpBar("progressHp", go);
+		ai.progressBarUpgrade = Make.ProgressBar("progressBarUpgrade", go);
 
 		GameObject bullet = Make.Obj(name + "_bullet", holder, "PriraRio-Bullets");
+		bullet.transform.localScale = new Vector3(0.4f, 0.4f, 1);
 		bullet.AddComponent<tk2dSprite>();
 		BoxCollider2D box = bullet.AddComponent<BoxCollider2D>();
 		box.isTrigger = true;
@@ -222,8 +226,10 @@ public static class Troops
 		Make.Add<tk2dTextMesh>("_TxtNumber", panel);
 		GameObject timer = Make.Obj("_Timer", go);
 		timer.AddComponent<tk2dClippedSprite>();
+		timer.AddComponent<Renderer>();
 
 		TroopIconHandler icon = go.AddComponent<TroopIconHandler>();
+		icon.progressBar = Make.ProgressBar("progressBar", go);
 		icon.troopAI = troop;
 		icon.levelUnlock = kind.levelUnlock;
 		icon.ageIconTroop = kind.age;

@@ -5,7 +5,7 @@ public class Loading : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // Starts loading HomeScene as soon as this scene starts.
+        // Starts the SDK; its callback loads HomeScene.
         RenbeDor.BF.Init(OnInitComplete);
 	}
 
