@@ -131,8 +131,8 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return Engine.keysNow.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Engine.keysNow.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButton(int button) { return Engine.keysNow.Contains(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return Engine.keysNow.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for PathologicalGames PoolManager (PoolManager.Pools, SpawnPool, PrefabPool): keeps clones and reuses the despawned ones.
 using System.Collections.Generic;
+using System.Linq;
 using PathologicalGames;
 using UnityEngine;
 
@@ -75,6 +76,8 @@ public sealed class SpawnPool : MonoBehaviour
 		} else {
 			inst = ((GameObject)Object.Instantiate(prefab.gameObject, pos, rot)).transform;
 			owners[inst] = pool;
+			// Clones are numbered per prefab: "bow_man(Clone)001", "bow_man(Clone)002", ...
+			inst.name += owners.Values.Count(p => p == pool).ToString("000");
 		}
 		inst.parent = transform;
 		inst.position = pos;
