@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using RenbeDor;
 using UnityEngine;
@@ -29,6 +30,8 @@ public class Issue8Tests : IDisposable
 		ConnectionManager.Instance.isReceivedUserInfo = false;
 		streamField.SetValue(ConnectionManager.Instance, null);
 		RenbeDorContext.listMI.Clear();
+		TutorialGameManager.isRun = false;
+		BattleFight.IsFightOnline = false;
 		Engine.Reset();
 	}
 
@@ -72,5 +75,110 @@ public class Issue8Tests : IDisposable
 		// A second login sends nothing again.
 		new SCUserInfo(UserInfo("US")).execute();
 		Assert.Equal(first, sent.Length);
+	}
+
+	// Level 1 in the host's MainGameScene, as the map opens it, up to the briefing.
+	static GameManager OpenLevel1()
+	{
+		Host.Setup();
+		GameSharePref.SaveCurrentLevel(1);
+		Application.LoadLevel("MainGameScene");
+		Host.RunFrames(6);
+		Assert.NotNull(PopupGameMode.GetInstance);
+		return GameManager.GetInstance;
+	}
+
+	// The briefing's play button, then frames until the level's timer runs.
+	static GameManager StartLevel1()
+	{
+		GameManager game = OpenLevel1();
+		Assert.True(Host.Tap("buttonPlay"));
+		for (int i = 0; i < 500 && game.gameTimer == 0; i++)
+			Engine.Step();
+		return game;
+	}
+
+	[Fact]
+	public void CampaignTimerCountsOnePerSecond()
+	{
+		GameManager game = StartLevel1();
+		int start = game.gameTimer;
+
+		Engine.Run(10);
+		int counted = game.gameTimer - start;
+		Assert.InRange(counted, 9, 11);
+	}
+
+	[Fact]
+	public void WinThatUnlocksATroopShowsTheNewTroopPopup()
+	{
+		// A new player plays level 1 (the max saved level); level 2 unlocks the small wall.
+		GameManager game = StartLevel1();
+		Assert.Equal(1, GameSharePref.GetMaxCurrentLevel());
+		for (int i = 0; i < 40 && Host.Find("_PopupFinish") == null; i++)
+			Engine.Run(5);
+		Assert.NotNull(Host.Find("_PopupFinish"));
+		Host.RunFrames(5);
+
+		// The tap on the finish popup.
+		Engine.PressKey(KeyCode.Mouse0);
+		Host.RunFrames(1);
+		Assert.Equal("MainGameScene", Application.loadedLevelName);
+		PopupShowNewTroop popup = UnityEngine.Object.FindObjectOfType<PopupShowNewTroop>();
+		Assert.NotNull(popup);
+		Assert.True(popup.gameObject.activeInHierarchy);
+		Assert.Equal("small_wall", ConfigGame.GetInstance.GetNewTroop().troopAI.prefix);
+	}
+
+	[Fact]
+	public void PriraRioTagsAreFoundInTheLevel()
+	{
+		GameManager game = OpenLevel1();
+
+		// Utils finds the lanes itself when its cache is empty.
+		Utils.spawns = null;
+		Assert.Equal("SpawnTroop00", Utils.GetSpawnByRow(0).name);
+		Utils.spawns = null;
+		Assert.Equal("SpawnTroop03", Utils.GetSpawnByName("SpawnTroop03").name);
+
+		// The danger area (a trigger over the enemy's side) counts the player's troops that reach it.
+		BoxCollider2D area = game.areaDanger.gameObject.AddComponent<BoxCollider2D>();
+		area.isTrigger = true;
+		area.size = new Vector2(game.levelData.mapWidth * Constants.TILE_WIDTH / 2, Constants.TILE_HEIGHT * 6);
+		Assert.True(Host.Tap("buttonPlay"));
+		bool danger = false;
+		for (int i = 0; i < 60 && !danger; i++) {
+			Engine.Run(1);
+			danger = game.areaDanger.IsDanger();
+		}
+		Assert.True(danger);
+	}
+
+	[Fact]
+	public void ArenaTileWithATroopTakesNoOther()
+	{
+		Host.Setup();
+		Application.LoadLevel("BattleScene");
+		Host.RunFrames(1);
+
+		// The server's arena answer: a club man on row 0, column 0; row 0, column 1 free; the last column locked.
+		string counts = string.Join(",", BattleConfig.GetInstance.itemList.Select(i => "{\"name\":\"" + i.troopAI.prefix + "\",\"count\":1,\"recruit_cost\":[50]}"));
+		string json = "{\"troop_data\":[" + counts + "],"
+			+ "\"elements\":[{\"row\":0,\"column\":0,\"age\":1,\"name\":\"club_man\"},{\"row\":0,\"column\":1,\"age\":1,\"name\":\"\"},{\"row\":0,\"column\":11,\"age\":4,\"name\":\"lock\"}],"
+			+ "\"stamina\":{\"attack_cost\":2,\"buy_cost\":10,\"max_stamina\":20,\"stamina_refresh\":60},"
+			+ "\"base_hp\":{\"current\":1000,\"max\":3000,\"added\":200,\"level\":0,\"cost\":[200]},"
+			+ "\"min_upgrade_age_time\":[{\"age\":1,\"max\":45,\"min\":15,\"current\":30,\"offset\":5,\"cost\":50}],"
+			+ "\"element_unlock_cost\":[{\"age\":1,\"values\":[100]}],"
+			+ "\"element_upgrade_cost\":[{\"age\":1,\"start\":100,\"added\":50}],"
+			+ "\"find_cost\":50,\"pass_tutorial\":1}";
+		ClientConnection.GetInstance.JoinArena(20, json, 0, 0);
+		Host.RunFrames(1);
+
+		BattleTroopDrag placed = UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>().Single();
+		Transform troop = placed.transform.parent;
+		Vector3 taken = new Vector3((float)Math.Round(troop.localPosition.x, 1), (float)Math.Round(troop.localPosition.y, 1), 0);
+		GameObject other = new GameObject("dragged");
+		Assert.True(BattleManager.GetInstance.CheckCanDropTroop(taken, other));
+		Assert.False(BattleManager.GetInstance.CheckCanDropTroop(taken + new Vector3(7, 0, 0), other));
 	}
 }
