@@ -16,6 +16,12 @@ public static class Host
 	public const float SECONDS_PER_COMMAND = 1f;
 
 	/// <summary>
+	/// When set (the console host sets it), frames keep pace with the clock, as in the player: the
+	/// game's connection thread waits in real time and only then queues the server's messages.
+	/// </summary>
+	public static bool RealTime;
+
+	/// <summary>
 	/// Sets the engine's hooks to the host's scene and prefab lists.
 	/// </summary>
 	public static void Setup()
@@ -46,6 +52,8 @@ public static class Host
 		for (int i = 0; i < frames; i++)
 		{
 			Engine.Step();
+			if (RealTime)
+				System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
 		}
 	}
 
@@ -184,6 +192,7 @@ public static class Host
 		TextWriter output = Console.Out;
 		Console.SetOut(Console.Error);
 
+		RealTime = true;
 		Start();
 		RunFrames(SECONDS_PER_COMMAND);
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
-using System.Threading;
 
 namespace GameServer
 {
@@ -95,18 +94,16 @@ namespace GameServer
 				me = store.Login(login);
 				Console.WriteLine("login " + login + " -> account " + me.Id);
 				Send(new PacketOut(SC_USER_INFO, 0).Utf((string)store.Setup["country"]));
-				// The client runs the newest received message first; a pause keeps user info ahead of the init information.
-				Thread.Sleep(250);
-				Send(UserBlock(Ext(SCE_INIT_INFO).Utf(""), me, true));
+				Send(UserBlock(Ext(SCE_INIT_INFO).Utf(""), me, true, me.Name));
 			}
 			else if (p.Tag == 2)
 				Send(new PacketOut(SC_PING_RSP, 0));
 		}
 
 		// id, name, fbId, gems, coins, online level, exp, [next and previous level exp,] morale, power
-		private PacketOut UserBlock(PacketOut o, Account a, bool levelExp)
+		private PacketOut UserBlock(PacketOut o, Account a, bool levelExp, string name)
 		{
-			o.Int(a.Id).Utf(a.Name).Utf("").Int(a.Gems).Int(a.Coins).Int(store.OnlineLevel(a)).Int(a.Exp);
+			o.Int(a.Id).Utf(name).Utf("").Int(a.Gems).Int(a.Coins).Int(store.OnlineLevel(a)).Int(a.Exp);
 			if (levelExp)
 				o.Int(store.NextLevelExp(a)).Int(store.PrevLevelExp(a));
 			return o.Int(a.Morale).Int(Store.Power(a));
@@ -279,8 +276,9 @@ namespace GameServer
 			offeredLostMorale = store.LostMorale(me, offered);
 			PacketOut o = Ext(SCE_FIND_MATCH).Int(offeredWinCoins).Int(offeredWinMorale).Int(offeredLostMorale)
 				.Int(Store.Num(battle["stamina"]?["attack_cost"])).Int(Store.Num(battle["find_cost"]));
-			UserBlock(o, me, false);
-			UserBlock(o, offered, false);
+			UserBlock(o, me, false, me.Name);
+			// The opponent's board shows a name even when that player has set none (as history and ranks do).
+			UserBlock(o, offered, false, Store.DisplayName(offered));
 			Send(o);
 		}
 

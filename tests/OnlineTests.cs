@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using RenbeDor;
+using UnityEngine;
+using Xunit;
+
+// The game server's stand-in (stubs/GameServer), started on a free loopback port for the online tests and killed after them.
+public class OnlineServer : IDisposable
+{
+	public readonly int Port;
+	public readonly string Folder;
+	private readonly Process process;
+
+	public OnlineServer()
+	{
+		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!File.Exists(Path.Combine(root.FullName, "stubs", "GameServer", "GameServer.csproj")))
+			root = root.Parent;
+		// Built beside the tests (Tests.csproj references it); the configuration of this test build first.
+		string bin = Path.Combine(root.FullName, "stubs", "GameServer", "bin");
+		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+		string dll = Path.Combine(bin, config, "net10.0", "GameServer.dll");
+		if (!File.Exists(dll))
+			dll = Directory.GetFiles(bin, "GameServer.dll", SearchOption.AllDirectories).OrderByDescending(File.GetLastWriteTimeUtc).First();
+
+		Folder = Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid().ToString("N"));
+		ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+		info.ArgumentList.Add(dll);
+		info.ArgumentList.Add("0");
+		info.ArgumentList.Add(Path.Combine(Folder, "server"));
+		process = Process.Start(info);
+		string first = process.StandardOutput.ReadLine();
+		Port = int.Parse(first.Substring(first.LastIndexOf(':') + 1));
+		// Keeps reading the server's log so that it never blocks on a full pipe.
+		new Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+	}
+
+	public void Dispose()
+	{
+		process.Kill(true);
+		process.WaitForExit(5000);
+		try { Directory.Delete(Folder, true); } catch (IOException) { }
+	}
+}
+
+// Issue 7: the online jobs from the home screen, the client's own code as the host joins it, against the server stand-in.
+public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
+{
+	static readonly FieldInfo streamField = typeof(ConnectionManager).GetField("stream", BindingFlags.NonPublic | BindingFlags.Instance);
+	static readonly FieldInfo portField = typeof(RenbeDorSettings).GetField("serverPort", BindingFlags.NonPublic | BindingFlags.Instance);
+
+	private readonly OnlineServer server;
+
+	public OnlineTests(OnlineServer server)
+	{
+		this.server = server;
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(server.Folder, "client"));
+		Directory.CreateDirectory(Path.Combine(server.Folder, "client"));
+	}
+
+	public void Dispose()
+	{
+		Quit();
+		// The connection and ping threads live on in the process: the ping thread stops, the
+		// connection thread is pointed at a closed port and its silence timer put off.
+		if (RenbeDorContext.pingT != null)
+			RenbeDorContext.pingT.Exit();
+		RenbeDorContext.pingT = null;
+		ConnectionManager.Instance.Start("127.0.0.1", 1);
+		ConnectionManager.Instance.lastPingReceivedTime = long.MaxValue / 2;
+	}
+
+	// Ends the client as a closed app would: its objects, its connection, its queued messages and the statics it started with.
+	static void Quit()
+	{
+		ConnectionManager connection = ConnectionManager.Instance;
+		connection.isOnline = false;
+		connection.isReceivedUserInfo = false;
+		Stream stream = (Stream)streamField.GetValue(connection);
+		if (stream != null)
+			stream.Close();
+		Engine.Reset();
+		Time.timeScale = 1f;
+		RenbeDorContext.listMI.Clear();
+		BattleUtils.userInfo = null;
+		BattleUtils.matchInfo = null;
+		BattleFight.IsFightOnline = false;
+		BattleFight.IsPlayHistory = false;
+		BattleHistoryFight.IsRevenge = false;
+	}
+
+	// Starts the client for an account (the login it sends), with no saved data, and waits for the init information.
+	void Launch(string login)
+	{
+		Quit();
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetString("username", login);
+		portField.SetValue(RenbeDorSettings.Instance, server.Port);
+		Host.Start();
+		Assert.True(Until(() => BattleUtils.userInfo != null && Application.loadedLevelName == "HomeScene"), "no login");
+	}
+
+	// Steps frames, giving the connection thread real time, until done or the time is up.
+	static bool Until(Func<bool> done, double seconds = 15, int sleep = 5)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done()) {
+			if (watch.Elapsed.TotalSeconds > seconds)
+				return false;
+			Engine.Step();
+			Thread.Sleep(sleep);
+		}
+		return true;
+	}
+
+	static void Scene(string name)
+	{
+		Assert.True(Until(() => Application.loadedLevelName == name), "no " + name);
+	}
+
+	static string Text(string name)
+	{
+		GameObject go = Host.Find(name);
+		return go.GetComponent<UILabel>() != null ? go.GetComponent<UILabel>().text : go.GetComponent<tk2dTextMesh>().text;
+	}
+
+	static void Tap(string name)
+	{
+		Assert.True(Host.Tap(name), "no " + name);
+		Engine.Step();
+	}
+
+	// From the home screen to the arena, with coins earned before (the client keeps them).
+	void Arena(string login)
+	{
+		Launch(login);
+		GameSharePref.SaveCurrentCoins(1000);
+		Tap("arenaButton");
+		Scene("BattleScene");
+		Assert.True(Until(() => Host.Find("1_2") != null), "no army grid");
+	}
+
+	[Fact]
+	public void LoginSetsPlayerFromInitInformation()
+	{
+		Launch("login");
+		// The new account of the server's data file.
+		Assert.True(BattleUtils.userInfo.userId > 0);
+		Assert.Equal(1000, BattleUtils.userInfo.coins);
+		Assert.Equal(20, BattleUtils.userInfo.gems);
+		Assert.Equal("", BattleUtils.userInfo.name);
+	}
+
+	[Fact]
+	public void ArenaBuysTroopAndUnlocksTileKeptByServer()
+	{
+		Arena("arena");
+		// The server's army: 3 club men, a locked tile at row 0, column 2.
+		Assert.Equal("3", Text("_TxtNumber"));
+		Assert.NotNull(Host.Find("0_2"));
+		Host.Send("club_man(Clone)_icon", "OnMouseDown", null);
+		Tap("ButtonBuyTroop");
+		Tap("btnBuy");
+		Tap("0_2");
+		Tap("btnBuy");
+		Assert.Equal("4", Text("_TxtNumber"));
+		Assert.Null(Host.Find("0_2"));
+		Assert.Equal("750", Text("txtCoin"));
+
+		// A new start with no saved data: the army comes from the server again.
+		Arena("arena");
+		Assert.Equal("4", Text("_TxtNumber"));
+		Assert.Null(Host.Find("0_2"));
+	}
+
+	[Fact]
+	public void FightAttackHistoryReplayAndRevenge()
+	{
+		Arena("fighter");
+		Tap("ButtonAuto");
+		Tap("ButtonFight");
+		Scene("BoardScene");
+		Assert.True(Until(() => BattleUtils.matchInfo != null), "no opponent");
+		AvatarGame enemy = GameObject.Find("avatarEnemy").GetComponent<AvatarGame>();
+		Assert.NotEqual("", enemy.txtUserName.text);
+		Assert.Equal(BattleUtils.enemyInfo.name, enemy.txtUserName.text);
+		Assert.True(BattleUtils.matchInfo.winCoins > 0);
+		Assert.Equal(BattleUtils.matchInfo.winCoins.ToString(), Text("txtWinCoin"));
+		string opponent = enemy.txtUserName.text;
+
+		// Attack: the online fight runs at the game's top speed to its end, then a tap goes back to the arena.
+		Host.Send("BoardManager", "OnClickAttack", null);
+		Scene("MainGameScene");
+		Assert.True(Until(() => Host.Find("_ButtonSpeed") != null));
+		Tap("_ButtonSpeed");
+		Tap("_ButtonSpeed");
+		Assert.True(Until(() => GameManager.GetInstance.popupWin.activeSelf || GameManager.GetInstance.popupLose.activeSelf, 40, 0), "fight did not end");
+		bool won = GameManager.GetInstance.popupWin.activeSelf;
+		if (won)
+			Assert.True(Until(() => { Engine.PressKey(KeyCode.Mouse0); return Application.loadedLevelName == "BattleScene"; }), "no way back");
+		else
+			Application.LoadLevel("BattleScene");
+		Scene("BattleScene");
+
+		// History lists the fight that the client sent; replay and revenge start.
+		Assert.True(Until(() => Host.Find("ButtonHistory") != null && Host.Find("1_2") != null));
+		Tap("ButtonHistory");
+		Scene("HistoryScene");
+		Assert.True(Until(() => Host.Find("itemHistory(Clone)") != null), "no history");
+		BattleItemHistory row = Host.Find("itemHistory(Clone)").GetComponent<BattleItemHistory>();
+		Assert.Equal(opponent, row.historyItem.oppName);
+		Assert.Equal(won ? 1 : 0, row.historyItem.isWin);
+		row.OnClickReplay();
+		Scene("MainGameScene");
+		Assert.True(BattleFight.IsPlayHistory);
+
+		Assert.True(Until(() => Host.Find("ButtonHome(Clone)") != null), "no replay");
+		Tap("ButtonHome(Clone)");
+		Scene("BattleScene");
+		Assert.True(Until(() => Host.Find("1_2") != null));
+		Tap("ButtonHistory");
+		Scene("HistoryScene");
+		Assert.True(Until(() => Host.Find("itemHistory(Clone)") != null), "no history");
+		Host.Find("itemHistory(Clone)").GetComponent<BattleItemHistory>().OnClickRevenge();
+		Scene("MainGameScene");
+		Assert.True(BattleHistoryFight.IsRevenge);
+		Assert.Equal(opponent, BattleUtils.enemyInfo.name);
+	}
+
+	[Fact]
+	public void ProfileShowsAccountAndKeepsName()
+	{
+		Arena("profile");
+		Tap("ButtonAvatar");
+		PopupBattleAccInformation popup = null;
+		Assert.True(Until(() => (popup = PopupBattleAccInformation.GetInstance) != null && popup.gameObject.activeInHierarchy), "no profile");
+		Assert.Equal("100", popup.txtMorale.text);
+		Assert.Equal("1", popup.txtLevel.text);
+		Assert.Equal("0/0", popup.txtAttack.text);
+		Assert.Equal("US", popup.txtLocation.text);
+
+		// No name yet: the text box (immediate-mode GUI, no input in the stand-in) gets one as its Send button would.
+		Engine.Step();
+		Tap("buttonInputName");
+		Assert.True(TextInput.Instance.IsShowing());
+		object callback = typeof(TextInput).GetField("callback", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TextInput.Instance);
+		((Action<string>)callback)("Tester");
+		Until(() => false, 1);
+
+		Arena("profile");
+		Assert.Equal("Tester", BattleUtils.userInfo.name);
+		Tap("ButtonAvatar");
+		Assert.True(Until(() => PopupBattleAccInformation.GetInstance != null && PopupBattleAccInformation.GetInstance.gameObject.activeInHierarchy), "no profile");
+		Assert.Equal("Tester", PopupBattleAccInformation.GetInstance.txtUserName.text);
+		Assert.False(PopupBattleAccInformation.GetInstance.buttonInputName.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void RanksOpenWithStoredAccountsInOrder()
+	{
+		Launch("ranker");
+		Tap("rankButton");
+		Scene("RankScene");
+		TabItem coins = GameObject.Find("RankManager").GetComponent<RankManager>().tabItem[0];
+		Assert.True(Until(() => coins.grid.GetComponentsInChildren<DRankItem>().Length > 0), "no ranks");
+		DRankItem[] rows = coins.grid.GetComponentsInChildren<DRankItem>();
+		int[] figures = rows.Select(r => int.Parse(r.userCoin.text)).ToArray();
+		Assert.Equal(figures.OrderByDescending(c => c), figures);
+		Assert.Contains(rows, r => r.userName.text == "Player " + BattleUtils.userInfo.userId);
+		Assert.Equal("Player " + BattleUtils.userInfo.userId, coins.myName.text);
+	}
+}
