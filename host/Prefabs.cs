@@ -129,9 +129,7 @@ public static class Prefabs
 	/// </summary>
 	public static GameObject ButtonHome()
 	{
-		GameObject go = Make.Obj("ButtonHome");
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<tk2dButton>();
+		GameObject go = Make.TkButton("ButtonHome", null).gameObject;
 		go.AddComponent<ButtonBackHome>();
 		return go;
 	}

@@ -108,18 +108,14 @@ public static class Scenes
 
 		battle.rectangle = Make.Add<ElementCheck>("rectangle", holder);
 		battle.rectangle.gameObject.AddComponent<BoxCollider>();
-		GameObject rectangleLock = Make.Obj("rectangleLock", holder);
+		GameObject rectangleLock = Make.TkButton("rectangleLock", holder).gameObject;
 		rectangleLock.AddComponent<tk2dSprite>();
-		rectangleLock.AddComponent<BoxCollider>();
-		rectangleLock.AddComponent<tk2dButton>();
 		rectangleLock.AddComponent<BattleElementBuy>();
 		battle.rectangleLock = rectangleLock;
 		battle.rectAge = Make.Add<Rectangle>("rectAge", holder);
 		battle.rectAge.gameObject.AddComponent<tk2dTextMesh>();
-		GameObject upgradePlace = Make.Obj("buttonUpgradePlace", holder);
+		GameObject upgradePlace = Make.TkButton("buttonUpgradePlace", holder).gameObject;
 		upgradePlace.AddComponent<tk2dSprite>();
-		upgradePlace.AddComponent<BoxCollider>();
-		upgradePlace.AddComponent<tk2dButton>();
 		battle.buttonUpgradePlace = upgradePlace.AddComponent<BattleUpgradePlace>();
 
 		battle.btnNext = Make.TkButton("ButtonNext", battle.gameObject);
