@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -50,11 +51,14 @@ public static class Host
 	{
 		int frames = (int)Math.Ceiling(seconds / Engine.FrameTime);
 		for (int i = 0; i < frames; i++)
-		{
-			Engine.Step();
-			if (RealTime)
-				System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
-		}
+			RunFrame();
+	}
+
+	static void RunFrame()
+	{
+		Engine.Step();
+		if (RealTime)
+			System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
 	}
 
 	/// <summary>
@@ -66,7 +70,26 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Taps the object as a touch would: its tk2dButton, else its NGUI UIButton, else OnClick.
+	/// Frames run while a drag moves the pointer from its start to its end.
+	/// </summary>
+	public const int DRAG_FRAMES = 10;
+
+	/// <summary>
+	/// Where the object shows on screen, through the main camera (the screen's centre without one).
+	/// </summary>
+	public static Vector3 ScreenPoint(GameObject go)
+	{
+		Camera camera = Camera.main;
+		if (camera == null)
+			return new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		Vector3 point = camera.WorldToScreenPoint(go.transform.position);
+		point.z = 0;
+		return point;
+	}
+
+	/// <summary>
+	/// Taps the object as a touch would: the pointer is pressed and released at its screen point
+	/// (OnMouseDown, OnMouseUp), and its tk2dButton fires, else its NGUI UIButton, else OnClick.
 	/// </summary>
 	public static bool Tap(string name)
 	{
@@ -74,8 +97,8 @@ public static class Host
 		if (go == null)
 			return false;
 
-		// A touch is also the left mouse button for Input.
-		Engine.PressKey(KeyCode.Mouse0);
+		Engine.PointerDown(go, ScreenPoint(go));
+		Engine.PointerUp();
 		tk2dButton tkButton = go.GetComponent<tk2dButton>();
 		UIButton uiButton = go.GetComponent<UIButton>();
 		if (tkButton != null)
@@ -85,6 +108,31 @@ public static class Host
 		else
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
+	}
+
+	/// <summary>
+	/// Presses the pointer on the object at its screen point, moves it over DRAG_FRAMES frames to
+	/// the screen point of the target (found once the press has been handled, as targets may show
+	/// only during a drag) and releases it there, or where it was pressed when there is no target.
+	/// </summary>
+	public static bool Drag(string name, string target)
+	{
+		GameObject go = Find(name);
+		if (go == null)
+			return false;
+
+		Vector3 start = ScreenPoint(go);
+		Engine.PointerDown(go, start);
+		RunFrame();
+		GameObject to = Find(target);
+		Vector3 end = to == null ? start : ScreenPoint(to);
+		for (int i = 1; i <= DRAG_FRAMES; i++)
+		{
+			Engine.PointerPosition = Vector3.Lerp(start, end, i / (float)DRAG_FRAMES);
+			RunFrame();
+		}
+		Engine.PointerUp();
+		return to != null;
 	}
 
 	/// <summary>
@@ -137,7 +185,9 @@ public static class Host
 	/// </summary>
 	public static bool Execute(string line, TextWriter output)
 	{
-		string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		// Words are split at spaces; a name with spaces is given in quotes.
+		string[] words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Cast<Match>()
+			.Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToArray();
 		if (words.Length == 0)
 			return true;
 
@@ -156,6 +206,21 @@ public static class Host
 			{
 				if (!Send(words[1], words[2], words.Length >= 4 ? string.Join(" ", words.Skip(3)) : null))
 					output.WriteLine("no active object " + words[1]);
+			}
+			else if (command == "drag" && words.Length >= 3)
+			{
+				if (Find(words[1]) == null)
+					output.WriteLine("no active object " + words[1]);
+				else if (!Drag(words[1], words[2]))
+					output.WriteLine("no active object " + words[2]);
+			}
+			else if (command == "type" && words.Length >= 2)
+			{
+				Engine.TypeText(string.Join(" ", words.Skip(1)));
+			}
+			else if (command == "gui" && words.Length >= 2)
+			{
+				Engine.PressGuiButton(string.Join(" ", words.Skip(1)));
 			}
 			else if (command == "key" && words.Length >= 2 && words[1].ToLowerInvariant() == "escape")
 			{

@@ -48,11 +48,13 @@ public static class Make
 	}
 
 	/// <summary>
-	/// The scene's main camera (Camera.main).
+	/// The scene's main camera (Camera.main): the screen's 640 pixels at 100 pixels a unit.
 	/// </summary>
 	public static Camera MainCamera()
 	{
-		return Add<Camera>("Main Camera", null, "MainCamera");
+		Camera camera = Add<Camera>("Main Camera", null, "MainCamera");
+		camera.orthographicSize = 3.2f;
+		return camera;
 	}
 
 	/// <summary>

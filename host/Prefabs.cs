@@ -235,6 +235,8 @@ public static class Prefabs
 		GameObject matrix = Make.Obj("_Matrix", map);
 		matrix.transform.localScale = new Vector3(0.01f, 0.01f, 1);
 		game.matrix = matrix.transform;
+		// spells and dragged troops are placed in the matrix's units
+		game.parentAnchor = matrix;
 		for (int row = 0; row < 5; row++) {
 			float y = Constants.TILE_HEIGHT * (row - 3) + Constants.TILE_HEIGHT / 2;
 			GameObject lane = Make.Obj("SpawnTroop0" + row, matrix, "PriraRio-Spawner-Troops");
@@ -244,11 +246,18 @@ public static class Prefabs
 		}
 		game.castleTroop = Castle("CastleTroop", CastleType.Castle_Troop, "PriraRio-CastleTroop", Troops.TAG_TROOPS, matrix);
 		game.castleEnemy = Castle("CastleEnemy", CastleType.Castle_Enemy, "PriraRio-CastleEnemy", Troops.TAG_ENEMIES, matrix);
+		// the danger area: a trigger over the enemy's half of a 12-tile map, where GameManager moves it
 		game.areaDanger = Make.Add<AreaDangerHandler>("areaDanger", matrix);
+		BoxCollider2D danger = game.areaDanger.gameObject.AddComponent<BoxCollider2D>();
+		danger.isTrigger = true;
+		danger.size = new Vector2(Constants.TILE_WIDTH * 6, Constants.TILE_HEIGHT * 6);
 		game.spawnMain = Make.Add<Spawner>("_Spawner", root);
 
 		// battle bar and HUD
+		// the bar along the screen's bottom, in pixels (ScreenResolutionManager lays out its items)
 		GameObject hud = Make.Obj("_HUD", root);
+		hud.transform.localPosition = new Vector3(0, -2.8f, 0);
+		hud.transform.localScale = new Vector3(0.01f, 0.01f, 1);
 		for (int i = 1; i <= 10; i++) {
 			Make.Obj("_Item" + i.ToString("00"), hud, "PriraRio-Troop-Items");
 		}
@@ -409,7 +418,7 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// A spell button with the spell prefab it casts.
+	/// A spell button with the spell prefab it casts and its cooldown of 10 s.
 	/// </summary>
 	static void Magic(string name, MagicType type, GameObject parent, GameObject holder)
 	{
@@ -417,6 +426,7 @@ public static class Prefabs
 		go.AddComponent<BoxCollider>();
 		Make.Obj("_Timer", go);
 		MagicEffectHandler handler = go.AddComponent<MagicEffectHandler>();
+		handler.time = 10;
 		handler.progressBar = Make.ProgressBar("progressBar", go);
 		handler.magic = Make.Add<Magic>(name + "_magic", holder);
 		handler.magic.magicType = type;

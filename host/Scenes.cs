@@ -128,9 +128,15 @@ public static class Scenes
 		battle.btnBuyTimerAge = Make.TkButton("ButtonBuyTimerAge", battle.gameObject);
 		battle.btnBack = Make.TkButton("ButtonBack", battle.gameObject);
 		battle.btnShop = Make.TkButton("ButtonShop", battle.gameObject);
+		// the troop bar along the screen's bottom; the trash panel waits below the screen and
+		// takes the bar's place during a drag
 		battle.panelItem = Make.Obj("panelItem", battle.gameObject).transform;
-		battle.panelRemove = Make.Obj("panelRemove", battle.gameObject).transform;
-		battle.panelRemove.gameObject.AddComponent<BoxCollider>();
+		battle.panelItem.localPosition = new Vector3(0, -2.6f, 0);
+		battle.mainPanel = Make.Obj("mainPanel", battle.panelItem.gameObject).transform;
+		battle.mainPanel.localPosition = new Vector3(-3, 0, 0);
+		battle.panelRemove = Make.Obj("panelRemove", battle.gameObject, "PriraRio-PanelBattle").transform;
+		battle.panelRemove.localPosition = new Vector3(0, -4.5f, 0);
+		battle.panelRemove.gameObject.AddComponent<BoxCollider>().size = new Vector3(8, 1, 1);
 
 		config.itemList = new List<BattleItemTroop>();
 		foreach (Troops.Kind kind in Troops.KINDS) {

@@ -161,6 +161,8 @@ public static class Troops
 		ai.timeAttack = power.attack_time;
 		ai.timeDelay = power.cooldown;
 		ai.type = kind.type;
+		// TroopManager counts a troop's stock under its group, kept when the age changes
+		ai.troopAgeType = (TroopAgeType)kind.group;
 		ai.timeUpgrade = 5;
 		ai.rangeAffect = 1;
 		ai.cost = new Cost(kind.food, kind.gold);

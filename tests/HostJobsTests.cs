@@ -79,9 +79,21 @@ public class HostJobsTests : IDisposable
 			Assert.Contains("  " + button + Environment.NewLine, shown);
 	}
 
-	// Level 1 from home: map, level file, briefing, start, then the battle to its popup.
+	// Steps frames until done, or false when that many seconds of frames have passed.
+	static bool Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i * Engine.FrameTime < seconds; i++) {
+			if (done())
+				return true;
+			Engine.Step();
+		}
+		return done();
+	}
+
+	// Level 1 from home: map, level file, briefing, then the tutorial, which waits for the player's
+	// own drag of a troop icon onto a lane; the troops deployed win the level, which unlocks a troop.
 	[Fact]
-	public void PlayOpensLevel1WhoseBattleEndsInAPopup()
+	public void Level1TutorialTakesTheDraggedTroopAndTheDeployedTroopsWin()
 	{
 		StartAtHome();
 
@@ -101,14 +113,101 @@ public class HostJobsTests : IDisposable
 		Assert.Contains("des01: Finish within 05:00", briefing);
 		Assert.Contains("des02: Kill 3 enemies", briefing);
 
-		Run("tap buttonPlay", "wait 12");
-		Assert.True(game.gameTimer > 0);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<TroopAI>(), t => t.gameObject.activeInHierarchy && t.nickName == "e_01");
+		Run("tap buttonPlay");
+		Assert.True(Until(() => Host.Find("handDrag") != null, 40), "no drag step");
+		Run("drag bow_man(Clone)001 SpawnTroop00");
+		Assert.Null(Host.Find("handDrag"));
+		Transform lane = Host.Find("SpawnTroop00").transform;
+		Assert.Contains(lane.GetComponentsInChildren<TroopAI>(), t => t.prefix == "bow_man" && t.tag == "PriraRio-Troops");
+		Assert.Equal("2", Host.Find("bow_man(Clone)001").GetComponent<TroopIconHandler>().numberTxt.text);
 
-		// The battle runs on (at most 200 s of game time) until the finish or lose popup shows.
-		for (int i = 0; i < 40 && Host.Find("_PopupFinish") == null && Host.Find("_PopupLose") == null; i++)
-			Engine.Run(5);
-		Assert.True(Host.Find("_PopupFinish") != null || Host.Find("_PopupLose") != null, Run("show"));
+		Run("drag club_man(Clone)001 SpawnTroop01", "drag club_man(Clone)001 SpawnTroop02", "drag club_man(Clone)001 SpawnTroop03",
+			"drag bow_man(Clone)001 SpawnTroop04", "drag bow_man(Clone)001 SpawnTroop02", "wait 3", "tap _ButtonAge", "wait 8");
+		Assert.False(TutorialGameManager.isRun);
+		Assert.Contains("txtDescription: " + Language.MAIN_TUTORIAL_04, Run("show"));
+
+		Assert.True(Until(() => Host.Find("_PopupFinish") != null || Host.Find("_PopupLose") != null, 200), Run("show"));
+		Assert.NotNull(Host.Find("_PopupFinish"));
+
+		// The tap on the finish popup, once it asks for one, shows the troop that level 2 unlocks.
+		Assert.True(Until(() => Host.Find("txtInfoTouch") != null, 10));
+		Run("tap _PopupFinish");
+		Assert.Equal("MainGameScene", Application.loadedLevelName);
+		Assert.NotNull(Host.Find("_PopupShowNewTroop"));
+		Assert.Equal("small_wall", ConfigGame.GetInstance.GetNewTroop().troopAI.prefix);
+	}
+
+	// Level n from home, through the map and the briefing, up to the running battle.
+	static GameManager StartLevel(int level)
+	{
+		GameSharePref.SaveMaxCurrentLevel(level);
+		StartAtHome();
+		Run("tap playButton", "wait 1", "tap level" + level, "wait 6", "tap buttonPlay");
+		Assert.True(Until(() => GameManager.GetInstance.gameTimer > 0, 10));
+		return GameManager.GetInstance;
+	}
+
+	// A tap on a troop icon opens the buy panel, whose + buys with gold and food; a tap on a mine
+	// slot then its button builds the mine; with too little gold the + buys nothing.
+	[Fact]
+	public void BuyPanelAndMineSpendGoldAndTheBuyIsRefusedWithoutIt()
+	{
+		GameManager game = StartLevel(2);
+		TroopIconHandler bow = Host.Find("bow_man(Clone)001").GetComponent<TroopIconHandler>();
+
+		Run("tap bow_man(Clone)001", "tap _ButtonAdd", "tap _ButtonAdd");
+		Assert.Equal(2, bow.numberBuyTroop);
+		Assert.Equal(60, game.goldMine);
+		Assert.Equal(80, game.foodMine);
+
+		Run("tap nav_gold(Clone)", "tap _ButtonBuildAndUpgrade");
+		Assert.NotNull(Host.Find("nav_gold_mine(Clone)001"));
+		Assert.Equal(10, game.goldMine);
+
+		int queued = bow.numberBuyTroop;
+		float gold = game.goldMine;
+		Run("tap _ButtonAdd");
+		Assert.True(bow.numberBuyTroop <= queued);
+		Assert.True(game.goldMine >= gold);
+	}
+
+	// A troop dragged from its icon onto a lane walks that lane; the troops deployed decide the
+	// level, which ends in the finish or the lose popup.
+	[Fact]
+	public void DraggedTroopWalksItsLaneAndTheLevelEnds()
+	{
+		StartLevel(2);
+
+		Run("drag club_man(Clone)001 SpawnTroop02");
+		Assert.Equal("3", Host.Find("club_man(Clone)001").GetComponent<TroopIconHandler>().numberTxt.text);
+		TroopAI troop = Host.Find("SpawnTroop02").GetComponentsInChildren<TroopAI>().Single();
+		float x = troop.transform.localPosition.x;
+		Run("wait 2");
+		Assert.True(troop.transform.localPosition.x > x);
+
+		for (int i = 0; i < 3; i++)
+			Run("drag club_man(Clone)001 SpawnTroop0" + (i < 2 ? i : 3), "drag bow_man(Clone)001 SpawnTroop0" + (i + 2));
+		Assert.True(Until(() => Host.Find("_PopupFinish") != null || Host.Find("_PopupLose") != null, 200), Run("show"));
+	}
+
+	// A spell dragged onto the battlefield is cast, paid with coins when there is no stock, and
+	// cools down before it can be cast again; a drag of the map scrolls it.
+	[Fact]
+	public void SpellDraggedOntoTheFieldIsCastAndCoolsDownAndTheMapScrolls()
+	{
+		GameSharePref.SaveCurrentCoins(2500);
+		GameManager game = StartLevel(2);
+
+		// The gold mine's slot lies on the field between the castles.
+		Run("drag _MagicFire nav_gold(Clone)");
+		Assert.Equal(1500, GameSharePref.GetCurrentCoins());
+		Run("drag _MagicFire nav_gold(Clone)");
+		Assert.Equal(1500, GameSharePref.GetCurrentCoins());
+		Run("wait 10", "drag _MagicFire nav_gold(Clone)");
+		Assert.Equal(500, GameSharePref.GetCurrentCoins());
+
+		Run("drag _Map _Item01", "wait 1");
+		Assert.True(game.mapHandler.transform.position.x < -1);
 	}
 
 	[Fact]

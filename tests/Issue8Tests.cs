@@ -110,27 +110,6 @@ public class Issue8Tests : IDisposable
 	}
 
 	[Fact]
-	public void WinThatUnlocksATroopShowsTheNewTroopPopup()
-	{
-		// A new player plays level 1 (the max saved level); level 2 unlocks the small wall.
-		GameManager game = StartLevel1();
-		Assert.Equal(1, GameSharePref.GetMaxCurrentLevel());
-		for (int i = 0; i < 40 && Host.Find("_PopupFinish") == null; i++)
-			Engine.Run(5);
-		Assert.NotNull(Host.Find("_PopupFinish"));
-		Host.RunFrames(5);
-
-		// The tap on the finish popup.
-		Engine.PressKey(KeyCode.Mouse0);
-		Host.RunFrames(1);
-		Assert.Equal("MainGameScene", Application.loadedLevelName);
-		PopupShowNewTroop popup = UnityEngine.Object.FindObjectOfType<PopupShowNewTroop>();
-		Assert.NotNull(popup);
-		Assert.True(popup.gameObject.activeInHierarchy);
-		Assert.Equal("small_wall", ConfigGame.GetInstance.GetNewTroop().troopAI.prefix);
-	}
-
-	[Fact]
 	public void PriraRioTagsAreFoundInTheLevel()
 	{
 		GameManager game = OpenLevel1();
@@ -141,11 +120,11 @@ public class Issue8Tests : IDisposable
 		Utils.spawns = null;
 		Assert.Equal("SpawnTroop03", Utils.GetSpawnByName("SpawnTroop03").name);
 
-		// The danger area (a trigger over the enemy's side) counts the player's troops that reach it.
-		BoxCollider2D area = game.areaDanger.gameObject.AddComponent<BoxCollider2D>();
-		area.isTrigger = true;
-		area.size = new Vector2(game.levelData.mapWidth * Constants.TILE_WIDTH / 2, Constants.TILE_HEIGHT * 6);
+		// The danger area counts the player's troops that reach the enemy's side.
 		Assert.True(Host.Tap("buttonPlay"));
+		Host.RunFrames(5);
+		for (int lane = 0; lane < 3; lane++)
+			Assert.True(Host.Drag("club_man(Clone)001", "SpawnTroop0" + lane));
 		bool danger = false;
 		for (int i = 0; i < 60 && !danger; i++) {
 			Engine.Run(1);

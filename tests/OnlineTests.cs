@@ -163,7 +163,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		// The server's army: 3 club men, a locked tile at row 0, column 2.
 		Assert.Equal("3", Text("_TxtNumber"));
 		Assert.NotNull(Host.Find("0_2"));
-		Host.Send("club_man(Clone)_icon", "OnMouseDown", null);
+		Tap("club_man(Clone)_icon");
 		Tap("ButtonBuyTroop");
 		Tap("btnBuy");
 		Tap("0_2");
@@ -176,6 +176,30 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Arena("arena");
 		Assert.Equal("4", Text("_TxtNumber"));
 		Assert.Null(Host.Find("0_2"));
+	}
+
+	// A troop dragged from the bar onto a free tile of its age is placed, and the server keeps it;
+	// dragged onto the trash panel it goes back to the bar.
+	[Fact]
+	public void ArenaDragPlacesTroopKeptByServerAndTrashTakesItOff()
+	{
+		Arena("dragger");
+		Assert.Equal("3", Text("_TxtNumber"));
+		Assert.True(Host.Drag("club_man(Clone)_icon", "1_0"));
+		Engine.Step();
+		Assert.Equal("2", Text("_TxtNumber"));
+		BattleTroopDrag placed = UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>().Single();
+		Assert.Equal(new[] { 1, 0 }, new[] { placed.battlePos.row, placed.battlePos.col });
+		Tap("ButtonBack");
+		Scene("HomeScene");
+
+		Arena("dragger");
+		placed = UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>().Single();
+		Assert.Equal(new[] { 1, 0 }, new[] { placed.battlePos.row, placed.battlePos.col });
+		Assert.True(Host.Drag("troop_drag", "panelRemove"));
+		Until(() => false, 1);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>());
+		Assert.Equal("3", Text("_TxtNumber"));
 	}
 
 	[Fact]
@@ -202,7 +226,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Assert.True(Until(() => GameManager.GetInstance.popupWin.activeSelf || GameManager.GetInstance.popupLose.activeSelf, 40, 0), "fight did not end");
 		bool won = GameManager.GetInstance.popupWin.activeSelf;
 		if (won)
-			Assert.True(Until(() => { Engine.PressKey(KeyCode.Mouse0); return Application.loadedLevelName == "BattleScene"; }), "no way back");
+			Assert.True(Until(() => { Host.Tap("_PopupFinish"); return Application.loadedLevelName == "BattleScene"; }), "no way back");
 		else
 			Application.LoadLevel("BattleScene");
 		Scene("BattleScene");
@@ -244,12 +268,13 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Assert.Equal("0/0", popup.txtAttack.text);
 		Assert.Equal("US", popup.txtLocation.text);
 
-		// No name yet: the text box (immediate-mode GUI, no input in the stand-in) gets one as its Send button would.
+		// No name yet: the text box takes one typed and sent.
 		Engine.Step();
 		Tap("buttonInputName");
 		Assert.True(TextInput.Instance.IsShowing());
-		object callback = typeof(TextInput).GetField("callback", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TextInput.Instance);
-		((Action<string>)callback)("Tester");
+		Host.Execute("type Tester", TextWriter.Null);
+		Host.Execute("gui Send", TextWriter.Null);
+		Assert.False(TextInput.Instance.IsShowing());
 		Until(() => false, 1);
 
 		Arena("profile");

@@ -20,6 +20,13 @@ namespace UnityEngine
 		internal static readonly List<Component> comps = new List<Component>();
 		internal static HashSet<KeyCode> keysNow = new HashSet<KeyCode>();
 		static HashSet<KeyCode> keysPending = new HashSet<KeyCode>();
+		/// <summary>The pointer (the mouse, or one touch) in screen pixels: Input.mousePosition.</summary>
+		public static Vector3 PointerPosition;
+		static GameObject pressed;
+		static bool pressPending, releasePending;
+		internal static bool pointerHeld, pointerDown, pointerUp;
+		static string guiPending;
+		internal static string guiPressed, typedText;
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Timer> invokes = new List<Timer>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
@@ -60,9 +67,14 @@ namespace UnityEngine
 				ResumeCoroutines(true);
 			}
 			StartPending();
+			SendMouseEvents();
 			CallOnLive("Update");
 			ResumeCoroutines(false);
 			CallOnLive("LateUpdate");
+			guiPressed = guiPending;
+			guiPending = null;
+			CallOnLive("OnGUI");
+			guiPressed = null;
 			RunInvokes();
 			for (int i = timedDestroy.Count - 1; i >= 0; i--)
 			{
@@ -110,6 +122,56 @@ namespace UnityEngine
 			keysPending.Add(key);
 		}
 
+		/// <summary>Presses the pointer at that screen point on the object: OnMouseDown next frame, then OnMouseDrag each frame while held.</summary>
+		public static void PointerDown(GameObject target, Vector3 position)
+		{
+			pressed = target;
+			PointerPosition = position;
+			pressPending = true;
+		}
+
+		/// <summary>Releases the pointer where it is: OnMouseUp to the pressed object next frame.</summary>
+		public static void PointerUp()
+		{
+			releasePending = true;
+		}
+
+		/// <summary>The OnGUI button of that label (a text, or a texture's name) answers true in the next frame's OnGUI.</summary>
+		public static void PressGuiButton(string label)
+		{
+			guiPending = label;
+		}
+
+		/// <summary>The next OnGUI text field returns that text.</summary>
+		public static void TypeText(string text)
+		{
+			typedText = text;
+		}
+
+		/// <summary>As Unity does before Update: OnMouseDown in the frame of the press, OnMouseDrag while held, OnMouseUp after the release.</summary>
+		static void SendMouseEvents()
+		{
+			pointerDown = pressPending;
+			pointerUp = releasePending && !pressPending && pointerHeld;
+			pressPending = false;
+			if (pointerDown)
+			{
+				pointerHeld = true;
+				SendMessage(pressed, "OnMouseDown", null, false, SendMessageOptions.DontRequireReceiver);
+			}
+			else if (pointerUp)
+			{
+				releasePending = false;
+				pointerHeld = false;
+				SendMessage(pressed, "OnMouseUp", null, false, SendMessageOptions.DontRequireReceiver);
+				pressed = null;
+			}
+			else if (pointerHeld)
+			{
+				SendMessage(pressed, "OnMouseDrag", null, false, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
 		/// <summary>Destroys every object (kept ones too), clears the assets cache, time, timers and keys; keeps the hooks.</summary>
 		public static void Reset()
 		{
@@ -137,6 +199,10 @@ namespace UnityEngine
 			Time.Reset();
 			keysNow.Clear();
 			keysPending.Clear();
+			pressed = null;
+			pressPending = releasePending = pointerHeld = pointerDown = pointerUp = false;
+			PointerPosition = Vector3.zero;
+			guiPending = guiPressed = typedText = null;
 			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
 		}

@@ -147,7 +147,7 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Immediate-mode GUI without drawing: buttons are never pressed, text fields keep their text.</summary>
+	/// <summary>Immediate-mode GUI without drawing: a button answers true when the host presses its label (Engine.PressGuiButton); a text field returns the text the host typed (Engine.TypeText), else its own.</summary>
 	public static class GUI
 	{
 		public static int depth { get; set; }
@@ -155,11 +155,24 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 
 		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, Texture image) { return false; }
+		public static bool Button(Rect position, string text) { return Pressed(text); }
+		public static bool Button(Rect position, Texture image) { return image != null && Pressed(image.name); }
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void Label(Rect position, string text) { }
-		public static string TextField(Rect position, string text) { return text; }
+		public static string TextField(Rect position, string text)
+		{
+			string typed = Engine.typedText;
+			Engine.typedText = null;
+			return typed ?? text;
+		}
+
+		static bool Pressed(string label)
+		{
+			if (Engine.guiPressed == null || Engine.guiPressed != label)
+				return false;
+			Engine.guiPressed = null;
+			return true;
+		}
 	}
 
 	public static class GUILayout

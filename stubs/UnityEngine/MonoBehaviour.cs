@@ -119,10 +119,10 @@ namespace UnityEngine
 		Mouse2 = 325
 	}
 
-	/// <summary>No device input: only keys pressed through Engine.PressKey, down during the next frame.</summary>
+	/// <summary>Keys pressed through Engine.PressKey, down during the next frame; the pointer that Engine.PointerDown/PointerUp press and release (button 0).</summary>
 	public static class Input
 	{
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get { return Engine.PointerPosition; } }
 		public static int touchCount { get { return 0; } }
 		public static bool anyKeyDown { get { return Engine.keysNow.Count > 0; } }
 		public static bool anyKey { get { return Engine.keysNow.Count > 0; } }
@@ -131,8 +131,8 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return Engine.keysNow.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Engine.keysNow.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return Engine.keysNow.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return Engine.keysNow.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && Engine.pointerHeld; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.pointerDown; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.pointerUp; }
 	}
 }
