@@ -321,6 +321,12 @@ public static class Prefabs
 		finish.txtMorale = NumberLabel("txtMorale", game.popupWin);
 		finish.particle = Make.Obj("particle", holder);
 		finish.popupNewTroop = Make.Add<PopupShowNewTroop>("_PopupShowNewTroop", game.uiRootPopup);
+		// the popup's opening animation, whose end event shows the "touch" hint and lets a tap through
+		finish.popupNewTroop.touchObj = Make.Obj("touchObj", finish.popupNewTroop.gameObject);
+		finish.popupNewTroop.touchObj.SetActive(false);
+		TweenScale opening = finish.popupNewTroop.gameObject.AddComponent<TweenScale>();
+		opening.from = Vector3.zero;
+		opening.onFinished.Add(new EventDelegate(finish.popupNewTroop, "OnFinish"));
 		finish.popupNewTroop.gameObject.SetActive(false);
 		finish.star01 = Make.Obj("star01", game.popupWin);
 		finish.star02 = Make.Obj("star02", game.popupWin);

@@ -135,6 +135,12 @@ public class HostJobsTests : IDisposable
 		Assert.Equal("MainGameScene", Application.loadedLevelName);
 		Assert.NotNull(Host.Find("_PopupShowNewTroop"));
 		Assert.Equal("small_wall", ConfigGame.GetInstance.GetNewTroop().troopAI.prefix);
+
+		// Once the popup has opened, a tap goes on to the map, where level 2 is open.
+		Assert.True(Until(() => Host.Find("touchObj") != null, 5));
+		Run("tap _PopupShowNewTroop");
+		Assert.Equal("MapScene", Application.loadedLevelName);
+		Assert.True(Until(() => Host.Find("level2") != null, 10));
 	}
 
 	// Level n from home, through the map and the briefing, up to the running battle.
