@@ -18,6 +18,8 @@ public class HomeManager : MonoBehaviour {
 	public UIButton loginButton;
 	public UIButton freeCoinsButton;
 	public UIButton quitButton;
+	public UIButton inviteButton;
+	public UIButton shareButton;
 
 	void OnEnable() {
 		PriraDor.UIUtils.RegisterButtonListener(playButton, OnPlayClick);
@@ -28,6 +30,8 @@ public class HomeManager : MonoBehaviour {
 		PriraDor.UIUtils.RegisterButtonListener(loginButton, OnLoginClick);
 		PriraDor.UIUtils.RegisterButtonListener(freeCoinsButton, OnFreeCoinsClick);
 		PriraDor.UIUtils.RegisterButtonListener(quitButton, OnQuitClick);
+		PriraDor.UIUtils.RegisterButtonListener(inviteButton, OnInviteClick);
+		PriraDor.UIUtils.RegisterButtonListener(shareButton, OnShareClick);
 	}
 
 	void OnDisable() {
@@ -39,6 +43,8 @@ public class HomeManager : MonoBehaviour {
 		PriraDor.UIUtils.UnRegisterButtonListener(loginButton, OnLoginClick);
 		PriraDor.UIUtils.UnRegisterButtonListener(freeCoinsButton, OnFreeCoinsClick);
 		PriraDor.UIUtils.UnRegisterButtonListener(quitButton, OnQuitClick);
+		PriraDor.UIUtils.UnRegisterButtonListener(inviteButton, OnInviteClick);
+		PriraDor.UIUtils.UnRegisterButtonListener(shareButton, OnShareClick);
 	}
 
 	void Awake() {
@@ -93,6 +99,18 @@ public class HomeManager : MonoBehaviour {
 	public void OnLoginClick() {
 		SoundManager.Instance.playSfx("click1");
 		RenbeDor.BF.LoginFB();
+	}
+
+	// Facebook invite; invited friends earn the reward
+	public void OnInviteClick() {
+		SoundManager.Instance.playSfx("click1");
+		RenbeDor.BF.InviteFB();
+	}
+
+	// Facebook feed post
+	public void OnShareClick() {
+		SoundManager.Instance.playSfx("click1");
+		RenbeDor.BF.ShareFB();
 	}
 
 	// Tapjoy offer wall

@@ -64,11 +64,27 @@ namespace RenbeDor
 		}
 
 		/// <summary>
-		/// The friend selector, with the invite texts of FBUtilSettings.
+		/// Invites the friends who do not play yet (as InviteFB2), with the invite texts of
+		/// FBUtilSettings; the server is told how many were invited, for their reward.
 		/// </summary>
 		public void InviteFB()
 		{
-			global::InviteFB.Instance.CallAppRequest(FBUtilSettings.FriendSelectorMessage, FBUtilSettings.FriendSelectorTitle);
+			int maxFriends;
+			int.TryParse(FBUtilSettings.FriendSelectorMax, out maxFriends);
+			global::InviteFB.Instance.FriendSelectorMessage = FBUtilSettings.FriendSelectorMessage;
+			global::InviteFB.Instance.FriendSelectorTitle = FBUtilSettings.FriendSelectorTitle;
+			global::InviteFB.InviteFriend(maxFriends, OnInvite, OnInviteFailed);
+		}
+
+		private void OnInvite(int count)
+		{
+			ConnectionManager.Instance.Send(new CSEInviteFriendReq(count));
+		}
+
+		// The failure brings no reason; the player is told that Facebook could not be reached.
+		private void OnInviteFailed(int count)
+		{
+			BF.ShowNotification(3, Language.NO_CONNECTION);
 		}
 
 		/// <summary>
@@ -86,9 +102,16 @@ namespace RenbeDor
 			FB.Feed("", link, name, message, description, picture, callback: OnFeed);
 		}
 
+		/// <summary>
+		/// A failed post is shown to the player with its reason.
+		/// </summary>
 		private void OnFeed(FBResult result)
 		{
 			Debug.Log("FB feed: " + (string.IsNullOrEmpty(result.Error) ? result.Text : result.Error));
+			if (!string.IsNullOrEmpty(result.Error))
+			{
+				BF.ShowNotification(3, result.Error);
+			}
 		}
 	}
 }
