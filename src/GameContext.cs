@@ -203,6 +203,20 @@ public class GameContext : UnityEngine.MonoBehaviour
     }
     #endregion
 
+    /// <summary>
+    /// Uploads the stored game state with its version, the user name and imei (asked for by
+    /// GameSharePref.IncreseCurrentVersion); the server sends it back at login.
+    /// </summary>
+    void SendGameState()
+    {
+        if (RenbeDor.ConnectionManager.Instance.isOnline)
+        {
+            string json = GameSharePref.GetJsonFromPref();
+            if (json != string.Empty)
+                RenbeDor.ConnectionManager.Instance.Send(new CSEAsynGameStateReq(json, RenbeDor.RenbeDorContext.username, RenbeDor.RenbeDorContext.imei, GameSharePref.GetCurrentVersion()));
+        }
+    }
+
     #region MessageToPlayer
 
     /// <summary>

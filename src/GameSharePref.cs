@@ -215,13 +215,16 @@ public class GameSharePref : MonoBehaviour {
 
     /// <summary>
     /// No version bump while server state is being applied, so that import does not raise the
-    /// version above the server's.
+    /// version above the server's. Each bump uploads the state once the frame's changes are stored.
     /// </summary>
     public static void IncreseCurrentVersion() {
         if (GameContext.Instance.IsAsynGameState) {
             return;
         }
         SaveCurrentVerion(GetCurrentVersion() + 1);
+        if (!GameContext.Instance.IsInvoking("SendGameState")) {
+            GameContext.Instance.Invoke("SendGameState", 0);
+        }
     }
 
     public static bool IsReplay() {
@@ -444,9 +447,6 @@ public class GameSharePref : MonoBehaviour {
             PlayerPrefs.SetInt("firtlogin", prefData.firstLogin);
             PlayerPrefs.SetInt("replay", prefData.replay);
 
-            int totalStarPref = GetTotalStar();
-            // Adding (server total − local total) sets the total to exactly the server's value.
-            AddTotalStar(-totalStarPref + prefData.totalStar);
             SaveMapState(prefData.mapState, false);
             SaveCurrentStars(prefData.currentStar);
             SaveCurrentVerion(prefData.version);
@@ -459,7 +459,7 @@ public class GameSharePref : MonoBehaviour {
             }
 
             // SaveLevelStar never lowers a level's stars, so local values higher than the server's
-            // are kept.
+            // are kept, and it adds each rise to the total.
             for (int i = 1; i <= prefData.currentMaxLevel; i++) {
                 int numStar = 0;
                 prefData.levelStar.TryGetValue("starLevel" + i, out numStar);
@@ -469,12 +469,12 @@ public class GameSharePref : MonoBehaviour {
                 PlayerPrefs.SetInt("oldLevelStar", oldNumStar);
             }
 
-            // Troops missing from the server data get level 0 from TryGetValue, while a missing
-            // local key reads as 1.
+            // Troops missing from the server data keep their local level (1 when never upgraded).
             for (int i = 1; i <= GameSharePref.troopName.Length; i++) {
                 int upgradeLevel = 0;
-                prefData.updatedTroops.TryGetValue("upgradeTroop" + GameSharePref.troopName[i - 1], out upgradeLevel);
-                SetTroopUpgradeLevel(GameSharePref.troopName[i - 1], upgradeLevel);
+                if (prefData.updatedTroops.TryGetValue("upgradeTroop" + GameSharePref.troopName[i - 1], out upgradeLevel)) {
+                    SetTroopUpgradeLevel(GameSharePref.troopName[i - 1], upgradeLevel);
+                }
             }
 
             if (prefData.upgradeItems == null) {
@@ -495,6 +495,9 @@ public class GameSharePref : MonoBehaviour {
 
             GameContext.Instance.IsAsynGameState = false;
         }
+        // The server's state is the frame of the next upload (GetJsonFromPref); saving it bumps
+        // the version, so the merged state goes back up.
+        SaveSaveGameStateObj(prefData);
     }
 
     /// <summary>

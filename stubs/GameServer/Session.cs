@@ -13,9 +13,9 @@ namespace GameServer
 		const int SC_VALIDATION_CODE = 0x10000001, SC_USER_INFO = 0x10000002, SC_PING_RSP = 0x10000003;
 		const int SCE_RANK = 0x10000003, SCE_INIT_INFO = 0x10000008, SCE_JOIN_ARENA = 0x1000F000, SCE_FIND_MATCH = 0x1000F001,
 			SCE_START_FIGHT = 0x1000F002, SCE_NOT_FOUND = 0x1000F004, SCE_HISTORY = 0x1000F005, SCE_REPLAY = 0x1000F007,
-			SCE_REVENGE = 61448, SCE_ACCOUNT_INFO = 0x000F0009;
+			SCE_REVENGE = 61448, SCE_ACCOUNT_INFO = 0x000F0009, SCE_GAME_STATE = 0x10000006;
 		// Client to server, extension tags (header appId = game id).
-		const int RANK = 4, USE_GEM_COIN = 6, LEVEL_COMPLETE = 8, LEVEL_START = 16, JOIN_ARENA = 61440, SAVE_BATTLE = 61441,
+		const int RANK = 4, USE_GEM_COIN = 6, LEVEL_COMPLETE = 8, LEVEL_START = 16, GAME_STATE = 19, JOIN_ARENA = 61440, SAVE_BATTLE = 61441,
 			FIND_MATCH = 61442, START_FIGHT = 61443, FINISH_FIGHT = 61444, BUY_TROOP = 61445, UNLOCK_ELEMENT = 61446,
 			BUY_CASTLE_HP = 61447, BATTLE_HISTORY = 61448, SAVE_TROOP = 61449, REPLAY = 61600, REVENGE = 61601,
 			UPDATE_GEM_COINS = 61602, ACCOUNT_INFO = 61603, SHORTEN_AGE_TIME = 61604, UPDATE_FULLNAME = 61606,
@@ -95,6 +95,8 @@ namespace GameServer
 				Console.WriteLine("login " + login + " -> account " + me.Id);
 				Send(new PacketOut(SC_USER_INFO, 0).Utf((string)store.Setup["country"]));
 				Send(UserBlock(Ext(SCE_INIT_INFO).Utf(""), me, true, me.Name));
+				// The last uploaded game state, or the data file's blank one (version 0) that the client keeps to fill in.
+				Send(Ext(SCE_GAME_STATE).Utf(me.GameState != "" ? me.GameState : store.Setup["gamestate"].ToJsonString()));
 			}
 			else if (p.Tag == 2)
 				Send(new PacketOut(SC_PING_RSP, 0));
@@ -122,6 +124,9 @@ namespace GameServer
 				break;
 			case SAVE_TROOP:
 				me.TroopJson = p.ReadUtf();
+				break;
+			case GAME_STATE:
+				me.GameState = p.ReadUtf();
 				break;
 			case FIND_MATCH:
 				FindMatch();

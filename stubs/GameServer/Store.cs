@@ -21,6 +21,7 @@ namespace GameServer
 		public long StaminaTime;
 		public string BattleJson = "";
 		public string TroopJson = "";
+		public string GameState = "";
 		public int Level = 1;
 		public int Exp;
 		public int Morale;
