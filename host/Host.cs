@@ -34,12 +34,12 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Sets the hooks and loads the first scene, as the player does at launch.
+	/// Sets the hooks and loads the first scene (or the named one), as the player does at launch.
 	/// </summary>
-	public static void Start()
+	public static void Start(string scene = Scenes.FIRST)
 	{
 		Setup();
-		Application.LoadLevel(Scenes.FIRST);
+		Application.LoadLevel(scene);
 		Engine.Step();
 	}
 
@@ -193,7 +193,7 @@ public static class Host
 		Console.SetOut(Console.Error);
 
 		RealTime = true;
-		Start();
+		Start(args.Length > 0 ? args[0] : Scenes.FIRST);
 		RunFrames(SECONDS_PER_COMMAND);
 
 		string line;

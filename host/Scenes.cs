@@ -28,6 +28,7 @@ public static class Scenes
 		case "HistoryScene": HistoryScene(); break;
 		case "RankScene": RankScene(); break;
 		case "BookScene": BookScene(); break;
+		case "DownloadScene": DownloadScene(); break;
 		default: Debug.LogError("No scene named " + name); break;
 		}
 	}
@@ -36,6 +37,16 @@ public static class Scenes
 	{
 		Make.MainCamera();
 		Make.Add<Loading>("Loading");
+	}
+
+	/// <summary>
+	/// The expansion-file check (the host starts it when named as its first scene): it loads
+	/// HomeScene when an OBB file is present, else has the OBB plug-in fetch one.
+	/// </summary>
+	public static void DownloadScene()
+	{
+		Make.MainCamera();
+		Make.Add<DownloadObb>("DownloadObb");
 	}
 
 	public static void HomeScene()
@@ -66,6 +77,10 @@ public static class Scenes
 		map.Pointer = Make.Obj("Pointer", map.gameObject);
 		map.Pointer.SetActive(false);
 		map.starManager = Make.Add<UIGame.StarManager>("starManager", Troops.Holder(root));
+		map.starManager.stars = new UISprite[3];
+		for (int i = 0; i < map.starManager.stars.Length; i++) {
+			map.starManager.stars[i] = Make.Add<UISprite>("star" + (i + 1), map.starManager.gameObject);
+		}
 	}
 
 	/// <summary>
@@ -199,7 +214,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Ranks: one tab per table the server sends.
+	/// Ranks: one tab per table the server sends; each tab's toggle shows its table, the first at
+	/// the start.
 	/// </summary>
 	public static void RankScene()
 	{
@@ -211,7 +227,13 @@ public static class Scenes
 		RankManager rank = Make.Add<RankManager>("RankManager", root);
 		rank.tabItem = new TabItem[2];
 		for (int i = 0; i < rank.tabItem.Length; i++) {
-			TabItem tab = Make.Add<TabItem>("tab" + (i + 1), rank.gameObject);
+			UIToggle toggle = Make.Add<UIToggle>("tab" + (i + 1), rank.gameObject);
+			toggle.gameObject.AddComponent<BoxCollider>();
+			toggle.group = 1;
+			toggle.startsActive = i == 0;
+			toggle.onChange.Add(new EventDelegate(rank, "OnTabChange"));
+			TabItem tab = Make.Add<TabItem>("table" + (i + 1), toggle.gameObject);
+			toggle.gameObject.AddComponent<UIToggledObjects>().activate.Add(tab.gameObject);
 			tab.grid = Prefabs.Grid<DGridManager>("grid", tab.gameObject);
 			tab.rankItemPrefab = row;
 			rank.tabItem[i] = tab;
@@ -227,6 +249,8 @@ public static class Scenes
 		Make.MainCamera();
 		GameObject root = Make.UiRoot();
 		GameObject holder = Troops.Holder(root);
+		// first in the scene, so that its reward is in the coins that the book shows
+		TutorialManager tutorial = Make.Add<TutorialManager>("TutorialManager", root);
 		BookManager book = Make.Add<BookManager>("BookManager", root);
 		book.stoneAge = Prefabs.Grid<PriraDor.GridManager>("stoneAge", book.gameObject);
 		book.toolAge = Prefabs.Grid<PriraDor.GridManager>("toolAge", book.gameObject);
@@ -291,6 +315,35 @@ public static class Scenes
 		}
 		popup.allUpgradeItems = all.ToArray();
 		popup.gameObject.SetActive(false);
+
+		// the boosts sold for gems (GameItemManager reads them), in a grid of the equipment tab
+		PriraDor.GridManager magicManager = Prefabs.Grid<PriraDor.GridManager>("magicManager", items.gameObject);
+		foreach (IMagicType type in new[] { IMagicType.HP_BASE_BONUS, IMagicType.GOLD_PRODUCTION, IMagicType.FOOD_PRODUCTION,
+			IMagicType.DEFENSE_TIME, IMagicType.RESOUCE_BONUS, IMagicType.HP_MINE_BONUS }) {
+			MagicItem magic = Prefabs.Item<MagicItem>(type.ToString(), magicManager.gameObject);
+			magic.type = type;
+			magic.canBuy = true;
+			magic.cost = 10;
+			magic.maxDay = 7;
+			magic.buyButton = Make.Button("buy" + type, magic.gameObject);
+		}
+
+		// the upgrade tutorial after level 2: the club man, then its upgrade button (no instructor
+		// lines); it raises the depth of each button's first child sprite
+		Make.Add<UISprite>("sprite", popup.UpgradeButton.gameObject);
+		tutorial.buttons = new UIButton[] { soliders[0].Button, popup.UpgradeButton };
+		tutorial.MAX_STEP_TO_FINISH = tutorial.buttons.Length;
+		tutorial.delayTimeForButtonVisibles = new float[] { 0.5f, 0.5f, 0.5f };
+		tutorial.arrowDirections = new ArrowDirection[] { ArrowDirection.TOP_SIDE, ArrowDirection.TOP_SIDE };
+		tutorial.messages = new string[0];
+		tutorial.instructorSide = new InstructorDirection[0];
+		tutorial.instructorActions = new InstructorNextAction[3];
+		tutorial.arrow = Make.Add<TweenPosition>("arrow", tutorial.gameObject).gameObject;
+		tutorial.transparent = Make.Obj("transparent", tutorial.gameObject);
+		tutorial.messageBackground = Make.Obj("messageBackground", tutorial.gameObject);
+		foreach (GameObject go in new[] { tutorial.arrow, tutorial.transparent, tutorial.messageBackground }) {
+			go.SetActive(false);
+		}
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's controls (UIButtonColor, UIButton, UIToggle, UIProgressBar, UISlider, UIScrollBar, UIPopupList): they hold their state and run their EventDelegate lists.
+// Stand-in for NGUI's controls (UIButtonColor, UIButton, UIToggle, UIToggledObjects, UIProgressBar, UISlider, UIScrollBar, UIPopupList): they hold their state and run their EventDelegate lists.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -62,12 +62,13 @@ public class UIButton : UIButtonColor
 	}
 }
 
-// A toggle flips on click; toggles of one group (not 0) let only one be on.
+// A toggle flips on click; toggles of one group (not 0) let only one be on. At Start it takes its startsActive value and runs its onChange, as NGUI does.
 public class UIToggle : UIWidgetContainer
 {
 	public static UIToggle current;
 
 	public int group;
+	public bool startsActive;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool mValue;
 
@@ -90,11 +91,34 @@ public class UIToggle : UIWidgetContainer
 		}
 	}
 
+	void Start()
+	{
+		mValue = !startsActive;
+		value = startsActive;
+	}
+
 	void OnClick()
 	{
 		if (!enabled) return;
 		if (group != 0 && mValue) return;
 		value = !mValue;
+	}
+}
+
+// Sets the objects of its activate list active as the toggle of its object turns on, and inactive as it turns off.
+public class UIToggledObjects : MonoBehaviour
+{
+	public List<GameObject> activate = new List<GameObject>();
+
+	void Awake()
+	{
+		EventDelegate.Add(GetComponent<UIToggle>().onChange, Toggle);
+	}
+
+	public void Toggle()
+	{
+		bool val = UIToggle.current.value;
+		foreach (GameObject go in activate) go.SetActive(val);
 	}
 }
 

@@ -194,14 +194,22 @@ namespace UnityEngine
 		public static void StopActivityIndicator() { }
 	}
 
-	/// <summary>No Java device: every call answers its type's default value.</summary>
+	/// <summary>No Java device: every call answers its type's default value, but for the static calls of a Java class that has a plug-in stand-in of the same full name.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
+		readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
 		public void Call(string methodName, params object[] args) { }
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-		public void CallStatic(string methodName, params object[] args) { }
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Type plugin = typeof(AndroidJavaObject).Assembly.GetType(className);
+			System.Reflection.MethodInfo method = plugin == null ? null : plugin.GetMethod(methodName);
+			if (method != null)
+				method.Invoke(null, args);
+		}
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
 		public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
 		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
