@@ -34,12 +34,11 @@ public class SceneObjectsTests : IDisposable
 			ConnectionManager.Instance.Start(RenbeDorSettings.ServerIP, RenbeDorSettings.ServerPort);
 	}
 
+	// The settings get their port back; the connection thread stays on the closed port.
 	public void Dispose()
 	{
 		Engine.Reset();
 		serverPort.SetValue(RenbeDorSettings.Instance, settingsPort);
-		if (ConnectionManager.Instance.isStarted)
-			ConnectionManager.Instance.Start(RenbeDorSettings.ServerIP, settingsPort);
 	}
 
 	static string Run(params string[] lines)
