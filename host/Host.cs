@@ -158,7 +158,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The scene's name, then each active object with the text of its label or text mesh.
+	/// The scene's name, then each active object with the text of its label or text mesh, then the
+	/// labels that OnGUI drew.
 	/// </summary>
 	public static void Show(TextWriter output)
 	{
@@ -178,6 +179,8 @@ public static class Host
 
 			output.WriteLine(text == null ? "  " + go.name : "  " + go.name + ": " + text);
 		}
+		foreach (string label in Engine.GuiLabels)
+			output.WriteLine("  GUI: " + label);
 	}
 
 	/// <summary>

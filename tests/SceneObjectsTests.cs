@@ -117,12 +117,10 @@ public class SceneObjectsTests : IDisposable
 	{
 		Host.Start("DownloadScene");
 		Host.RunFrames(1);
-		DownloadObb download = GameObject.Find("DownloadObb").GetComponent<DownloadObb>();
-		// The text that its OnGUI draws.
-		Assert.Equal("Download Error. Network not connected", typeof(DownloadObb).GetField("logtxt", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(download));
+		Assert.Contains("GUI: Download Error. Network not connected", Run("show"));
 
 		Directory.CreateDirectory(GooglePlayDownloader.GetExpansionFilePath());
-		File.WriteAllText(Path.Combine(GooglePlayDownloader.GetExpansionFilePath(), "main.21.com.calratix.hol.obb"), "data");
+		File.WriteAllText(Path.Combine(GooglePlayDownloader.GetExpansionFilePath(), "main.21.test.obb"), "data");
 		Engine.Reset();
 		Host.Start("DownloadScene");
 		Host.RunFrames(1);

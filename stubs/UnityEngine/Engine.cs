@@ -27,6 +27,8 @@ namespace UnityEngine
 		internal static bool pointerHeld, pointerDown, pointerUp;
 		static string guiPending;
 		internal static string guiPressed, typedText;
+		/// <summary>The texts of the labels drawn by the last frame's OnGUI.</summary>
+		public static readonly List<string> GuiLabels = new List<string>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Timer> invokes = new List<Timer>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
@@ -73,6 +75,7 @@ namespace UnityEngine
 			CallOnLive("LateUpdate");
 			guiPressed = guiPending;
 			guiPending = null;
+			GuiLabels.Clear();
 			CallOnLive("OnGUI");
 			guiPressed = null;
 			RunInvokes();
@@ -203,6 +206,7 @@ namespace UnityEngine
 			pressPending = releasePending = pointerHeld = pointerDown = pointerUp = false;
 			PointerPosition = Vector3.zero;
 			guiPending = guiPressed = typedText = null;
+			GuiLabels.Clear();
 			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
 		}

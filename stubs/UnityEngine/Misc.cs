@@ -147,7 +147,7 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Immediate-mode GUI without drawing: a button answers true when the host presses its label (Engine.PressGuiButton); a text field returns the text the host typed (Engine.TypeText), else its own.</summary>
+	/// <summary>Immediate-mode GUI without drawing: labels are kept for the host's show; a button answers true when the host presses its label (Engine.PressGuiButton); a text field returns the text the host typed (Engine.TypeText), else its own.</summary>
 	public static class GUI
 	{
 		public static int depth { get; set; }
@@ -158,7 +158,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return Pressed(text); }
 		public static bool Button(Rect position, Texture image) { return image != null && Pressed(image.name); }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void Label(Rect position, string text) { }
+		public static void Label(Rect position, string text) { Engine.GuiLabels.Add(text); }
 		public static string TextField(Rect position, string text)
 		{
 			string typed = Engine.typedText;
