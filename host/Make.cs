@@ -6,8 +6,7 @@ using UnityEngine;
 public static class Make
 {
 	/// <summary>
-	/// A new object under the parent with its local position, rotation and scale as given (as in
-	/// a scene or prefab made in the editor).
+	/// A new object of that name at the origin of its parent, with the tag when one is given.
 	/// </summary>
 	public static GameObject Obj(string name, GameObject parent = null, string tag = null)
 	{

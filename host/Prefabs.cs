@@ -14,8 +14,8 @@ public static class Prefabs
 	{
 		switch (path) {
 		case "LoadingSystem": return LoadingSystem();
-		case "PopupSystem": return PopupSystem();
-		case "BFPopupSystem": return BFPopupSystem();
+		case "PopupSystem": return PopupSystem<PriraDor.PopupSystem>(path);
+		case "BFPopupSystem": return PopupSystem<RenbeDor.BFPopupSystem>(path);
 		case "WindowShop": return WindowShop();
 		case "tkHintMessage": return TkHintMessage();
 		case "Input": return Input();
@@ -38,33 +38,18 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// A popup's window: the tween that opens and closes it, stopped until the popup shows.
+	/// A popup system (the game's or the SDK's): its window, the tween that opens and closes it,
+	/// stopped until the popup shows, set in the component's popup and tweens fields.
 	/// </summary>
-	static UITweener PopupWindow(GameObject parent)
+	static GameObject PopupSystem<T>(string name) where T : Component
 	{
-		TweenScale tween = Make.Add<TweenScale>("popup", parent);
+		GameObject go = Make.Obj(name);
+		T popup = go.AddComponent<T>();
+		TweenScale tween = Make.Add<TweenScale>("popup", go);
 		tween.duration = 0.3f;
 		tween.enabled = false;
-		return tween;
-	}
-
-	public static GameObject PopupSystem()
-	{
-		GameObject go = Make.Obj("PopupSystem");
-		PriraDor.PopupSystem popup = go.AddComponent<PriraDor.PopupSystem>();
-		UITweener tween = PopupWindow(go);
-		popup.popup = tween.gameObject;
-		popup.tweens = new UITweener[] { tween };
-		return go;
-	}
-
-	public static GameObject BFPopupSystem()
-	{
-		GameObject go = Make.Obj("BFPopupSystem");
-		RenbeDor.BFPopupSystem popup = go.AddComponent<RenbeDor.BFPopupSystem>();
-		UITweener tween = PopupWindow(go);
-		popup.popup = tween.gameObject;
-		popup.tweens = new UITweener[] { tween };
+		typeof(T).GetField("popup").SetValue(popup, tween.gameObject);
+		typeof(T).GetField("tweens").SetValue(popup, new UITweener[] { tween });
 		return go;
 	}
 

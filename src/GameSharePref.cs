@@ -136,8 +136,8 @@ public class GameSharePref : MonoBehaviour {
     #region special save game to pref
 
     /// <summary>
-    /// Only sends while online. The queue is keyed by "0", "1", and so on, and is cleared only on
-    /// the loaded copy, so the stored queue is never rewritten here.
+    /// Only sends while online. The queue is keyed by "0", "1", and so on; once sent, it is saved
+    /// empty, so each message is sent once.
     /// </summary>
     public static void SendAllQueueMKessage() {
         if (ConnectionManager.Instance.isOnline) {

@@ -96,8 +96,8 @@ public class ShopManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Reports the purchase to the server only when online. Offline, the only action here is hiding
-	/// the loading screen.
+	/// Hides the loading screen; only a succeeded purchase is reported to the server, and only when
+	/// online.
 	/// </summary>
 	public void OnBuyEvent(PurchaseEvent eventId, OnePF.Purchase purchase)
 	{

@@ -1,64 +1,28 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using RenbeDor;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: each job reached through the host as the player joins it (the host's scene and prefab
-// lists, its commands, frames stepped).
+// Each job reached through the host as the player joins it (the host's scene and prefab lists, its
+// commands, frames stepped), offline: the client's server port is one where nothing listens.
 public class HostJobsTests : IDisposable
 {
-	static readonly FieldInfo serverPort = typeof(RenbeDorSettings).GetField("serverPort", BindingFlags.NonPublic | BindingFlags.Instance);
-	static readonly string folder = Path.Combine(Path.GetTempPath(), "hostjobs-" + Guid.NewGuid().ToString("N"));
-
-	int settingsPort;
-
 	public HostJobsTests()
 	{
-		Directory.CreateDirectory(folder);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
-		Engine.Reset();
-		PlayerPrefs.DeleteAll();
-		BattleFight.IsFightOnline = false;
-		TutorialGameManager.isRun = false;
-		settingsPort = RenbeDorSettings.ServerPort;
-		NoServer();
+		TestClient.NewPrefs("hostjobs");
+		TestClient.Quit();
+		TestClient.PointAt();
 	}
 
 	public void Dispose()
 	{
-		Engine.Reset();
-		BattleFight.IsFightOnline = false;
-		TutorialGameManager.isRun = false;
-		// The settings and the connection thread go back to the settings' server.
-		serverPort.SetValue(RenbeDorSettings.Instance, settingsPort);
-		if (ConnectionManager.Instance.isStarted)
-			ConnectionManager.Instance.Start(RenbeDorSettings.ServerIP, settingsPort);
-	}
-
-	// The client is pointed at a port where nothing listens, so no game server takes part.
-	static void NoServer()
-	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		serverPort.SetValue(RenbeDorSettings.Instance, port);
-		ConnectionManager.Instance.isOnline = false;
-		if (ConnectionManager.Instance.isStarted)
-			ConnectionManager.Instance.Start(RenbeDorSettings.ServerIP, port);
+		TestClient.Quit();
 	}
 
 	static string Run(params string[] lines)
 	{
-		StringWriter output = new StringWriter();
-		foreach (string line in lines)
-			Host.Execute(line, output);
-		return output.ToString();
+		return TestClient.Run(lines);
 	}
 
 	static void StartAtHome()
@@ -77,6 +41,57 @@ public class HostJobsTests : IDisposable
 		Assert.StartsWith("scene HomeScene", shown);
 		foreach (string button in new[] { "playButton", "arenaButton", "bookButton", "rankButton", "shopButton", "quitButton" })
 			Assert.Contains("  " + button + Environment.NewLine, shown);
+	}
+
+	[Fact]
+	public void EscapeOnHomeOpensTheQuitPopup()
+	{
+		StartAtHome();
+
+		string shown = Run("key escape", "show");
+		Assert.Contains("message: " + Language.QUIT_MESSAGE, shown);
+	}
+
+	[Fact]
+	public void ArenaAndRanksSayThereIsNoConnection()
+	{
+		StartAtHome();
+
+		string rank = Run("tap rankButton", "show");
+		Assert.Equal("HomeScene", Application.loadedLevelName);
+		Assert.Contains(Language.NO_CONNECTION, rank);
+
+		string arena = Run("tap arenaButton", "show");
+		Assert.Equal("BattleScene", Application.loadedLevelName);
+		Assert.Contains("Check Wifi or 3G !", arena);
+	}
+
+	[Fact]
+	public void FacebookLoginEndsInLoginCancelledNotice()
+	{
+		StartAtHome();
+		Assert.Contains("Error: Login cancelled", Run("tap loginButton", "show"));
+	}
+
+	[Fact]
+	public void InviteEndsInNotAvailableNotice()
+	{
+		StartAtHome();
+		Assert.Contains("NotificationText: Network is not available", Run("tap inviteButton", "show"));
+	}
+
+	[Fact]
+	public void ShareEndsInFacebookNotAvailableNotice()
+	{
+		StartAtHome();
+		Assert.Contains("NotificationText: Facebook is not available", Run("tap shareButton", "show"));
+	}
+
+	[Fact]
+	public void FreeCoinsSayTheOfferWallIsNotConnected()
+	{
+		StartAtHome();
+		Assert.Contains("message: Tapjoy not connected! Try again later", Run("tap freeCoinsButton", "show"));
 	}
 
 	// Steps frames until done, or false when that many seconds of frames have passed.
@@ -217,6 +232,22 @@ public class HostJobsTests : IDisposable
 	}
 
 	[Fact]
+	public void WonLevelLightsItsStarsOnTheMap()
+	{
+		// As a win of level 1 with two stars leaves them (Castle) for the map.
+		GameSharePref.SaveCurrentLevel(1);
+		GameSharePref.SaveLevelStar(1, 2);
+		GameSharePref.SaveMapState(MapState.PASS_LEVEL, false);
+		StartAtHome();
+
+		Run("tap playButton", "wait 3");
+		Assert.Equal("MapScene", Application.loadedLevelName);
+		string[] shown = UnityEngine.Object.FindObjectsOfType<UIGame.StarManager>().Where(s => s.gameObject.activeInHierarchy)
+			.Select(s => string.Join(" ", s.stars.Select(star => star.spriteName))).ToArray();
+		Assert.Contains("star star star_disable", shown);
+	}
+
+	[Fact]
 	public void BookShowsCoinsGemsAndTroopsAndAnUpgradeSpendsCoins()
 	{
 		StartAtHome();
@@ -237,6 +268,46 @@ public class HostJobsTests : IDisposable
 	}
 
 	[Fact]
+	public void BookTutorialAfterLevel2PaysItsRewardAndThenLetsEscapeOut()
+	{
+		// As a win of level 2 leaves them (Castle sets the update tutorial).
+		GameSharePref.SaveMaxCurrentLevel(2);
+		GameSharePref.SaveCurrentLevel(2);
+		GameSharePref.SaveLevelStar(2, 3);
+		GameSharePref.SaveMapState(MapState.PASS_LEVEL, false);
+		GameSharePref.SetUpdateTutorial(true);
+		GameSharePref.SaveCurrentCoins(100);
+		StartAtHome();
+
+		string shown = Run("tap bookButton", "wait 2", "key escape", "show");
+		Assert.Equal("BookScene", Application.loadedLevelName);
+		Assert.Contains("coins: 700", shown);
+		Assert.Contains("  arrow" + Environment.NewLine, shown);
+
+		Run("tap club_man", "tap UpgradeButton", "wait 2");
+		Assert.True(GameSharePref.IsPassTutorial());
+		Assert.Null(Host.Find("arrow"));
+		Run("key escape", "key escape", "wait 1");
+		Assert.Equal("HomeScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void BoostBoughtWithGemsShowsItsDaysAndTooFewGemsOfferTheShop()
+	{
+		StartAtHome();
+		GameSharePref.SaveCurrentGem(15);
+
+		string shown = Run("tap bookButton", "wait 1", "tap buyGOLD_PRODUCTION", "tap yesButton", "wait 2", "show");
+		Assert.Contains("dayLeft: 7 day left", shown);
+		Assert.Equal(5, GameSharePref.GetCurrentGems());
+		Assert.Equal(7, GameSharePref.GetMagicTimeLeft(IMagicType.GOLD_PRODUCTION));
+
+		shown = Run("tap buyHP_BASE_BONUS", "tap yesButton", "show");
+		Assert.Contains("currentGems: 5", shown);
+		Assert.Equal(0, GameSharePref.GetMagicTimeLeft(IMagicType.HP_BASE_BONUS));
+	}
+
+	[Fact]
 	public void ShopShowsCoinsAndGems()
 	{
 		StartAtHome();
@@ -248,25 +319,17 @@ public class HostJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void EscapeOnHomeOpensTheQuitPopup()
+	public void DownloadSceneReportsNoNetworkAndLoadsHomeOnceAnObbIsThere()
 	{
-		StartAtHome();
+		Host.Start("DownloadScene");
+		Host.RunFrames(1);
+		Assert.Contains("GUI: Download Error. Network not connected", Run("show"));
 
-		string shown = Run("key escape", "show");
-		Assert.Contains("message: " + Language.QUIT_MESSAGE, shown);
-	}
-
-	[Fact]
-	public void ArenaAndRanksSayThereIsNoConnection()
-	{
-		StartAtHome();
-
-		string rank = Run("tap rankButton", "show");
+		Directory.CreateDirectory(GooglePlayDownloader.GetExpansionFilePath());
+		File.WriteAllText(Path.Combine(GooglePlayDownloader.GetExpansionFilePath(), "main.21.test.obb"), "data");
+		Engine.Reset();
+		Host.Start("DownloadScene");
+		Host.RunFrames(1);
 		Assert.Equal("HomeScene", Application.loadedLevelName);
-		Assert.Contains(Language.NO_CONNECTION, rank);
-
-		string arena = Run("tap arenaButton", "show");
-		Assert.Equal("BattleScene", Application.loadedLevelName);
-		Assert.Contains("Check Wifi or 3G !", arena);
 	}
 }

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using RenbeDor;
 using UnityEngine;
@@ -48,12 +46,9 @@ public class OnlineServer : IDisposable
 	}
 }
 
-// Issue 7: the online jobs from the home screen, the client's own code as the host joins it, against the server stand-in.
+// The online jobs from the home screen, the client's own code as the host joins it, against the server stand-in.
 public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 {
-	static readonly FieldInfo streamField = typeof(ConnectionManager).GetField("stream", BindingFlags.NonPublic | BindingFlags.Instance);
-	static readonly FieldInfo portField = typeof(RenbeDorSettings).GetField("serverPort", BindingFlags.NonPublic | BindingFlags.Instance);
-
 	private readonly OnlineServer server;
 
 	public OnlineTests(OnlineServer server)
@@ -65,57 +60,25 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 
 	public void Dispose()
 	{
-		Quit();
-		// The connection and ping threads live on in the process: the ping thread stops, the
-		// connection thread is pointed at a closed port and its silence timer put off.
-		if (RenbeDorContext.pingT != null)
-			RenbeDorContext.pingT.Exit();
-		RenbeDorContext.pingT = null;
-		ConnectionManager.Instance.Start("127.0.0.1", 1);
-		ConnectionManager.Instance.lastPingReceivedTime = long.MaxValue / 2;
+		TestClient.EndConnection();
 	}
 
-	// Ends the client as a closed app would: its objects, its connection, its queued messages and the statics it started with.
-	static void Quit()
-	{
-		ConnectionManager connection = ConnectionManager.Instance;
-		connection.isOnline = false;
-		connection.isReceivedUserInfo = false;
-		Stream stream = (Stream)streamField.GetValue(connection);
-		if (stream != null)
-			stream.Close();
-		Engine.Reset();
-		Time.timeScale = 1f;
-		RenbeDorContext.listMI.Clear();
-		BattleUtils.userInfo = null;
-		BattleUtils.matchInfo = null;
-		BattleFight.IsFightOnline = false;
-		BattleFight.IsPlayHistory = false;
-		BattleHistoryFight.IsRevenge = false;
-	}
-
-	// Starts the client for an account (the login it sends), with no saved data, and waits for the init information.
+	// Starts the client for an account (the login it sends, or this device's when none), with no
+	// saved data, and waits for the init information.
 	void Launch(string login)
 	{
-		Quit();
+		TestClient.Quit();
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetString("username", login);
-		portField.SetValue(RenbeDorSettings.Instance, server.Port);
+		if (login != null)
+			PlayerPrefs.SetString("username", login);
+		TestClient.PointAt(server.Port);
 		Host.Start();
 		Assert.True(Until(() => BattleUtils.userInfo != null && Application.loadedLevelName == "HomeScene"), "no login");
 	}
 
-	// Steps frames, giving the connection thread real time, until done or the time is up.
 	static bool Until(Func<bool> done, double seconds = 15, int sleep = 5)
 	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done()) {
-			if (watch.Elapsed.TotalSeconds > seconds)
-				return false;
-			Engine.Step();
-			Thread.Sleep(sleep);
-		}
-		return true;
+		return TestClient.Until(done, seconds, sleep);
 	}
 
 	static void Scene(string name)
@@ -298,5 +261,48 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Assert.Equal(figures.OrderByDescending(c => c), figures);
 		Assert.Contains(rows, r => r.userName.text == "Player " + BattleUtils.userInfo.userId);
 		Assert.Equal("Player " + BattleUtils.userInfo.userId, coins.myName.text);
+	}
+
+	// Each rank tab shows its own table.
+	[Fact]
+	public void SecondRankTabShowsTheOtherTable()
+	{
+		Launch("tabs");
+		Tap("rankButton");
+		Assert.True(Until(() => Host.Find("RankManager") != null && Host.Find("rankItem(Clone)") != null), "no ranks");
+		TabItem[] tabs = Host.Find("RankManager").GetComponent<RankManager>().tabItem;
+		Assert.Contains("description: " + tabs[0].description.text, TestClient.Run("show"));
+
+		string shown = TestClient.Run("tap tab2", "show");
+		Assert.Contains("description: " + tabs[1].description.text, shown);
+		Assert.DoesNotContain("description: " + tabs[0].description.text, shown);
+	}
+
+	// A fresh install on this device (no saved data, so the server knows it by its imei) up to the
+	// game state that the server sends back.
+	void Reinstall()
+	{
+		Launch(null);
+		Assert.True(Until(() => GameSharePref.GetGameStateInfo() != string.Empty), "no game state");
+	}
+
+	// The game state that the client uploads comes back to a new install on the same device.
+	[Fact]
+	public void ReinstallGetsBackUploadedStarsCoinsAndTroopLevels()
+	{
+		Reinstall();
+		GameSharePref.SaveLevelStar(1, 3);
+		GameSharePref.SaveLevelStar(2, 2);
+		GameSharePref.SaveMaxCurrentLevel(2);
+		GameSharePref.SaveCurrentCoins(345);
+		GameSharePref.SetTroopUpgradeLevel("bow_man", 3);
+		Until(() => false, 1);
+
+		Reinstall();
+		Assert.True(Until(() => GameSharePref.GetCurrentCoins() == 345), "not restored");
+		Assert.Equal(3, GameSharePref.GetLevelStar(1));
+		Assert.Equal(2, GameSharePref.GetLevelStar(2));
+		Assert.Equal(5, GameSharePref.GetTotalStar());
+		Assert.Equal(3, GameSharePref.GetTroopUpgradeLevel("bow_man"));
 	}
 }

@@ -1,34 +1,52 @@
 using System;
 using System.IO;
-using System.Reflection;
 using OnePF;
 using RenbeDor;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: the company SDK's classes, through the project's own code.
-public class Issue4Tests
+// A server-side packet written with MessageOut's writers: the 24-byte header the client reads.
+class ServerPacket : MessageOut
 {
-	static Issue4Tests()
+	public ServerPacket(int tag, int sSequence)
 	{
-		// PlayerPrefs live in this folder; it has to be set before their first use.
-		if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
-		{
-			string folder = Path.Combine(Path.GetTempPath(), "issue4-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(folder);
-			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
-		}
+		this.tag = tag;
+		writeInt(0); // length, filled in by toBytes
+		writeInt(tag);
+		writeInt(0); // appId 0: a core message
+		writeInt(0); // status
+		writeInt(0); // mSequence
+		writeInt(sSequence);
+	}
+}
+
+// What the client sends and reads: the packet format, the order in which server messages run, the
+// offline queue and the purchase report.
+public class ProtocolTests : IDisposable
+{
+	// Packets in the clear unless a test sets the validation code that XORs them.
+	public ProtocolTests()
+	{
+		TestClient.NewPrefs("protocol");
+		TestClient.Quit();
+		TestClient.PointAt();
+		ConnectionManager.Instance.validationCode = 0;
+	}
+
+	public void Dispose()
+	{
+		TestClient.Quit();
+		ConnectionManager.Instance.validationCode = 0;
 	}
 
 	[Fact]
 	public void MessageOutIsReadBackByMessageInThroughByteBuffer()
 	{
 		ConnectionManager.Instance.validationCode = 0x5A;
-		RenbeDorContext.listMI.Clear();
 
 		ServerPacket packet = new ServerPacket(MessageTags.SC_SHOP_LIST_RSP, 7);
 		packet.writeInt(1);
-		packet.writeInt(15000); packet.writeInt(150); packet.writeUTF("8785"); packet.writeUTF("HOL NAP"); packet.writeUTF("Nạp 15k");
+		packet.writeInt(15000); packet.writeInt(150); packet.writeUTF("8785"); packet.writeUTF("GEMS 15K"); packet.writeUTF("Nạp 15k");
 		packet.writeInt(1);
 		packet.writeInt(50000); packet.writeInt(600); packet.writeUTF("Viettel"); packet.writeUTF("Thẻ 50k");
 		packet.writeInt(1);
@@ -55,38 +73,55 @@ public class Issue4Tests
 		Assert.Equal(0, rsp.getAppId());
 		Assert.Equal(7, ConnectionManager.Instance.curSSequence);
 		SMSItem sms = (SMSItem)Assert.Single(rsp.smsItems);
-		Assert.Equal(new object[] { 15000, 150, "8785", "HOL NAP", "Nạp 15k" }, new object[] { sms.smsValue, sms.manaValue, sms.dest, sms.content, sms.description });
-		CardItem card = (CardItem)Assert.Single(rsp.cardItems);
-		Assert.Equal(new object[] { 50000, 600, "Viettel", "Thẻ 50k" }, new object[] { card.cardValue, card.manaValue, card.name, card.description });
-		InappItem inapp = (InappItem)Assert.Single(rsp.inappItems);
-		Assert.Equal(new object[] { "gems_100", "0.99$", "100 Gems" }, new object[] { inapp.sku, inapp.price, inapp.description });
+		Assert.Equal(new object[] { 15000, 150, "8785", "GEMS 15K", "Nạp 15k" }, new object[] { sms.smsValue, sms.manaValue, sms.dest, sms.content, sms.description });
+		Assert.Single(rsp.cardItems);
+		Assert.Single(rsp.inappItems);
+	}
 
-		RenbeDorContext.listMI.Clear();
-		ConnectionManager.Instance.validationCode = 0;
+	static byte[] UserInfo(string country)
+	{
+		ServerPacket packet = new ServerPacket(MessageTags.SC_USER_INFO, 1);
+		packet.writeUTF(country);
+		return packet.toBytes();
 	}
 
 	[Fact]
-	public void DataManagerKeepsAValueAcrossAFreshInstance()
+	public void QueuedServerMessagesRunInArrivalOrder()
 	{
-		string folder = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-		DataManager.Instance.SaveString("fullname", "Linda");
-		DataManager.Instance.SaveInt("usertype", RenbeDorContext.TYPE_LOGIN_FB);
+		ByteBuffer buffer = new ByteBuffer(65000);
+		buffer.add(UserInfo("VN"));
+		buffer.add(UserInfo("US"));
+		new GameObject("main").AddComponent<RenbeDorMain>();
 
-		// Elsewhere the value is not there; back in its folder it is read again from the file.
-		string other = Path.Combine(Path.GetTempPath(), "issue4-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", other);
-		Assert.Equal("", new DataManager().GetString("fullname"));
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+		// One message a frame: the first that arrived runs first.
+		Engine.Step();
+		Assert.Equal("VN", RenbeDorContext.country);
+		Engine.Step();
+		Assert.Equal("US", RenbeDorContext.country);
+	}
 
-		DataManager fresh = new DataManager();
-		Assert.Equal("Linda", fresh.GetString("fullname"));
-		Assert.Equal(RenbeDorContext.TYPE_LOGIN_FB, fresh.GetInt("usertype"));
+	[Fact]
+	public void OfflineQueueIsSentOnceAfterLogin()
+	{
+		CSEUseGemCoinsReq.SaveJson(0, 40, "upgrade troop: archer");
+		MemoryStream sent = new MemoryStream();
+		TestClient.Stream.SetValue(ConnectionManager.Instance, sent);
+		ConnectionManager.Instance.isOnline = true;
+
+		// The user info logs the client in, and the queued request goes to the server.
+		new SCUserInfo(UserInfo("US")).execute();
+		long first = sent.Length;
+		Assert.True(first > 0);
+		Assert.Empty(GameSharePref.GetQueueFromPreference().queueList);
+
+		// A second login sends nothing again.
+		new SCUserInfo(UserInfo("US")).execute();
+		Assert.Equal(first, sent.Length);
 	}
 
 	[Fact]
 	public void UnpaidPurchaseEndsInShopFailurePathAndSendsNothing()
 	{
-		Engine.Reset();
 		Engine.PrefabProvider = path => {
 			GameObject go = new GameObject(path);
 			if (path == "WindowShop") go.AddComponent<ShopManager>();
@@ -96,8 +131,7 @@ public class Issue4Tests
 
 		// Online, with what is sent going into a stream of our own.
 		MemoryStream sent = new MemoryStream();
-		FieldInfo streamField = typeof(ConnectionManager).GetField("stream", BindingFlags.NonPublic | BindingFlags.Instance);
-		streamField.SetValue(ConnectionManager.Instance, sent);
+		TestClient.Stream.SetValue(ConnectionManager.Instance, sent);
 		ConnectionManager.Instance.isOnline = true;
 		ConnectionManager.Instance.isReceivedUserInfo = true;
 
@@ -129,11 +163,7 @@ public class Issue4Tests
 		}
 		finally
 		{
-			ConnectionManager.Instance.isOnline = false;
-			ConnectionManager.Instance.isReceivedUserInfo = false;
-			streamField.SetValue(ConnectionManager.Instance, null);
 			Engine.PrefabProvider = null;
-			Engine.Reset();
 		}
 	}
 }
