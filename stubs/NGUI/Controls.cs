@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIButtonColor : UIWidgetContainer
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Pressed, Disabled }
 
 	protected State mState = State.Normal;
 
@@ -39,7 +39,6 @@ public class UIButton : UIButtonColor
 		switch (state)
 		{
 			case State.Normal: ShowSprite(mNormalSprite); break;
-			case State.Hover: ShowSprite(hoverSprite); break;
 			case State.Pressed: ShowSprite(pressedSprite); break;
 			case State.Disabled: ShowSprite(disabledSprite); break;
 		}

@@ -1,10 +1,10 @@
 // Stand-in for NGUI's layout helpers and statics (UIGrid, SpringPanel, NGUIMath, NGUITools, Localization).
 using UnityEngine;
 
-// Places its active children in cells, in child order: along a row (Horizontal) or a column (Vertical), maxPerLine a line (0: one line).
+// Places its active children in cells, in child order: along a row (Horizontal), maxPerLine a line (0: one line).
 public class UIGrid : UIWidgetContainer
 {
-	public enum Arrangement { Horizontal, Vertical }
+	public enum Arrangement { Horizontal }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine;
@@ -40,16 +40,8 @@ public class UIGrid : UIWidgetContainer
 			int along = maxPerLine > 0 ? i % maxPerLine : i;
 			int across = maxPerLine > 0 ? i / maxPerLine : 0;
 			Vector3 pos = t.localPosition;
-			if (arrangement == Arrangement.Horizontal)
-			{
-				pos.x = cellWidth * along;
-				pos.y = -cellHeight * across;
-			}
-			else
-			{
-				pos.x = cellWidth * across;
-				pos.y = -cellHeight * along;
-			}
+			pos.x = cellWidth * along;
+			pos.y = -cellHeight * across;
 			t.localPosition = pos;
 			i++;
 		}

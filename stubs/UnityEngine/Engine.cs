@@ -32,7 +32,6 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Timer> invokes = new List<Timer>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
-		static readonly List<KeyValuePair<Object, double>> timedDestroy = new List<KeyValuePair<Object, double>>();
 		static string pendingLevel;
 		static AsyncOperation pendingOp;
 		static int buildDepth;
@@ -60,7 +59,6 @@ namespace UnityEngine
 			keysPending = new HashSet<KeyCode>();
 			Time.frameCount++;
 			Time.now += Time.deltaTime;
-			Time.realNow += FrameTime;
 			StartPending();
 			if (Time.deltaTime > 0f)
 			{
@@ -79,15 +77,6 @@ namespace UnityEngine
 			CallOnLive("OnGUI");
 			guiPressed = null;
 			RunInvokes();
-			for (int i = timedDestroy.Count - 1; i >= 0; i--)
-			{
-				if (Time.now >= timedDestroy[i].Value - 1e-6)
-				{
-					if (!pendingDestroy.Contains(timedDestroy[i].Key))
-						pendingDestroy.Add(timedDestroy[i].Key);
-					timedDestroy.RemoveAt(i);
-				}
-			}
 			while (pendingDestroy.Count > 0)
 			{
 				List<Object> list = pendingDestroy.ToList();
@@ -181,7 +170,6 @@ namespace UnityEngine
 			pendingLevel = null;
 			pendingOp = null;
 			pendingDestroy.Clear();
-			timedDestroy.Clear();
 			foreach (GameObject g in objects.Where(o => o.transform.parent == null).ToList())
 				DestroyNow(g);
 			foreach (GameObject g in objects)
@@ -193,7 +181,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			pendingDestroy.Clear();
-			timedDestroy.Clear();
 			built.Clear();
 			buildDepth = 0;
 			pendingLevel = null;
@@ -345,7 +332,7 @@ namespace UnityEngine
 
 		// ---- destroying ----
 
-		internal static void Destroy(Object obj, float t)
+		internal static void Destroy(Object obj)
 		{
 			if (obj == null)
 				return;
@@ -355,9 +342,7 @@ namespace UnityEngine
 				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
 				return;
 			}
-			if (t > 0f)
-				timedDestroy.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
-			else if (!pendingDestroy.Contains(obj))
+			if (!pendingDestroy.Contains(obj))
 				pendingDestroy.Add(obj);
 		}
 
@@ -840,7 +825,7 @@ namespace UnityEngine
 					Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return new Coroutine { done = true };
 			}
-			Coroutine co = new Coroutine { owner = mb, routine = routine, methodName = methodName };
+			Coroutine co = new Coroutine { owner = mb, methodName = methodName };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Advance(co);
@@ -944,12 +929,12 @@ namespace UnityEngine
 
 		internal static void CancelInvoke(MonoBehaviour mb, string name)
 		{
-			invokes.RemoveAll(t => t.owner == (object)mb && (name == null || t.name == name));
+			invokes.RemoveAll(t => t.owner == (object)mb && t.name == name);
 		}
 
 		internal static bool IsInvoking(MonoBehaviour mb, string name)
 		{
-			return invokes.Any(t => t.owner == (object)mb && (name == null || t.name == name));
+			return invokes.Any(t => t.owner == (object)mb && t.name == name);
 		}
 
 		static void RunInvokes()

@@ -22,7 +22,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 	}
 
 	public class Collider2D : Behaviour
@@ -35,38 +34,23 @@ namespace UnityEngine
 	{
 		public Vector2 size { get; set; } = Vector2.one;
 		public Vector2 center { get; set; }
-		public Vector2 offset { get { return center; } set { center = value; } }
 		internal override Bounds WorldBounds { get { return PhysicsWorld.Box(transform, center, size); } }
-	}
-
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius { get; set; } = 0.5f;
-		public Vector2 center { get; set; }
-		public Vector2 offset { get { return center; } set { center = value; } }
-		internal override Bounds WorldBounds { get { return PhysicsWorld.Box(transform, center, new Vector3(radius * 2f, radius * 2f, 0f)); } }
 	}
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity { get; set; }
-		public bool isKinematic { get; set; }
-		public float gravityScale { get; set; } = 1f;
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Vector2 point { get; internal set; }
 		public float fraction { get; internal set; }
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = -5;
-
 		/// <summary>Active colliders on the mask's layers whose bounds overlap the rectangle with corners pointA and pointB.</summary>
 		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask)
 		{
@@ -74,7 +58,6 @@ namespace UnityEngine
 			Vector2 max = new Vector2(Math.Max(pointA.x, pointB.x), Math.Max(pointA.y, pointB.y));
 			return PhysicsWorld.Live2D().Where(c => InMask(c, layerMask) && PhysicsWorld.Overlap(c.WorldBounds, min, max)).ToArray();
 		}
-		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB) { return OverlapAreaAll(pointA, pointB, DefaultRaycastLayers); }
 
 		/// <summary>Active colliders on the mask's layers that the segment crosses, nearest first.</summary>
 		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask)
@@ -84,11 +67,10 @@ namespace UnityEngine
 			{
 				float f;
 				if (InMask(c, layerMask) && PhysicsWorld.Segment(c.WorldBounds, start, end, out f))
-					hits.Add(new RaycastHit2D { collider = c, fraction = f, point = start + (end - start) * f });
+					hits.Add(new RaycastHit2D { collider = c, fraction = f });
 			}
 			return hits.OrderBy(h => h.fraction).ToArray();
 		}
-		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end) { return LinecastAll(start, end, DefaultRaycastLayers); }
 
 		static bool InMask(Component c, int mask) { return (mask & (1 << c.gameObject.layer)) != 0; }
 	}

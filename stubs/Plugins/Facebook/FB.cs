@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Facebook
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, DELETE }
 	public delegate void InitDelegate();
 	public delegate void HideUnityDelegate(bool isUnityShown);
 }
@@ -34,16 +34,12 @@ public class FBResult
 /// </summary>
 public static class FB
 {
-	static bool initialized;
-
-	public static bool IsInitialized { get { return initialized; } }
 	public static bool IsLoggedIn { get { return false; } }
 	public static string UserId { get { return ""; } }
 	public static string AccessToken { get { return ""; } }
 
 	public static void Init(Facebook.InitDelegate onInitComplete, Facebook.HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
-		initialized = true;
 		if (onInitComplete != null)
 			PluginRunner.Later(() => onInitComplete());
 	}

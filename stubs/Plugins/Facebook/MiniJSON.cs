@@ -17,10 +17,5 @@ namespace Facebook.MiniJSON
 				return null;
 			}
 		}
-
-		public static string Serialize(object obj)
-		{
-			return JsonConvert.SerializeObject(obj);
-		}
 	}
 }

@@ -9,10 +9,10 @@ using UnityEngine;
 
 namespace Holoville.HOTween
 {
-	public enum EaseType { Linear, EaseInSine, EaseOutSine, EaseInOutSine, EaseInQuad, EaseOutQuad, EaseInOutQuad, EaseOutBounce }
-	public enum LoopType { Restart, Yoyo }
+	public enum EaseType { Linear, EaseOutSine, EaseOutQuad, EaseOutBounce }
+	public enum LoopType { Restart }
 	public enum PathType { Linear, Curved }
-	public enum Axis { None = 0, X = 2, Y = 4, Z = 8 }
+	public enum Axis { None = 0 }
 
 	public class TweenDelegate
 	{
@@ -21,13 +21,8 @@ namespace Holoville.HOTween
 
 	public class TweenEvent
 	{
-		public readonly Tweener tween;
-		public readonly object[] parms;
-
-		internal TweenEvent(Tweener tween, object[] parms)
+		internal TweenEvent()
 		{
-			this.tween = tween;
-			this.parms = parms;
 		}
 	}
 
@@ -109,12 +104,9 @@ namespace Holoville.HOTween
 			float t = duration > 0f ? (elapsed - parms.delay) / duration : 1f;
 			bool done = parms.loops >= 0 && t >= Math.Max(parms.loops, 1);
 			if (done) {
-				t = parms.loopType == LoopType.Yoyo && Math.Max(parms.loops, 1) % 2 == 0 ? 0f : 1f;
+				t = 1f;
 			} else if (t >= 1f) {
-				int turn = (int)t;
-				t -= turn;
-				if (parms.loopType == LoopType.Yoyo && turn % 2 == 1)
-					t = 1f - t;
+				t -= (int)t;
 			}
 			foreach (Func<float, object> set in setters)
 				set(t);
@@ -122,7 +114,7 @@ namespace Holoville.HOTween
 				return false;
 			killed = true;
 			if (parms.onComplete != null)
-				parms.onComplete(new TweenEvent(this, parms.onCompleteParms));
+				parms.onComplete(new TweenEvent());
 			return true;
 		}
 
@@ -197,9 +189,7 @@ namespace Holoville.HOTween
 		internal readonly List<PropSpec> props = new List<PropSpec>();
 		internal float delay;
 		internal int loops = 1;
-		internal LoopType loopType;
 		internal TweenDelegate.TweenCallbackWParms onComplete;
-		internal object[] onCompleteParms;
 
 		public TweenParms Prop(string p_propName, object p_endVal)
 		{
@@ -232,14 +222,12 @@ namespace Holoville.HOTween
 		public TweenParms Loops(int p_loops, LoopType p_loopType)
 		{
 			loops = p_loops;
-			loopType = p_loopType;
 			return this;
 		}
 
 		public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
 		{
 			onComplete = p_function;
-			onCompleteParms = p_funcParms;
 			return this;
 		}
 	}

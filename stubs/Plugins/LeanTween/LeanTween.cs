@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LeanTweenType { notUsed, linear, easeOutQuad, easeInQuad, easeInOutQuad, easeSpring }
+public enum LeanTweenType { linear, easeSpring }
 
 /// <summary>
 /// Tweens run on scaled game time: after delay plus duration the transform holds the end value

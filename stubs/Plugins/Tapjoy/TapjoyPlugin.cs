@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum TapjoyViewType { FULLSCREEN, DAILY_REWARD, OFFER_WALL, VIDEO }
+public enum TapjoyViewType { }
 
 public interface ITapjoyEvent
 {
