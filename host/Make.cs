@@ -80,6 +80,16 @@ public static class Make
 	}
 
 	/// <summary>
+	/// An NGUI button whose click calls the target's handler, as a scene's Inspector wires it.
+	/// </summary>
+	public static UIButton Button(string name, GameObject parent, MonoBehaviour target, string method)
+	{
+		UIButton button = Button(name, parent);
+		button.onClick.Add(new EventDelegate(target, method));
+		return button;
+	}
+
+	/// <summary>
 	/// A 2D Toolkit button with its collider.
 	/// </summary>
 	public static tk2dButton TkButton(string name, GameObject parent)

@@ -78,6 +78,8 @@ public static class Prefabs
 		ShopManager shop = go.AddComponent<ShopManager>();
 		shop.gemManager = Grid<PriraDor.GridManager>("gemManager", go);
 		shop.goldManager = Grid<PriraDor.GridManager>("goldManager", go);
+		// shown when the server's init information carries a top-up URL
+		shop.buttonTopup = Make.Button("buttonTopup", go, shop, "OnClickTopup").gameObject.AddComponent<UISprite>();
 		ShopItem(shop.gemManager.gameObject, "gems_100", 100, 0, 0.99f);
 		ShopItem(shop.gemManager.gameObject, "gems_550", 550, 0, 4.99f);
 		ShopItem(shop.goldManager.gameObject, "coins_1000", 0, 1000, 0.99f);
@@ -327,7 +329,12 @@ public static class Prefabs
 		game.popupPauseGame = Make.Obj("_PopupPauseGame", game.uiRootPopup);
 		TweenScale pauseTween = game.popupPauseGame.AddComponent<TweenScale>();
 		pauseTween.enabled = false;
-		game.popupPauseGame.AddComponent<PopupPauseGame>();
+		PopupPauseGame popupPause = game.popupPauseGame.AddComponent<PopupPauseGame>();
+		Make.Button("btnPlay", popupPause.gameObject, popupPause, "OnClickPlay");
+		Make.Button("btnMenu", popupPause.gameObject, popupPause, "OnClickMenu");
+		Make.Button("btnRestart", popupPause.gameObject, popupPause, "OnClickRestart");
+		popupPause.btnMusic = Make.Button("btnMusic", popupPause.gameObject, popupPause, "OnClickMusic").gameObject.AddComponent<UISprite>();
+		popupPause.btnSound = Make.Button("btnSound", popupPause.gameObject, popupPause, "OnClickSound").gameObject.AddComponent<UISprite>();
 		game.popupWin.SetActive(false);
 		game.popupLose.SetActive(false);
 		game.popupPauseGame.SetActive(false);

@@ -183,7 +183,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Matchmaking: both players' avatars and the attack panel.
+	/// Matchmaking: both players' avatars, the attack panel (slid in when an opponent is found) and
+	/// the buttons to attack, search again and go back.
 	/// </summary>
 	public static void BoardScene()
 	{
@@ -193,6 +194,10 @@ public static class Scenes
 		board.avatarTroop = Avatar("avatarTroop", board.gameObject);
 		board.avatarEnemy = Avatar("avatarEnemy", board.gameObject);
 		board.avatarEnemy.IsEnemy = true;
+		board.panelAtack = Make.Obj("panelAtack", board.gameObject);
+		Make.Button("ButtonAttack", board.panelAtack, board, "OnClickAttack");
+		Make.Button("ButtonNext", board.gameObject, board, "OnClickNext");
+		Make.Button("ButtonBack", board.gameObject, board, "OnClickBack");
 		board.popupInfo = Make.Obj("PopupBattleAccInformation", root);
 		board.popupInfo.AddComponent<PopupBattleAccInformation>();
 		board.popupInfo.SetActive(false);
@@ -207,7 +212,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Battle history: the grid that gets one row per past battle.
+	/// Battle history: the grid that gets one row per past battle, each with its replay and revenge
+	/// buttons.
 	/// </summary>
 	public static void HistoryScene()
 	{
@@ -215,7 +221,9 @@ public static class Scenes
 		GameObject root = Make.UiRoot();
 		BattleHistoryManager history = Make.Add<BattleHistoryManager>("BattleHistoryManager", root);
 		history.itemHistory = Make.Obj("itemHistory", Troops.Holder(root));
-		history.itemHistory.AddComponent<BattleItemHistory>();
+		BattleItemHistory row = history.itemHistory.AddComponent<BattleItemHistory>();
+		Make.Button("buttonReplay", row.gameObject, row, "OnClickReplay");
+		Make.Button("buttonRevenge", row.gameObject, row, "OnClickRevenge");
 		history.grid = Make.Add<UIGrid>("grid", history.gameObject);
 	}
 

@@ -184,7 +184,9 @@ public static class Troops
 		ai.rangeStart = Make.Obj("rangeStart", go).transform;
 		ai.rangeEnd = Make.Obj("rangeEnd", go).transform;
 		ai.shot = Make.Obj("shot", go).transform;
-		ai.shot.localPosition = new Vector3(enemy ? -0.6f : 0.6f, 0, 0);
+		// in front of the unit; an arena opponent's copy faces as the player's troops do, as
+		// Spawner.SCSpawnEnemy mirrors it
+		ai.shot.localPosition = new Vector3(enemy && name == prefix ? -0.6f : 0.6f, 0, 0);
 		ai.progressHp = Make.HpBar("progressHp", go);
 		ai.progressBarUpgrade = Make.ProgressBar("progressBarUpgrade", go);
 

@@ -211,6 +211,35 @@ public class HostJobsTests : IDisposable
 		Assert.True(Until(() => Host.Find("_PopupFinish") != null || Host.Find("_PopupLose") != null, 200), Run("show"));
 	}
 
+	// Escape in a level pauses it: the popup's music and sound buttons toggle and save those
+	// settings, play resumes, restart loads the level anew and menu goes to the map.
+	[Fact]
+	public void PausePopupTogglesSoundAndResumesRestartsOrLeavesTheLevel()
+	{
+		GameManager game = StartLevel(2);
+
+		Run("key escape");
+		Assert.Equal(0f, Time.timeScale);
+		Run("tap btnMusic", "tap btnSound");
+		Assert.True(PriraDor.SoundManager.IsMusicMute);
+		Assert.True(PriraDor.SoundManager.IsSoundMute);
+		Assert.NotNull(Host.Find("deactiveMusic"));
+		Run("tap btnMusic");
+		Assert.False(PriraDor.SoundManager.IsMusicMute);
+		Assert.Null(Host.Find("deactiveMusic"));
+
+		Run("tap btnPlay");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Null(Host.Find("_PopupPauseGame"));
+
+		Run("key escape", "tap btnRestart", "wait 1");
+		Assert.Equal("MainGameScene", Application.loadedLevelName);
+		Assert.NotSame(game, GameManager.GetInstance);
+
+		Run("wait 6", "tap buttonPlay", "wait 1", "key escape", "tap btnMenu", "wait 1");
+		Assert.Equal("MapScene", Application.loadedLevelName);
+	}
+
 	// A spell dragged onto the battlefield is cast, paid with coins when there is no stock, and
 	// cools down before it can be cast again; a drag of the map scrolls it.
 	[Fact]
@@ -307,8 +336,9 @@ public class HostJobsTests : IDisposable
 		Assert.Equal(0, GameSharePref.GetMagicTimeLeft(IMagicType.HP_BASE_BONUS));
 	}
 
+	// Offline the server sends no top-up URL, so the shop hides its top-up button.
 	[Fact]
-	public void ShopShowsCoinsAndGems()
+	public void ShopShowsCoinsAndGemsAndNoTopupOffline()
 	{
 		StartAtHome();
 		GameSharePref.SaveCurrentCoins(70);
@@ -316,6 +346,7 @@ public class HostJobsTests : IDisposable
 		string shown = Run("tap shopButton", "show");
 		Assert.Contains("currentCoins: 70", shown);
 		Assert.Contains("currentGems: 0", shown);
+		Assert.DoesNotContain("buttonTopup", shown);
 	}
 
 	[Fact]

@@ -50,10 +50,13 @@ public class OnlineServer : IDisposable
 public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 {
 	private readonly OnlineServer server;
+	// The server that Launch points the client at: the class's, or a test's own.
+	private int port;
 
 	public OnlineTests(OnlineServer server)
 	{
 		this.server = server;
+		port = server.Port;
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(server.Folder, "client"));
 		Directory.CreateDirectory(Path.Combine(server.Folder, "client"));
 	}
@@ -71,7 +74,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		PlayerPrefs.DeleteAll();
 		if (login != null)
 			PlayerPrefs.SetString("username", login);
-		TestClient.PointAt(server.Port);
+		TestClient.PointAt(port);
 		Host.Start();
 		Assert.True(Until(() => BattleUtils.userInfo != null && Application.loadedLevelName == "HomeScene"), "no login");
 	}
@@ -98,6 +101,12 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Engine.Step();
 	}
 
+	static void Drag(string name, string target)
+	{
+		Assert.True(Host.Drag(name, target), "no " + name + " or " + target);
+		Engine.Step();
+	}
+
 	// From the home screen to the arena, with coins earned before (the client keeps them).
 	void Arena(string login)
 	{
@@ -117,6 +126,23 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Assert.Equal(1000, BattleUtils.userInfo.coins);
 		Assert.Equal(20, BattleUtils.userInfo.gems);
 		Assert.Equal("", BattleUtils.userInfo.name);
+	}
+
+	// The server's init information carries the top-up URL: the shop shows its button, which opens it.
+	[Fact]
+	public void ShopTopupOpensTheServersUrl()
+	{
+		Launch("topup");
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try {
+			TestClient.Run("tap shopButton", "tap buttonTopup");
+		} finally {
+			Console.SetOut(console);
+		}
+		Assert.Contains("Application.OpenURL: " + GameContext.topupUrl, log.ToString());
+		Assert.NotEmpty(GameContext.topupUrl);
 	}
 
 	[Fact]
@@ -148,8 +174,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 	{
 		Arena("dragger");
 		Assert.Equal("3", Text("_TxtNumber"));
-		Assert.True(Host.Drag("club_man(Clone)_icon", "1_0"));
-		Engine.Step();
+		Drag("club_man(Clone)_icon", "1_0");
 		Assert.Equal("2", Text("_TxtNumber"));
 		BattleTroopDrag placed = UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>().Single();
 		Assert.Equal(new[] { 1, 0 }, new[] { placed.battlePos.row, placed.battlePos.col });
@@ -159,7 +184,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Arena("dragger");
 		placed = UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>().Single();
 		Assert.Equal(new[] { 1, 0 }, new[] { placed.battlePos.row, placed.battlePos.col });
-		Assert.True(Host.Drag("troop_drag", "panelRemove"));
+		Drag("troop_drag", "panelRemove");
 		Until(() => false, 1);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>());
 		Assert.Equal("3", Text("_TxtNumber"));
@@ -181,7 +206,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		string opponent = enemy.txtUserName.text;
 
 		// Attack: the online fight runs at the game's top speed to its end, then a tap goes back to the arena.
-		Host.Send("BoardManager", "OnClickAttack", null);
+		Tap("ButtonAttack");
 		Scene("MainGameScene");
 		Assert.True(Until(() => Host.Find("_ButtonSpeed") != null));
 		Tap("_ButtonSpeed");
@@ -191,7 +216,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		if (won)
 			Assert.True(Until(() => { Host.Tap("_PopupFinish"); return Application.loadedLevelName == "BattleScene"; }), "no way back");
 		else
-			Application.LoadLevel("BattleScene");
+			Tap("btnContinue");
 		Scene("BattleScene");
 
 		// History lists the fight that the client sent; replay and revenge start.
@@ -202,7 +227,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		BattleItemHistory row = Host.Find("itemHistory(Clone)").GetComponent<BattleItemHistory>();
 		Assert.Equal(opponent, row.historyItem.oppName);
 		Assert.Equal(won ? 1 : 0, row.historyItem.isWin);
-		row.OnClickReplay();
+		Tap("buttonReplay");
 		Scene("MainGameScene");
 		Assert.True(BattleFight.IsPlayHistory);
 
@@ -213,10 +238,119 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Tap("ButtonHistory");
 		Scene("HistoryScene");
 		Assert.True(Until(() => Host.Find("itemHistory(Clone)") != null), "no history");
-		Host.Find("itemHistory(Clone)").GetComponent<BattleItemHistory>().OnClickRevenge();
+		Tap("buttonRevenge");
 		Scene("MainGameScene");
 		Assert.True(BattleHistoryFight.IsRevenge);
 		Assert.Equal(opponent, BattleUtils.enemyInfo.name);
+	}
+
+	static int ActiveEnemyBullets()
+	{
+		return Engine.SceneObjects.Count(go => go.activeInHierarchy && go.name.Contains("_enm_bullet"));
+	}
+
+	// With no troop of the player's placed, the opponent's troops walk up to the player's castle
+	// and each bullet that hits it is taken back, until the castle falls and the fight is lost.
+	[Fact]
+	public void UndefendedFightEndsWhenTheOpponentsTakeTheCastle()
+	{
+		// A server of its own, whose only opponents are its data file's, each with troops placed.
+		using OnlineServer own = new OnlineServer();
+		port = own.Port;
+		Arena("undefended");
+		Tap("ButtonFight");
+		Scene("BoardScene");
+		Assert.True(Until(() => BattleUtils.matchInfo != null), "no opponent");
+		Tap("ButtonAttack");
+		Scene("MainGameScene");
+		Assert.True(Until(() => GameManager.GetInstance != null && GameManager.GetInstance.castleTroop.hpCastle > 0));
+		float full = GameManager.GetInstance.castleTroop.hpCastle;
+
+		Assert.True(Until(() => GameManager.GetInstance.castleTroop.hpCastle < full, 60, 0), "the castle is never hit");
+		Assert.True(ActiveEnemyBullets() <= Engine.SceneObjects.Count(go => go.activeInHierarchy && go.name.StartsWith("axe_man_enm(") || go.name.StartsWith("club_man_enm(")));
+		Assert.True(Until(() => GameManager.GetInstance.popupLose.activeSelf, 60, 0), "the fight did not end");
+		Assert.Equal(0, ActiveEnemyBullets());
+	}
+
+	// A new account meets the arena tutorial: the fight, then a troop of each age placed, the next
+	// age between them, a placed troop taken off and the fight button; the server then keeps it as
+	// passed, and the next visit shows no tutorial.
+	[Fact]
+	public void ArenaTutorialRunsFromTheNewAccountToItsEnd()
+	{
+		using OnlineServer own = new OnlineServer();
+		port = own.Port;
+		Arena("pupil");
+		TutorialGameManager tutorial = null;
+		Assert.True(Until(() => (tutorial = TutorialGameManager.GetInstance) != null && tutorial.txtDescription.text == "Welcome to battle arena"), "no welcome");
+		Assert.True(Until(() => tutorial.arrow.gameObject.activeSelf), "no arrow");
+		Tap("ButtonFight");
+		Scene("BoardScene");
+		Assert.True(Until(() => Host.Find("arrowNGUI(Clone)") != null && Host.Find("arrowNGUI(Clone)").transform.parent.name == "ButtonAttack"), "no arrow on the attack");
+		Tap("ButtonAttack");
+		Scene("MainGameScene");
+		Assert.True(Until(() => Host.Find("btnContinue") != null, 150, 0), "the fight did not end");
+		Tap("btnContinue");
+		Scene("BattleScene");
+
+		tutorial = null;
+		Assert.True(Until(() => (tutorial = TutorialGameManager.GetInstance) != null && tutorial.handDrag.activeSelf), "no hand on the bow man");
+		Drag("bow_man(Clone)_icon", "1_0");
+		Assert.True(Until(() => tutorial.arrow.gameObject.activeSelf), "no arrow on the next age");
+		Tap("ButtonNext");
+		Assert.True(Until(() => tutorial.handDrag.activeSelf), "no hand on the axe man");
+		Drag("axe_man(Clone)_icon", "1_3");
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>().Length);
+		Assert.True(Until(() => tutorial.handDrag.activeSelf), "no hand on the placed troop");
+		Drag(UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>()[0].name, "panelRemove");
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>());
+		Assert.True(Until(() => tutorial.arrow.gameObject.activeSelf), "no arrow on the fight");
+		Assert.True(TutorialGameManager.GetPassTutorial(TutorialGameManager.TUTORIAL_BATTLE));
+		Tap("ButtonFight");
+		Scene("BoardScene");
+
+		Arena("pupil");
+		Until(() => false, 2);
+		Assert.Equal(1, BattleManager.GetInstance.battleDataMain.pass_tutorial);
+		Assert.Null(Host.Find("_Tutorial(Clone)"));
+	}
+
+	// An account past the arena tutorial, as its end leaves it: the army JSON marked as passed,
+	// kept and sent with the next search.
+	void PassedArena(string login)
+	{
+		Arena(login);
+		BattleManager.GetInstance.battleDataMain.pass_tutorial = 1;
+		BattleUtils.GetInstance.SaveChange(BattleManager.GetInstance.battleDataMain);
+		ClientConnection.GetInstance.SaveBattle();
+		Until(() => false, 1);
+		Arena(login);
+	}
+
+	// On the board, the next button pays the search and shows the next opponent, or says there are
+	// too few coins; the back button leaves the board for the arena.
+	[Fact]
+	public void BoardNextPaysForTheNextOpponentAndBackReturnsToTheArena()
+	{
+		PassedArena("searcher");
+		Tap("ButtonFight");
+		Scene("BoardScene");
+		Assert.True(Until(() => BattleUtils.matchInfo != null), "no opponent");
+		string first = BattleUtils.enemyInfo.name;
+		int coins = GameSharePref.GetCurrentCoins();
+		BattleUtils.matchInfo = null;
+
+		Tap("ButtonNext");
+		Assert.Equal(coins - BattleUtils.GetInstance.GetFindCost(), GameSharePref.GetCurrentCoins());
+		Assert.True(Until(() => BattleUtils.matchInfo != null), "no next opponent");
+		Assert.NotEqual(first, BattleUtils.enemyInfo.name);
+
+		GameSharePref.SaveCurrentCoins(10);
+		Assert.Contains(Language.NOT_ENOUGHT_COINS, TestClient.Run("tap ButtonNext", "show"));
+		Assert.Equal(10, GameSharePref.GetCurrentCoins());
+
+		Tap("ButtonBack");
+		Scene("BattleScene");
 	}
 
 	[Fact]

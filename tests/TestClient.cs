@@ -64,6 +64,8 @@ static class TestClient
 		BattleFight.IsPlayHistory = false;
 		BattleHistoryFight.IsRevenge = false;
 		TutorialGameManager.isRun = false;
+		TutorialGameManager.battleTypeTut = 0;
+		GameContext.topupUrl = null;
 	}
 
 	// After the online tests, the threads live on in the process: the ping thread stops, the

@@ -94,7 +94,7 @@ namespace GameServer
 				me = store.Login(login);
 				Console.WriteLine("login " + login + " -> account " + me.Id);
 				Send(new PacketOut(SC_USER_INFO, 0).Utf((string)store.Setup["country"]));
-				Send(UserBlock(Ext(SCE_INIT_INFO).Utf(""), me, true, me.Name));
+				Send(UserBlock(Ext(SCE_INIT_INFO).Utf((string)store.Setup["topup_url"]), me, true, me.Name));
 				// The last uploaded game state, or the data file's blank one (version 0) that the client keeps to fill in.
 				Send(Ext(SCE_GAME_STATE).Utf(me.GameState != "" ? me.GameState : store.Setup["gamestate"].ToJsonString()));
 			}
