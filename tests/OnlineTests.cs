@@ -267,7 +267,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		float full = GameManager.GetInstance.castleTroop.hpCastle;
 
 		Assert.True(Until(() => GameManager.GetInstance.castleTroop.hpCastle < full, 60, 0), "the castle is never hit");
-		Assert.True(ActiveEnemyBullets() <= Engine.SceneObjects.Count(go => go.activeInHierarchy && go.name.StartsWith("axe_man_enm(") || go.name.StartsWith("club_man_enm(")));
+		Assert.True(ActiveEnemyBullets() <= Engine.SceneObjects.Count(go => go.activeInHierarchy && go.name.Contains("_enm(Clone)")));
 		Assert.True(Until(() => GameManager.GetInstance.popupLose.activeSelf, 60, 0), "the fight did not end");
 		Assert.Equal(0, ActiveEnemyBullets());
 	}
