@@ -117,6 +117,14 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Assert.True(Until(() => Host.Find("1_2") != null), "no army grid");
 	}
 
+	// From the arena to the board, until the server's opponent is shown.
+	static void Board()
+	{
+		Tap("ButtonFight");
+		Scene("BoardScene");
+		Assert.True(Until(() => BattleUtils.matchInfo != null), "no opponent");
+	}
+
 	[Fact]
 	public void LoginSetsPlayerFromInitInformation()
 	{
@@ -195,9 +203,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 	{
 		Arena("fighter");
 		Tap("ButtonAuto");
-		Tap("ButtonFight");
-		Scene("BoardScene");
-		Assert.True(Until(() => BattleUtils.matchInfo != null), "no opponent");
+		Board();
 		AvatarGame enemy = GameObject.Find("avatarEnemy").GetComponent<AvatarGame>();
 		Assert.NotEqual("", enemy.txtUserName.text);
 		Assert.Equal(BattleUtils.enemyInfo.name, enemy.txtUserName.text);
@@ -258,9 +264,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		using OnlineServer own = new OnlineServer();
 		port = own.Port;
 		Arena("undefended");
-		Tap("ButtonFight");
-		Scene("BoardScene");
-		Assert.True(Until(() => BattleUtils.matchInfo != null), "no opponent");
+		Board();
 		Tap("ButtonAttack");
 		Scene("MainGameScene");
 		Assert.True(Until(() => GameManager.GetInstance != null && GameManager.GetInstance.castleTroop.hpCastle > 0));
@@ -333,9 +337,7 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 	public void BoardNextPaysForTheNextOpponentAndBackReturnsToTheArena()
 	{
 		PassedArena("searcher");
-		Tap("ButtonFight");
-		Scene("BoardScene");
-		Assert.True(Until(() => BattleUtils.matchInfo != null), "no opponent");
+		Board();
 		string first = BattleUtils.enemyInfo.name;
 		int coins = GameSharePref.GetCurrentCoins();
 		BattleUtils.matchInfo = null;
