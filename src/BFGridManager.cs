@@ -29,16 +29,15 @@ public class BFGridManager : MonoBehaviour
 
 		Transform trans = grid.gameObject.transform;
 
+		// Captured before the initial items are added, as their recentring starts from it.
+		iniPos = transform.position;
+
 		// Children without a BFGridItem yield null here, and AddItem would then throw.
 		for(int i = 0; i < trans.childCount; i++)
 		{
 			BFGridItem item = trans.GetChild(i).GetComponent<BFGridItem>();
 			AddItem(item);
 		}
-
-		// Captured after the initial items are added, so it holds the position after their
-		// recentring.
-		iniPos = transform.position;
 	}
 
 	public UIGrid Grid
@@ -132,8 +131,7 @@ public class BFGridManager : MonoBehaviour
 		
 		trans.localScale = Vector3.one;
 
-		// Indexes are assigned on add and not renumbered on removal, so after a removal they can
-		// skip or exceed Size-1.
+		// The item's place in the list; RemoveItem renumbers the items after a removed one.
 		item.index = listItem.Count;
 
 		listItem.Add(item);
@@ -154,8 +152,14 @@ public class BFGridManager : MonoBehaviour
 
 		listItem.Remove(item);
 
-        // Destroy is deferred to frame end, so the child still counts in the grid transform during
-        // the listener call below.
+		for (int i = 0; i < listItem.Count; i++)
+		{
+			((BFGridItem)listItem[i]).index = i;
+		}
+
+        // Destroy is deferred to frame end, so the child leaves the grid transform now, before
+        // the listener call below counts its children.
+        item.gameObject.transform.parent = null;
         Destroy(item.gameObject);
 
         grid.repositionNow = true;

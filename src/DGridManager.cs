@@ -103,8 +103,8 @@ public class DGridManager : MonoBehaviour
 		Transform itemTrans = item.gameObject.transform;
 		itemTrans.parent = grid.transform;
 		itemTrans.localScale = Vector3.one;
-		// The index is the list count at insertion time. Removing an item does not renumber the
-		// others, so after removals indexes may skip values or exceed Size - 1.
+		// The index is the list count at insertion time. Removing an item renumbers the others,
+		// so indexes stay 0 to Size - 1.
 		item.index = listItem.Count;
 		listItem.Add (item);
 		item.RegisterItemClickListener (OnItemClick);
@@ -118,6 +118,9 @@ public class DGridManager : MonoBehaviour
 	public void RemoveItem(DGridItem item){
 		item.UnRegisterItemClickListener (OnItemClick);
 		listItem.Remove (item);
+		for (int i = 0; i < listItem.Count; i++) {
+			((DGridItem)listItem [i]).index = i;
+		}
 		Destroy (item.gameObject);
 		// Flags the grid to reposition itself later instead of calling Reposition immediately.
 		grid.repositionNow = true;

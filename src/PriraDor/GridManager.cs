@@ -137,8 +137,8 @@ namespace PriraDor
 		/// <param name="itemGo">Item go.</param>
 		public void AddItem(GridItem item) 
 		{
-			// The index is the position at insertion time; RemoveItem does not renumber the
-			// remaining items, so their indices can stop matching their list positions.
+			// The index is the position at insertion time; RemoveItem renumbers the items after a
+			// removed one, so indices keep matching list positions.
 			item.index = listItem.Count;
 			listItem.Add(item);							
 			item.RegisterItemClickListener(OnItemClick);
@@ -152,6 +152,10 @@ namespace PriraDor
 			// The item is removed from the list before being destroyed so Size and the change
 			// event already reflect the removal.
 			listItem.Remove(item);		
+			for (int i = 0; i < listItem.Count; i++)
+			{
+				((GridItem)listItem[i]).index = i;
+			}
 			Destroy(item.gameObject);
 			Reposition();
 		}
