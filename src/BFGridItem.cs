@@ -46,11 +46,11 @@ public class BFGridItem : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Assigns the given listener rather than clearing it, so the stored delegate stays set.
+	/// Clears the listener when it is the one held.
 	/// </summary>
 	public void UnRegisterItemClickListener(OnItemClickDelegate listener)
 	{
-		del = listener;
+		del -= listener;
 	}
 	
 	public virtual void OnButtonClick()

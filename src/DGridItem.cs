@@ -25,7 +25,7 @@ public class DGridItem : MonoBehaviour {
         }
     }
 
-    void OnDisable()
+    protected virtual void OnDisable()
     {
         if(button != null)
         {
@@ -39,12 +39,11 @@ public class DGridItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// This assigns the given listener rather than clearing it, so the item keeps a click target
-    /// after this call.
+    /// Clears the listener when it is the one held.
     /// </summary>
     public void UnRegisterItemClickListener(OnItemClickDelegate listener)
     {
-        del = listener;
+        del -= listener;
     }
 
     public virtual void OnButtonClick()

@@ -45,8 +45,9 @@ public class DRankItem : DGridItem {
     /// If the object is disabled before the picture arrives, the flag is reset so the download
     /// restarts on the next Update.
     /// </summary>
-    void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         if (!downLoadFinish)
         {
             avatarDownloaded = false;
@@ -60,9 +61,9 @@ public class DRankItem : DGridItem {
 			yield return null;		
 		}
 
-		// A texture already assigned is never overwritten; failures inside the try are ignored and
-		// leave the avatar empty.
-		if (attachTexture.mainTexture == null)
+		// A texture already assigned is never overwritten; a failed request or failures inside the
+		// try leave the avatar empty, and the download starts again when the row is shown again.
+		if (attachTexture.mainTexture == null && string.IsNullOrEmpty(www.error))
 		{
 			try{
                 Texture2D texture = www.texture;
@@ -77,5 +78,6 @@ public class DRankItem : DGridItem {
 				
 			}
 		}
+		www.Dispose();
 	}
 }

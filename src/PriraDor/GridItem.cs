@@ -47,7 +47,7 @@ namespace PriraDor
 		// UnRegisterItemClickListener
 		public void UnRegisterItemClickListener(OnItemClickDelegate listener)
 		{
-			del = listener;
+			del -= listener;
 		}
 
 		//on button ckicked
