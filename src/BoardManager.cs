@@ -77,7 +77,9 @@ public class BoardManager : MonoBehaviour {
 
     public void NotFound()
     {
+        StaminaTimer.GetInstance.DestroyAwait();
         avatarEnemy.DataNotFound();
+        IsFind = false;
     }
 
     public void OnClickBack() {

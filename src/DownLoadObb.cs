@@ -290,9 +290,9 @@ public class DownloadObb : MonoBehaviour
         isNetworkDisconected = false;
         LoadingBar.enabled = true;
         LoadingBarBg.enabled = true;
-        // float.Parse uses the current culture and throws on text it cannot parse, for example
-        // "45.5" where the decimal mark is a comma.
-        float percentCompleted = float.Parse(progress);
+        // The plug-in writes the progress with a dot as its decimal mark, whatever the device's
+        // culture, so it is read with the invariant culture.
+        float percentCompleted = float.Parse(progress, System.Globalization.CultureInfo.InvariantCulture);
         // Rounded so the label shows whole percents; for example "99.6" becomes 100, which fills
         // the bar and shows the restart text.
         percentCompleted = Mathf.RoundToInt(percentCompleted);

@@ -62,7 +62,7 @@ public class StaminaTimer : MonoBehaviour
                 time = 0;
                 if (BattleUtils.currentStamina >= stamina.max_stamina)
                 {
-                    StopAllCoroutines();
+                    StopCoroutine("AddStamina");
                 }
                 if(BattlePanelUI.GetInstance != null)
                 {
