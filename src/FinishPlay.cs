@@ -17,9 +17,9 @@ public class FinishPlay {
     public string oppName;
     public int oppLevel;
     public int oppCoins;
-    public int oppFbId;
+    public string oppFbId;
 
-    public FinishPlay(int stateId, int isWin, int isOppQuit, int battleCoins, int battleExp, int oldCoins, int oldExp, int mapId, int winCoins, int myId, string myName, int myLevel, int myCoins, string myFbId, int oppId, string oppName, int oppLevel, int oppCoins, int oppFbId) {
+    public FinishPlay(int stateId, int isWin, int isOppQuit, int battleCoins, int battleExp, int oldCoins, int oldExp, int mapId, int winCoins, int myId, string myName, int myLevel, int myCoins, string myFbId, int oppId, string oppName, int oppLevel, int oppCoins, string oppFbId) {
         this.stateId = stateId;
         this.isWin = isWin;
         this.isOppQuit = isOppQuit;

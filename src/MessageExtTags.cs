@@ -72,7 +72,7 @@ public class MessageExtTags {
 	public const int SCE_HOL_JOIN_ONLINE_RSP = 0x10000009;
 	public const int SCE_HOL_MATCH_OPPONENT_RSP = 0x10000010;
 	public const int SCE_HOL_START_PLAY_RSP = 0x10000011;
-	public const int SCE_HOL_OPPONENT_EXIT_MAP_RSP = 0x10000011;
+	public const int SCE_HOL_OPPONENT_EXIT_MAP_RSP = 0x10000014;
 	public const int SCE_HOL_FINISH_PLAY_RSP = 0x10000012;
 	public const int SCE_HOL_ACTION_DEPLOY_TROOP_RSP = 0x10000013;
 	

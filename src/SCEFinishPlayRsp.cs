@@ -22,7 +22,7 @@ public class SCEFinishPlayRsp : MessageInExt {
 	private string oppName;
 	private int oppLevel;
 	private int oppCoins;
-	private int oppFbId;
+	private string oppFbId;
 	
 	/* Constructors */
 	public SCEFinishPlayRsp(byte[] data) : base(data) {
@@ -44,7 +44,7 @@ public class SCEFinishPlayRsp : MessageInExt {
         oppName = readUTF();
         oppLevel = readInt();
         oppCoins = readInt();
-		oppFbId = readInt();
+		oppFbId = readUTF();
 	}
 	
 	/* Public methods */

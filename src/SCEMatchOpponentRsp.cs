@@ -25,7 +25,7 @@ public class SCEMatchOpponentRsp : MessageInExt {
         myLevel = readInt();
         myCoins = readInt();
         myFbId = readUTF();
-        // oppId is not read from the wire, so the opponent name follows straight after myFbId.
+        oppId = readInt();
         oppName = readUTF();
         oppLevel = readInt();
         oppCoins = readInt();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using OnePF;
 using RenbeDor;
 using UnityEngine;
@@ -76,6 +78,40 @@ public class ProtocolTests : IDisposable
 		Assert.Equal(new object[] { 15000, 150, "8785", "GEMS 15K", "Nạp 15k" }, new object[] { sms.smsValue, sms.manaValue, sms.dest, sms.content, sms.description });
 		Assert.Single(rsp.cardItems);
 		Assert.Single(rsp.inappItems);
+	}
+
+	// An eight-byte value, such as the client's time in milliseconds, reads back as written.
+	[Fact]
+	public void LongIsReadBackAsWritten()
+	{
+		byte[] b = RenbeDor.Utils.toBytes(63871234567890L);
+		Assert.Equal(63871234567890L, RenbeDor.Utils.getLong(b[0], b[1], b[2], b[3], b[4], b[5], b[6], b[7]));
+	}
+
+	static object Field(object message, string name)
+	{
+		return message.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(message);
+	}
+
+	// The real-time match and finish messages: the opponent's block starts with its id, as the
+	// player's does, and ends with its Facebook id as text.
+	[Fact]
+	public void OpponentBlocksReadTheOpponentsIdAndFacebookId()
+	{
+		ServerPacket match = new ServerPacket(MessageExtTags.SCE_HOL_MATCH_OPPONENT_RSP, 0);
+		match.writeInt(3); match.writeInt(40);
+		match.writeInt(11); match.writeUTF("Me"); match.writeInt(2); match.writeInt(500); match.writeUTF("");
+		match.writeInt(22); match.writeUTF("Rival"); match.writeInt(5); match.writeInt(900); match.writeUTF("100004567890123");
+		SCEMatchOpponentRsp matched = new SCEMatchOpponentRsp(match.toBytes());
+		Assert.Equal(new object[] { 22, "Rival", 5, 900, "100004567890123" },
+			new[] { "oppId", "oppName", "oppLevel", "oppCoins", "oppFbId" }.Select(f => Field(matched, f)).ToArray());
+
+		ServerPacket finish = new ServerPacket(MessageExtTags.SCE_HOL_FINISH_PLAY_RSP, 0);
+		foreach (int value in new[] { 1, 1, 0, 40, 20, 500, 100, 3, 40, 11 })
+			finish.writeInt(value);
+		finish.writeUTF("Me"); finish.writeInt(2); finish.writeInt(540); finish.writeUTF("");
+		finish.writeInt(22); finish.writeUTF("Rival"); finish.writeInt(5); finish.writeInt(860); finish.writeUTF("100004567890123");
+		Assert.Equal("100004567890123", Field(new SCEFinishPlayRsp(finish.toBytes()), "oppFbId"));
 	}
 
 	static byte[] UserInfo(string country)

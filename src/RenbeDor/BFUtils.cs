@@ -7,13 +7,12 @@ namespace RenbeDor
 	public class Utils
 	{
 		/// <summary>
-		/// The upper four bytes are ORed onto the same bits as the lower four, so the result mixes
-		/// both halves into one int.
+		/// Big-endian, the reverse of toBytes(long): the upper four bytes form the high half.
 		/// </summary>
-		public static int getLong(byte a0, byte a1, byte a2, byte a3, byte a4, byte a5, byte a6, byte a7)
+		public static long getLong(byte a0, byte a1, byte a2, byte a3, byte a4, byte a5, byte a6, byte a7)
 		{
-			int ret = (a0 << 24) | (a1 << 16) | (a2 << 8) | (a3) |
-			(a4 << 24) | (a5 << 16) | (a6 << 8) | (a7);
+			long ret = ((long)a0 << 56) | ((long)a1 << 48) | ((long)a2 << 40) | ((long)a3 << 32) |
+			((long)a4 << 24) | ((long)a5 << 16) | ((long)a6 << 8) | (a7);
 			return ret;
 		}
 		
