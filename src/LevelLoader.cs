@@ -308,10 +308,16 @@ public class LevelLoader : MonoBehaviour {
 			}
 			
 			int number_units = 0;
+			int ageMarks = 0;
 			for (int age = 0; age < number_age_troops.Length; age++) {
 				number_units += number_age_troops[age];
+				// each later age that has troops is reached by one "age" marker of its own
+				if (age > 0 && number_age_troops[age] > 0) {
+					ageMarks ++;
+				}
 			}
-			LevelData.RecruitTrace[] recruitList = new LevelData.RecruitTrace[number_units];
+			LevelData.RecruitTrace[] recruitList = new LevelData.RecruitTrace[number_units + ageMarks];
+			ageMarks = 0;
 			float summaryTime = 0.0f;
 			int currentAge = 1;
 			int currentAge2 = 1;
@@ -353,8 +359,8 @@ public class LevelLoader : MonoBehaviour {
 					age.action = 1;
 					age.unitName = "age";
 					
-					recruitList[i] = age;
-					i ++;
+					recruitList[i + ageMarks] = age;
+					ageMarks ++;
 					
 					recruitTrace.action = 0;
 					recruitTrace.time = summaryTime;
@@ -368,7 +374,7 @@ public class LevelLoader : MonoBehaviour {
 						recruitTrace.time = UnityEngine.Random.Range(summaryTime-((avgTime)/3), summaryTime+((avgTime)/3));
 					}
 				}
-				recruitList[i] = recruitTrace;
+				recruitList[i + ageMarks] = recruitTrace;
 			}
 			data.recruitTraces = recruitList;
 		}
@@ -386,11 +392,11 @@ public class LevelLoader : MonoBehaviour {
 		float[] enemy_age_spawn_times = new float[troop_age_spawtimes.Length];
 		for (int age = 0; age < number_age_troops.Length; age++) {
 			int enemyTypeIndex = 0;
-			if (0 <= age && age < number_age_troops[0]) {
+			if (age == 0) {
 				enemyTypeIndex = 0;
-			} else if (number_age_troops[0] <= age && age < toAge2) {
+			} else if (age == 1) {
 				enemyTypeIndex = 1;
-			} else if (toAge2 <= age && age < toAge3) {
+			} else if (age == 2) {
 				enemyTypeIndex = 2;
 			} else {
 				enemyTypeIndex = 3;
@@ -513,7 +519,7 @@ public class LevelLoader : MonoBehaviour {
 							enemyTrace.traces[0].time = -1;
 							enemyTrace.traces[0].col = -1;
 							if(enemySeriesRows.Length != 0){
-								gp.row = -enemySeriesRows[currRow];
+								gp.row = -enemySeriesRows[currRow - 1];
 							}
 							else{
 								gp.row = -currRow;
@@ -543,7 +549,7 @@ public class LevelLoader : MonoBehaviour {
 							enemyTrace.traces[0].time = -1;
 							enemyTrace.traces[0].col = -1;
 							if(enemySeriesRows.Length != 0){
-								gp.row = -enemySeriesRows[currRow];
+								gp.row = -enemySeriesRows[currRow - 1];
 							}
 							else{
 								gp.row = -currRow;
@@ -555,7 +561,7 @@ public class LevelLoader : MonoBehaviour {
 							enemyTrace.traces[0].col = enemyGroupColIndexs [i];
 							
 							if(enemySeriesRows.Length != 0){
-								gp.row = -enemySeriesRows[currRow];
+								gp.row = -enemySeriesRows[currRow - 1];
 							}
 							else{
 								gp.row = -currRow;
@@ -681,8 +687,8 @@ public class LevelLoader : MonoBehaviour {
 	public static T ParserDataFromJsonFile<T>(string  from_file_dot_json) {
 		StreamReader reader = File.OpenText(Application.dataPath + "/Resources/" + from_file_dot_json );
 		var json = reader.ReadToEnd();
-		T d = JsonReader.Deserialize<T> (json);
 		reader.Close();
+		T d = JsonReader.Deserialize<T> (json);
 		
 		return d;
 	}
