@@ -56,6 +56,9 @@ public class MagicEffectHandler : BaseGameObject {
 
 	int id;
 
+	// True while number holds level 4's tutorial stock, which is not saved as the player's own.
+	bool isTutorialStock;
+
 	Vector3 begin;
 	Vector3 end;
 	Vector3[] paths;
@@ -107,6 +110,7 @@ public class MagicEffectHandler : BaseGameObject {
 			number = 0;
 		} else if(GameManager.GetInstance.currentLevel == 4 && !TutorialGameManager.GetPassTutorial(4) && magic.magicType == MagicType.Fire) {
 			number = 2;
+			isTutorialStock = true;
 		}
 
 		if (number == 0) {
@@ -128,6 +132,9 @@ public class MagicEffectHandler : BaseGameObject {
 		} else {
 			txtNumber.text = number.ToString ();
 			coin.SetActive (false);
+		}
+		if (isTutorialStock) {
+			return;
 		}
 		if (magic.magicType == MagicType.Fire) {
 			GameSharePref.SaveCurrentFire (number);
