@@ -94,7 +94,7 @@ public class LoadLevelAsync : MonoBehaviour {
 				TutorialGameManager.PassTutorial (7);
 			}
 			// show tutorial
-			if (maxLevel == 1 || maxLevel == 4 || maxLevel == 7) {
+			if (level == 1 || level == 4 || level == 7) {
 				if (!TutorialGameManager.GetPassTutorial (level)) {
 					TutorialGameManager.isRun = true;
 					UIUtils.LoadPrefab ("_Tutorial", true, false);
