@@ -58,6 +58,12 @@ public class TutorialManager : MonoBehaviour
 
 	private void ShowNextTutorial()
 	{		
+		// A step clicked without dialogue leads here; the next step may have its own.
+		if (hasNextTutorial() && hasConvensation())
+		{
+			ShowInstructor();
+			return;
+		}
 		ShowTransparent();
 		EnableTargetButton();
 		ShowArrow();
@@ -121,7 +127,7 @@ public class TutorialManager : MonoBehaviour
 			{
 				HideArrow();
 				HideConversasionMessage();
-				ShowNextTutorial();
+				Invoke("ShowNextTutorial", 0f);
 				CheckEndTutorial();
 			}
 		}
