@@ -16,6 +16,10 @@ public class Instructor : MonoBehaviour {
 	}
 	float moveSpeed = 1f;
 
+	void Awake(){
+		trans = transform;
+	}
+
 	public void HideToLeft (System.Action callback){
 		LeanTween.moveLocalX(this.gameObject,hideLeftPosition,(hideLeftPosition - trans.localPosition.x)/moveSpeed).setOnComplete(callback);
 	}

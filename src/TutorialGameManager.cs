@@ -113,8 +113,8 @@ public class TutorialGameManager : MonoBehaviour
         {
             var box = goActive.GetComponent<BoxCollider>();
             centerBoxBegin = box.center;
-            // The new centre keeps x and y from centerBox, not from the collider's own centre.
-            // Only z is written here, so x and y come from whatever centerBox already holds.
+            // The new centre keeps the collider's own x and y; only z changes.
+            centerBox = centerBoxBegin;
             centerBox.z = BattleFight.IsFightOnline ? Z_INDEX_BOX_CHANGE_BATTLE : Z_INDEX_BOX_CHANGE;
             box.center = centerBox;
 
