@@ -504,8 +504,8 @@ public class StarManager : MonoBehaviour
 			ItemTaskHandler task = g.GetComponent<ItemTaskHandler>();
 			if (task.starData.taskId == FINISH_WITH_TIMER)
 			{
-				// Strictly less than the limit, while Task1 also accepts a time equal to it.
-				if (GameManager.GetInstance.gameTimer < task.starData.data)
+				// Within the limit, a time equal to it included, as in Task1.
+				if (GameManager.GetInstance.gameTimer <= task.starData.data)
 				{
 					task.Success();
 				}

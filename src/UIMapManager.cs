@@ -147,11 +147,11 @@ public class UIMapManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// nextLevel must be between 1 and the grid size here, since it indexes starManagers and the
-	/// grid as nextLevel - 1.
+	/// nextLevel indexes starManagers and the grid as nextLevel - 1; past the grid's last level
+	/// there is none to open.
 	/// </summary>
 	public void EnableNextLevel(){
-        if (passGroupLevel || state == MapState.SHOW_ONLY)
+        if ((passGroupLevel || state == MapState.SHOW_ONLY) && nextLevel <= starManagers.Count)
         {
             UIGame.StarManager star = (UIGame.StarManager)starManagers[nextLevel - 1];
             star.ShowDisableAllStar();
