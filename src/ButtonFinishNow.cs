@@ -18,12 +18,14 @@ public class ButtonFinishNow : ButtonBase {
 	private List<float> maxTimeList;
 	private Vector3 beginPosition;
 	private tk2dSprite buttonSprite;
+	private int enabledSpriteId;
 
 	private Vector3 btnPos;
 
 	void Start () {
 
 		buttonSprite = GetComponent<tk2dSprite>();
+		enabledSpriteId = buttonSprite.spriteId;
 			
 		if(GameManager.GetInstance.IsNormalMode())
 		{
@@ -45,11 +47,6 @@ public class ButtonFinishNow : ButtonBase {
 		{
 			yield return new WaitForSeconds(.75f);
 
-			// The price is recalculated only while the player can afford the last price; otherwise
-			// the button just shows as disabled.
-			if(GameManager.GetInstance.totalGems >= totalGem)
-			{
-			
 			maxTimeList.Clear();
 			foreach(TroopIconHandler i in PopupBuyTroop.GetInstance.troopIconHanlers)
 			{
@@ -62,6 +59,10 @@ public class ButtonFinishNow : ButtonBase {
 
 			totalGem = PurchaseFormula.BuyWithGemTimerWait(totalTime);
 			textGems.text = totalGem.ToString();
+			// The button shows as disabled while the player cannot afford the price.
+			if(GameManager.GetInstance.totalGems >= totalGem)
+			{
+				buttonSprite.spriteId = enabledSpriteId;
 			}
 			else
 			{

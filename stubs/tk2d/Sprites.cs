@@ -1,4 +1,5 @@
 // Stand-in for 2D Toolkit's sprites and text mesh (tk2dBaseSprite, tk2dSprite, tk2dClippedSprite, tk2dSlicedSprite, tk2dSpriteFromTexture, tk2dTextMesh): blank art, they hold what is set on them.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
@@ -15,6 +16,19 @@ public class tk2dBaseSprite : MonoBehaviour
 	{
 		mSpriteName = spriteName;
 		return true;
+	}
+
+	// A sprite's id is the place of its name in the blank collection, which takes each name when it is first asked for.
+	static readonly List<string> collection = new List<string>();
+	public int spriteId
+	{
+		get
+		{
+			if (!collection.Contains(mSpriteName))
+				collection.Add(mSpriteName);
+			return collection.IndexOf(mSpriteName);
+		}
+		set { mSpriteName = collection[value]; }
 	}
 
 	public void Build()
