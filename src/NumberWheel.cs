@@ -24,7 +24,7 @@ public class NumberWheel : MonoBehaviour
 			total = (int)Mathf.Lerp(currentScore, score, timerTotal);
 			txtScore.text = total.ToString();
 
-			if (total >= score) {
+			if (total >= (int)score) {
 				timerTotal = 0;
 				isUpdate = false;
 				currentScore = score;	

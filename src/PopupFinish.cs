@@ -56,7 +56,10 @@ public class PopupFinish : MonoBehaviour {
 		if (BattleFight.IsFightOnline) {			
 
 			if (BattleFight.IsPlayHistory) {
-				txtMorale.UpdateText(BattleUtils.enemyInfo.morale);
+				txtMorale.UpdateText(BattleUtils.enemyInfo.morale, () => {
+					isTouch = true;
+					txtInfoTouch.SetActive(true);
+				});
 			}
 			else if (BattleHistoryFight.IsReplay) {				
 				txtMorale.UpdateText(0);
