@@ -92,6 +92,7 @@ public class PopupPauseGame : MonoBehaviour {
         TutorialGameManager.isRun = false;
         SoundTrackManager.GetInstance.PLayButtonClick();
         SoundManager.Instance.doMusicCrossFade(SoundManager.Instance.musicClips[1], 0, 1);
+        Time.timeScale = 1;
         Application.LoadLevel("MapScene");
     }
 
