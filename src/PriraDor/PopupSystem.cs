@@ -20,7 +20,7 @@ namespace PriraDor {
         public GameObject transparent;
         public UITweener[] tweens;
 
-        private bool isHide;
+        private bool isHide = true;
 
         private EventDelegate.Callback yesCallback;
         private EventDelegate.Callback noCallback;        
@@ -100,6 +100,9 @@ namespace PriraDor {
 
             gameObject.SetActive(true);
             transparent.SetActive(true);
+            // Cleared at once, so a close tween that ends while ShowPopupc waits does not
+            // deactivate the dialog.
+            isHide = false;
 
             StartCoroutine(ShowPopupc(title, msg, yesClickListener, noClickListener));            
         }
@@ -153,6 +156,7 @@ namespace PriraDor {
 
             gameObject.SetActive(true);
             transparent.SetActive(true);
+            isHide = false;
 
             StartCoroutine(ShowPopupcs(title, msg));                
         }
@@ -231,8 +235,8 @@ namespace PriraDor {
         }
 
         public bool IsShow() {
-            // Reports shown until HidePopup is called, even while the close tween is still
-            // running.
+            // Reports shown from a show until HidePopup is called, even while the close tween is
+            // still running.
             return !isHide;
         }
     }

@@ -97,11 +97,20 @@ namespace RenbeDor
             this.gameObject.SetActive(true);
             isHide = false;
 
+			// The previous caller's listeners are removed first, so only the latest ones fire.
+			if(yesCallback != null)
+			{
+				BFUIUtils.UnRegisterButtonListener(yesButton, yesCallback);
+			}
+
+			if(noCallback != null)
+			{
+				BFUIUtils.UnRegisterButtonListener(noButton, noCallback);
+			}
+
 			yesCallback = yesClickListener;
 			noCallback = noClickListener;
 
-			// Added on every show, so a listener passed again without a disable in between fires
-			// more than once.
 			BFUIUtils.RegisterButtonListener(yesButton, yesClickListener);
 			BFUIUtils.RegisterButtonListener(noButton, noClickListener);
 
