@@ -54,7 +54,8 @@ public class ProgressBarTimer : MonoBehaviour {
         }        
         this.timeDelay = timeDelay;
         // Coroutines cannot start on an inactive object, so Run does nothing while this object is
-        // inactive.
+        // inactive. A cycle still running is ended, so only one moves the bar.
+        StopCoroutine("RunProgressBar");
         if(gameObject.activeSelf)
             StartCoroutine("RunProgressBar");
     }

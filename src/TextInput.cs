@@ -10,7 +10,8 @@ public class TextInput : MonoBehaviour {
 
 	public static TextInput Instance{
 		get{
-			instance = FindObjectOfType<TextInput>();
+			if (instance == null)
+				instance = FindObjectOfType<TextInput>();
 			if (instance == null ){
 				// Loads the prefab when no instance is in the scene; the prefab must carry a
 				// TextInput component.
