@@ -40,7 +40,9 @@ public class AvatarGame : MonoBehaviour {
             StartFind();
             notFoundSprite.spriteName = "AVATA_ONG GIA";
         }
-        StartCoroutine("SpinSound");
+        // Spins while the enemy is searched or an avatar downloads.
+        if (IsEnemy || haveData)
+            StartCoroutine("SpinSound");
     }
 
     IEnumerator SpinSound() {
@@ -51,6 +53,7 @@ public class AvatarGame : MonoBehaviour {
     }
 
     public void DataNotFound() {
+        StopCoroutine("SpinSound");
         LeanTween.cancel(uiGrid.gameObject);
         notFoundSprite.spriteName = "AVATA_NOTFOUND";
         LeanTween.moveLocalY(uiGrid.gameObject, 234f, 1f).setEase(LeanTweenType.easeSpring);
@@ -110,6 +113,7 @@ public class AvatarGame : MonoBehaviour {
             } catch {
             }
         }
+        www.Dispose();
     }
 
     public void ResetFind() {

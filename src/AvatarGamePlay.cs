@@ -71,5 +71,6 @@ public class AvatarGamePlay : MonoBehaviour {
                 avatarSprite.Build();
 			}
 		}catch{}
+		www.Dispose();
 	}
 }

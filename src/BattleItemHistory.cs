@@ -92,5 +92,6 @@ public class BattleItemHistory : MonoBehaviour
 						{
 						}
 				}
+				www.Dispose ();
 		}
 }

@@ -68,6 +68,7 @@ public class PopupBattleAccInformation : MonoBehaviour
 		}
 		else
 		{
+			haveData = false;
 			UserAvatar.mainTexture = null;
 		}
 
@@ -184,6 +185,7 @@ public class PopupBattleAccInformation : MonoBehaviour
 				// ignore it
 			}
 		}
+		www.Dispose();
 	}
 
 	public void OnClickChangeName()
