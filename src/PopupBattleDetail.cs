@@ -78,9 +78,8 @@ public class PopupBattleDetail : MonoBehaviour
 			int cost = battleTroop.numberTroopMax >= costTroops.Length ? costTroops.Max() : costTroops[battleTroop.numberTroopMax];
 			Debug.Log(cost + " || " + BattleUtils.userInfo.coins);
 
-			// The comparison is strict, so a balance exactly equal to the cost is refused here,
-			// while the age timer and place upgrade branches accept it.
-			if (cost < GameSharePref.GetCurrentCoins())
+			// A balance exactly equal to the cost is enough.
+			if (cost <= GameSharePref.GetCurrentCoins())
 			{
 				BattleManager.GetInstance.BuyTroopSccess(battleTroop.troopAI.prefix);
 				ClientConnection.GetInstance.SendBuyTroop(battleTroop.troopAI.prefix, battleTroop.numberTroopMax, cost);
@@ -101,7 +100,7 @@ public class PopupBattleDetail : MonoBehaviour
 			// baseHp.level indexes the cost table directly, so level must stay below cost.Length
 			// or this throws.
 			int totalCost = baseCost[baseHp.level];
-			if (totalCost < GameSharePref.GetCurrentCoins())
+			if (totalCost <= GameSharePref.GetCurrentCoins())
 			{
 				// The health and level change before the request is built, so the server receives
 				// the values after the purchase.
@@ -130,7 +129,7 @@ public class PopupBattleDetail : MonoBehaviour
 			int levelCount = 5 - count;
 			int costElement = BattleManager.GetInstance.GetCostUnLockElementByAge(pos.age)[levelCount];
 
-			if (costElement < GameSharePref.GetCurrentCoins())
+			if (costElement <= GameSharePref.GetCurrentCoins())
 			{				
 				BattleManager.GetInstance.BuyElement(element, pos);
 				// The value sent is the price index offset by 11; it moves in step with
