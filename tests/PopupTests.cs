@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -149,6 +148,6 @@ public class PopupTests : IDisposable
 		input.HideTextBox();
 
 		Assert.Same(input, TextInput.Instance);
-		Assert.Single(Engine.SceneObjects.Where(go => go.GetComponent<TextInput>() != null));
+		Assert.Single(Engine.SceneObjects, go => go.GetComponent<TextInput>() != null);
 	}
 }
