@@ -414,11 +414,11 @@ public class TroopAI : Troop
 		
 		if (ai != null) {
 			// Armour divides and then subtracts. For attack 30 and armour 10: 30/20*10 = 15, minus
-			// 3.75 = 11.25.
-			float damage = ai.attackTroop / (10f + armorTroop) * 10f - armorTroop * 0.375f;
+			// 3.75 = 11.25. A hit never does less than no damage.
+			float damage = Mathf.Max(0f, ai.attackTroop / (10f + armorTroop) * 10f - armorTroop * 0.375f);
 			hpTroop = hpTroop - damage;
 		} else {
-			float damage = hpSub / (10f + armorTroop) * 10f - armorTroop * 0.375f;
+			float damage = Mathf.Max(0f, hpSub / (10f + armorTroop) * 10f - armorTroop * 0.375f);
 			hpTroop = hpTroop - damage;
 		}
 		

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The rules of units in battle, in a campaign level opened from the map: whom they target, the
+// damage they take, their bullets and the traces they walk. The level's own enemies walk lane 0;
+// the units of these cases stand in lanes 2 to 4, spawned by the level's spawner.
+public class UnitRulesTests : IDisposable
+{
+	static readonly FieldInfo HpTroop = typeof(Troop).GetField("hpTroop", BindingFlags.NonPublic | BindingFlags.Instance);
+
+	public UnitRulesTests()
+	{
+		TestClient.NewPrefs("unitrules");
+		TestClient.Quit();
+		TestClient.PointAt();
+	}
+
+	public void Dispose()
+	{
+		TestClient.Quit();
+	}
+
+	// Level 2, opened from the map as the player opens it, with its timer running.
+	static GameManager StartLevel()
+	{
+		GameSharePref.SaveMaxCurrentLevel(2);
+		Host.Start();
+		TestClient.Run("wait 1", "tap playButton", "wait 1", "tap level2", "wait 6", "tap buttonPlay");
+		Assert.True(TestClient.Until(() => GameManager.GetInstance.gameTimer > 0, 10));
+		return GameManager.GetInstance;
+	}
+
+	static float Hp(TroopAI unit)
+	{
+		return (float)HpTroop.GetValue(unit);
+	}
+
+	// The unit that the action puts into the lane.
+	static TroopAI Spawned(int lane, Action spawn)
+	{
+		Transform row = Utils.GetSpawnByRow(lane).transform;
+		List<TroopAI> before = row.GetComponentsInChildren<TroopAI>().ToList();
+		spawn();
+		Engine.Run(1f);
+		return row.GetComponentsInChildren<TroopAI>().Single(t => !before.Contains(t));
+	}
+
+	// A club man of the enemy (the level file's e_01) at that column of the lane, on its traces.
+	static TroopAI Enemy(int lane, int col, params LevelData.EnemyMoveTrace[] traces)
+	{
+		LevelData.Enemy enemy = new LevelData.Enemy { name = "e_01", spawnTime = 0.5f, spawnPos = new LevelData.GridPos { row = lane, col = col }, traces = traces };
+		return Spawned(lane, () => Spawner.GetInstance.StartSpawnerEnemy(new[] { enemy }));
+	}
+
+	// A troop of the player at that column of the lane, on its traces.
+	static TroopAI Troop(string name, int lane, int col, params LevelData.TroopMoveTrace[] traces)
+	{
+		LevelData.Troop troop = new LevelData.Troop { name = name, spawnTime = 0.5f, spawnPos = new LevelData.GridPos { row = lane, col = col }, traces = traces };
+		return Spawned(lane, () => Spawner.GetInstance.StartSpawnerTroop(new[] { troop }));
+	}
+
+	// A club man of the player with these stats in the troop powers (where upgrades keep them),
+	// standing in lane 3 and fighting an enemy club man that walks up to him.
+	static TroopAI[] Fight(string stats)
+	{
+		GameSharePref.SaveTroopPowerJson("{\"troop_power\":[{\"name\":\"club_man\"," + stats + ",\"range\":1.4,\"speed\":3,\"cooldown\":5}]}");
+		StartLevel();
+		TroopAI troop = Troop("club_man", 3, 3, new LevelData.TroopMoveTrace { time = -1, col = 3 });
+		TroopAI enemy = Enemy(3, 4);
+		Assert.True(TestClient.Until(() => troop.isFire && enemy.isFire, 20, 0));
+		return new[] { troop, enemy };
+	}
+
+	[Fact]
+	public void HitTooWeakForTheArmourLeavesTheHpAsItIs()
+	{
+		TroopAI[] fight = Fight("\"hp\":100,\"attack\":10,\"armor\":30,\"attack_time\":1");
+
+		// The enemy's attack of 10 against an armour of 30: 10 / 40 * 10 - 30 * 0.375 is below 0.
+		Engine.Run(3);
+		Assert.True(fight[1].isFire);
+		Assert.Equal(100f, Hp(fight[0]));
+	}
+}
