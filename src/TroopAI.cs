@@ -195,7 +195,7 @@ public class TroopAI : Troop
 			// Started by name so StopFire, Idle and other callers can stop it with
 			// StopCoroutine("StartFireTimer"). The string overload only stops coroutines started
 			// by string.
-			StartCoroutine("StartFireTimer", timeAttack);
+			StartCoroutine("StartFireTimer", timeAttackTroop);
 		}
 	}
 	

@@ -76,6 +76,18 @@ public class UnitRulesTests : IDisposable
 	}
 
 	[Fact]
+	public void TroopFiresAtThePaceOfItsPowersAttackTime()
+	{
+		TroopAI[] fight = Fight("\"hp\":1000,\"attack\":10,\"armor\":1,\"attack_time\":3");
+		float hp = Hp(fight[1]);
+
+		// One hit does 10 / 11 * 10 - 0.375 = 8.7 to the enemy's armour of 1: a hit each 3 s, not
+		// each second as the prefab's attack time would give.
+		Engine.Run(6);
+		Assert.InRange(hp - Hp(fight[1]), 8f, 3 * 8.72f);
+	}
+
+	[Fact]
 	public void HitTooWeakForTheArmourLeavesTheHpAsItIs()
 	{
 		TroopAI[] fight = Fight("\"hp\":100,\"attack\":10,\"armor\":30,\"attack_time\":1");
