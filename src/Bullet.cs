@@ -75,6 +75,8 @@ public class Bullet : MonoBehaviour
 	/// </summary>
 	void OnTriggerEnter2D (Collider2D col)
 	{
+		// A bullet already taken back by a hit in this physics step hits nothing more.
+		if(!gameObject.activeSelf) return;
 		// Troop attack enemy
 		if((string.Equals(col.tag, "PriraRio-Troops") && bulletType == BulletType.BulletEnemy)
 			|| (string.Equals(col.tag, "PriraRio-Enemies") && bulletType == BulletType.BulletAlly))

@@ -97,4 +97,24 @@ public class UnitRulesTests : IDisposable
 		Assert.True(fight[1].isFire);
 		Assert.Equal(100f, Hp(fight[0]));
 	}
+
+	// Unity reports every collider that a bullet overlaps in one physics step, also after the first
+	// has taken the bullet back; a tower's bullet hits whatever it meets in its lane.
+	[Fact]
+	public void TowerBulletHurtsOnlyOneOfTwoTroopsItTouchesAtOnce()
+	{
+		StartLevel();
+		TroopAI tower = Spawned(4, () => Spawner.GetInstance.SCSpawnEnemy("watch_tower_enm", 4, 0));
+		TroopAI first = Troop("club_man", 4, 1, new LevelData.TroopMoveTrace { time = -1, col = 1 });
+		TroopAI second = Troop("club_man", 4, 1, new LevelData.TroopMoveTrace { time = -1, col = 1 });
+
+		tower.Fire();
+		Bullet bullet = tower.GetComponentsInChildren<Bullet>().Single(b => b.gameObject.activeSelf);
+		MethodInfo enter = typeof(Bullet).GetMethod("OnTriggerEnter2D", BindingFlags.NonPublic | BindingFlags.Instance);
+		enter.Invoke(bullet, new object[] { first.GetComponent<Collider2D>() });
+		enter.Invoke(bullet, new object[] { second.GetComponent<Collider2D>() });
+
+		Assert.True(Hp(first) < 100f);
+		Assert.Equal(100f, Hp(second));
+	}
 }
