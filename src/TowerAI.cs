@@ -296,12 +296,12 @@ public class TowerAI : TroopAI
     // Walls never scan or fire.
     if (!this.IsWall())
     {
-      StartCoroutine(UpdateFire());
+      StartCoroutine("UpdateFire");
     }
 
     if (!this.IsWall())
     {
-      StartCoroutine(CheckEnemyArea());
+      StartCoroutine("CheckEnemyArea");
     }
   }
     

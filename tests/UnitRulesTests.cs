@@ -63,6 +63,15 @@ public class UnitRulesTests : IDisposable
 		return Spawned(lane, () => Spawner.GetInstance.StartSpawnerTroop(new[] { troop }));
 	}
 
+	// The ice spell on the unit, as MagicEffectHandler casts it, for that many seconds.
+	static void Freeze(TroopAI unit, float seconds)
+	{
+		Magic ice = new GameObject("ice").AddComponent<Magic>();
+		ice.magicType = MagicType.Ice;
+		ice.timeAffect = seconds;
+		unit.UpdateIndicatorTroopWithMagic(ice);
+	}
+
 	// A club man of the player with these stats in the troop powers (where upgrades keep them),
 	// standing in lane 3 and fighting an enemy club man that walks up to him.
 	static TroopAI[] Fight(string stats)
@@ -116,5 +125,20 @@ public class UnitRulesTests : IDisposable
 
 		Assert.True(Hp(first) < 100f);
 		Assert.Equal(100f, Hp(second));
+	}
+
+	// The ice spell idles a tower for its time; the tower takes up its fire when it thaws.
+	[Fact]
+	public void FrozenTowerHoldsItsFireUntilItThaws()
+	{
+		StartLevel();
+		TroopAI tower = Spawned(3, () => Spawner.GetInstance.SCSpawnEnemy("watch_tower_enm", 3, 0));
+		Troop("club_man", 3, 1);
+		Assert.True(TestClient.Until(() => tower.isFire, 20, 0));
+
+		Freeze(tower, 3);
+		Engine.Run(2);
+		Assert.False(tower.isFire);
+		Assert.True(TestClient.Until(() => tower.isFire, 3, 0));
 	}
 }
