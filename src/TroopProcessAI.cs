@@ -84,8 +84,9 @@ public class TroopProcessAI : MonoBehaviour
 			}
 		}
 	
-		// Frozen enemies don't advance to the next trace.
-		if (timerRun == edt.time && !isIce) {
+		// Frozen enemies don't advance to the next trace; they do once they thaw, even when the
+		// time has passed meanwhile.
+		if (timerRun >= edt.time && edt.time != -1 && !isIce) {
 			anim.Play(walk);
 			posStop.x = 0;
 			index++;
@@ -122,7 +123,7 @@ public class TroopProcessAI : MonoBehaviour
 			}
 		}
 	
-		if (timerRun == edt.time) {
+		if (timerRun >= edt.time && edt.time != -1) {
 			anim.Play(walk);
 			posStop.x = 0;
 			index++;
@@ -134,6 +135,7 @@ public class TroopProcessAI : MonoBehaviour
         IsAttack = false;
         index = 0;
         stopForever = false;
+        posStop = vectorZero;
         IsRunTimer = false;
 		isIce = false;
 		// This also stops Run, so the clock restarts on the next StartTimer.

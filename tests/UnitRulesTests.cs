@@ -63,6 +63,18 @@ public class UnitRulesTests : IDisposable
 		return Spawned(lane, () => Spawner.GetInstance.StartSpawnerTroop(new[] { troop }));
 	}
 
+	static LevelData.EnemyMoveTrace Stop(float time, int col)
+	{
+		return new LevelData.EnemyMoveTrace { time = time, col = col };
+	}
+
+	// Whether an enemy waits at the stop of that column (it stops within 6 of it, one check late).
+	static bool AtStop(TroopAI enemy, int col)
+	{
+		float x = enemy.transform.localPosition.x;
+		return x > Utils.GetPositionSpawnEnemy(col) - 20 && x < Utils.GetPositionSpawnEnemy(col) + 6;
+	}
+
 	// The ice spell on the unit, as MagicEffectHandler casts it, for that many seconds.
 	static void Freeze(TroopAI unit, float seconds)
 	{
@@ -140,5 +152,35 @@ public class UnitRulesTests : IDisposable
 		Engine.Run(2);
 		Assert.False(tower.isFire);
 		Assert.True(TestClient.Until(() => tower.isFire, 3, 0));
+	}
+
+	// A unit taken back to the pool while it waits at a stop walks its next traces from the start.
+	[Fact]
+	public void ReusedUnitStopsWhereItsOwnTraceSays()
+	{
+		StartLevel();
+		TroopAI first = Enemy(2, 1, Stop(1000, 3));
+		Engine.Run(4);
+		Assert.True(AtStop(first, 3));
+		first.UpdateHP(10000f);
+		Engine.Run(3);
+		Assert.False(first.gameObject.activeSelf);
+
+		TroopAI second = Enemy(2, 1, Stop(1000, 6));
+		Assert.Same(first, second);
+		Engine.Run(6);
+		Assert.True(AtStop(second, 6));
+	}
+
+	// An enemy frozen while the time of its stop comes goes on to its next stop once it thaws.
+	[Fact]
+	public void FrozenEnemyWalksToItsNextStopAfterThawing()
+	{
+		GameManager game = StartLevel();
+		TroopAI enemy = Enemy(2, 1, Stop(game.gameTimer + 2, 3), Stop(1000, 6));
+
+		Freeze(enemy, 4);
+		Engine.Run(10);
+		Assert.True(AtStop(enemy, 6));
 	}
 }
