@@ -53,6 +53,7 @@ public class BossAI : TroopAI
     base.OnEnable();
     StartCoroutine("StartBoss");
     StartCoroutine("UpdateFire");
+    StartCoroutine("CheckEnemyArea");
     if (this.progressHp != null)
     {
       this.progressHp.gameObject.SetActive(true);
@@ -77,7 +78,6 @@ public class BossAI : TroopAI
     // Extra lane whose troops count as targets. Jump changes it to match the lane the boss moved
     // to.
     this.parentSpawn02 = "_spawn3";
-    StartCoroutine("CheckEnemyArea");
     this.layerMarkTroop = LayerMask.NameToLayer("PriraRio-Troops");
   }
 

@@ -183,4 +183,50 @@ public class UnitRulesTests : IDisposable
 		Engine.Run(10);
 		Assert.True(AtStop(enemy, 6));
 	}
+
+	// A boss of the pool: on its way back it scans its strip again, and fires at a troop there.
+	[Fact]
+	public void PooledBossScansForTargetsAgainWhenItIsReused()
+	{
+		StartLevel();
+		BossAI prefab = Boss();
+		Transform lane = Utils.GetSpawnByRow(3).transform;
+		Transform boss = PoolUtils.Spawn(Constants.POOL_TROOPS, prefab.transform, Vector3.zero, Quaternion.identity, lane);
+		Engine.Run(1);
+		PoolUtils.DeSpawn(Constants.POOL_TROOPS, boss, GameManager.GetInstance.troopPool);
+		Engine.Run(1);
+
+		Assert.Same(boss, PoolUtils.Spawn(Constants.POOL_TROOPS, prefab.transform, Vector3.zero, Quaternion.identity, lane));
+		boss.localPosition = new Vector3(Utils.GetPositionSpawnEnemy(4), 0, 0);
+		BossAI ai = boss.GetComponent<BossAI>();
+		ai.PutToMap();
+		Troop("club_man", 3, 7, new LevelData.TroopMoveTrace { time = -1, col = 7 });
+		Assert.True(TestClient.Until(() => ai.isFire, 5, 0));
+	}
+
+	// A boss prefab under an inactive holder, with the parts that Troop and BossAI read; it stands still.
+	static BossAI Boss()
+	{
+		GameObject holder = new GameObject("bosses");
+		holder.SetActive(false);
+		GameObject go = Make.Obj("boss", holder, Troops.TAG_ENEMIES);
+		go.layer = LayerMask.NameToLayer(Troops.TAG_ENEMIES);
+		go.transform.localScale = new Vector3(BaseGameObject.BASE_SCALE / 100f, BaseGameObject.BASE_SCALE / 100f, 1);
+		go.AddComponent<tk2dSprite>();
+		go.AddComponent<tk2dSpriteAnimator>();
+		go.AddComponent<BoxCollider2D>();
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<TroopProcessAI>();
+		BossAI boss = go.AddComponent<BossAI>();
+		boss.prefix = "boss";
+		boss.type = TroopType.Boss;
+		boss.hp = 1000;
+		boss.attack = 20;
+		boss.range = 3;
+		boss.rangeStart = Make.Obj("rangeStart", go).transform;
+		boss.rangeEnd = Make.Obj("rangeEnd", go).transform;
+		boss.shot = Make.Obj("shot", go).transform;
+		boss.progressHp = Make.HpBar("progressHp", go);
+		return boss;
+	}
 }
