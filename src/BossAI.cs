@@ -31,8 +31,7 @@ public class BossAI : TroopAI
   private string BOSS_JUMP = string.Empty;
   private string BOSS_ANGRY = string.Empty;
   /// <summary>
-  /// Number of effect waves per attack. It is set to 3 for ANGRY_02 and is never set back, so later
-  /// attacks also use 3.
+  /// Number of effect waves per attack: 3 for ANGRY_02, 5 for the others.
   /// </summary>
   private int length = 5;
   private float total;
@@ -352,6 +351,10 @@ public class BossAI : TroopAI
     if (k == 4)
     {
       this.length = 3;
+    }
+    else
+    {
+      this.length = 5;
     }
 
     for (int i = 0; i < length; ++i)

@@ -595,7 +595,8 @@ public class Troop : BaseGameObject {
 			animo.Play(DIE);
 			break;
 		}
-		navigate.SetActive(false);
+		if(navigate != null)
+			navigate.SetActive(false);
 		DeactiveBoxCollider();
 	}
 
