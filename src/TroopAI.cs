@@ -662,8 +662,9 @@ public class TroopAI : Troop
 			StartCoroutine(TimerUtils.TimerHandle(magic.timeAffect, delegate(TimerCallback action) {
 				Walk();
 				SetColor(currentColor);
-				// Speed is restored to speed / 3 and not to the value from before the spell.
-				speedTroop = speed / 3;
+				// Speed is restored to the unit's own, its power's when it has one, and not to the
+				// value from before the spell.
+				speedTroop = (power == null ? speed : power.speed) / 3;
 				troopProcessAI.isIce = false;
 				action.Stop();
 			}));

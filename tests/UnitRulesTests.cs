@@ -12,6 +12,9 @@ public class UnitRulesTests : IDisposable
 {
 	static readonly FieldInfo HpTroop = typeof(Troop).GetField("hpTroop", BindingFlags.NonPublic | BindingFlags.Instance);
 
+	// The opponent's powers, which a case sets; the last level load set them.
+	readonly List<TroopPower.Power> enemyPowers = LoadLevelAsync.enemyPowerList;
+
 	public UnitRulesTests()
 	{
 		TestClient.NewPrefs("unitrules");
@@ -22,6 +25,7 @@ public class UnitRulesTests : IDisposable
 	public void Dispose()
 	{
 		TestClient.Quit();
+		LoadLevelAsync.enemyPowerList = enemyPowers;
 	}
 
 	// Level 2, opened from the map as the player opens it, with its timer running.
@@ -182,6 +186,22 @@ public class UnitRulesTests : IDisposable
 		Freeze(enemy, 4);
 		Engine.Run(10);
 		Assert.True(AtStop(enemy, 6));
+	}
+
+	// In an arena fight the opponent's troop walks at its power's speed, also after the ice spell.
+	[Fact]
+	public void FrozenOpponentWalksAtItsPowersSpeedAfterThawing()
+	{
+		StartLevel();
+		BattleFight.IsFightOnline = true;
+		LoadLevelAsync.enemyPowerList = TroopUtils.GetAllTroopPower("{\"troop_power\":[{\"name\":\"club_man\",\"hp\":100,\"attack\":10,\"armor\":1,\"range\":1.4,\"speed\":6,\"attack_time\":1,\"cooldown\":5}]}");
+		TroopAI enemy = Spawned(3, () => Spawner.GetInstance.SCSpawnEnemy("club_man_enm", 3, 0));
+
+		Freeze(enemy, 1);
+		Engine.Run(1.5f);
+		float x = enemy.transform.localPosition.x;
+		Engine.Run(1);
+		Assert.InRange(x - enemy.transform.localPosition.x, 190f, 210f);
 	}
 
 	// A boss of the pool: on its way back it scans its strip again, and fires at a troop there.
