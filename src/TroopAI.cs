@@ -195,7 +195,7 @@ public class TroopAI : Troop
 			// Started by name so StopFire, Idle and other callers can stop it with
 			// StopCoroutine("StartFireTimer"). The string overload only stops coroutines started
 			// by string.
-			StartCoroutine("StartFireTimer", timeAttack);
+			StartCoroutine("StartFireTimer", timeAttackTroop);
 		}
 	}
 	
@@ -414,11 +414,11 @@ public class TroopAI : Troop
 		
 		if (ai != null) {
 			// Armour divides and then subtracts. For attack 30 and armour 10: 30/20*10 = 15, minus
-			// 3.75 = 11.25.
-			float damage = ai.attackTroop / (10f + armorTroop) * 10f - armorTroop * 0.375f;
+			// 3.75 = 11.25. A hit never does less than no damage.
+			float damage = Mathf.Max(0f, ai.attackTroop / (10f + armorTroop) * 10f - armorTroop * 0.375f);
 			hpTroop = hpTroop - damage;
 		} else {
-			float damage = hpSub / (10f + armorTroop) * 10f - armorTroop * 0.375f;
+			float damage = Mathf.Max(0f, hpSub / (10f + armorTroop) * 10f - armorTroop * 0.375f);
 			hpTroop = hpTroop - damage;
 		}
 		
@@ -662,8 +662,9 @@ public class TroopAI : Troop
 			StartCoroutine(TimerUtils.TimerHandle(magic.timeAffect, delegate(TimerCallback action) {
 				Walk();
 				SetColor(currentColor);
-				// Speed is restored to speed / 3 and not to the value from before the spell.
-				speedTroop = speed / 3;
+				// Speed is restored to the unit's own, its power's when it has one, and not to the
+				// value from before the spell.
+				speedTroop = (power == null ? speed : power.speed) / 3;
 				troopProcessAI.isIce = false;
 				action.Stop();
 			}));
