@@ -426,12 +426,12 @@ public class BattleManager : MonoBehaviour
             if (!d.IsLock)
             {
                 // A random unlocked troop type is picked for each free cell. When that type has
-                // run out the cell is skipped, not retried, so some cells can stay empty even
-                // while other types have stock left.
+                // run out, or no type of this age is unlocked, the cell is skipped, not retried,
+                // so some cells can stay empty even while other types have stock left.
                 var troop = FindObjectsOfType<BattleItemTroop>().Where(i => !i.IsLock).ToArray();
-                BattleItemTroop battle = troop[UnityEngine.Random.Range(0, troop.Length)];
+                BattleItemTroop battle = troop.Length > 0 ? troop[UnityEngine.Random.Range(0, troop.Length)] : null;
 
-                if (battle.numberTroop <= 0 || battle.IsLock)
+                if (battle == null || battle.numberTroop <= 0 || battle.IsLock)
                 {
                     continue;
                 }

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Troop stock and the icons that show it, buying and finishing purchases, the arena's auto fill
+// and the arena fight's enemy schedule, through the project's own code.
+public class TroopStockTests : IDisposable
+{
+	public TroopStockTests()
+	{
+		TestClient.NewPrefs("troopstock");
+		TestClient.Quit();
+	}
+
+	public void Dispose()
+	{
+		TestClient.Quit();
+	}
+
+	// An army in the server's shape: its age times and its elements.
+	static string Army(int[] ageTimes, string elements)
+	{
+		string counts = string.Join(",", BattleConfig.GetInstance.itemList.Select(i => "{\"name\":\"" + i.troopAI.prefix + "\",\"count\":1,\"recruit_cost\":[50]}"));
+		string times = string.Join(",", ageTimes.Select((t, i) => "{\"age\":" + (i + 1) + ",\"max\":90,\"min\":10,\"current\":" + t + ",\"offset\":5,\"cost\":50}"));
+		return "{\"troop_data\":[" + counts + "],\"elements\":[" + elements + "],"
+			+ "\"stamina\":{\"attack_cost\":2,\"buy_cost\":10,\"max_stamina\":20,\"stamina_refresh\":60},"
+			+ "\"base_hp\":{\"current\":1000,\"max\":3000,\"added\":200,\"level\":0,\"cost\":[200]},"
+			+ "\"min_upgrade_age_time\":[" + times + "],"
+			+ "\"element_unlock_cost\":[{\"age\":1,\"values\":[100]}],"
+			+ "\"element_upgrade_cost\":[{\"age\":1,\"start\":100,\"added\":50}],"
+			+ "\"find_cost\":50,\"pass_tutorial\":1}";
+	}
+
+	// The arena lobby's scene; with no server, the test hands it the army.
+	static void OpenArenaScene()
+	{
+		Host.Setup();
+		Application.LoadLevel("BattleScene");
+		Host.RunFrames(1);
+	}
+
+	// Auto fill on an age whose troops are all locked at the player's level places nothing there.
+	[Fact]
+	public void AutoFillOnAnAgeWithEveryTroopLockedPlacesNothing()
+	{
+		OpenArenaScene();
+		string cells = "{\"row\":0,\"column\":0,\"age\":1,\"name\":\"\"},{\"row\":0,\"column\":6,\"age\":3,\"name\":\"\"},{\"row\":0,\"column\":11,\"age\":4,\"name\":\"lock\"}";
+		ClientConnection.GetInstance.JoinArena(20, Army(new[] { 30, 40, 50, 60 }, cells), 0, 0);
+		Host.RunFrames(1);
+
+		// The bar's icons of the age before go at the end of the frame.
+		for (int age = 1; age <= 2; age++) {
+			Assert.True(Host.Tap("ButtonNext"));
+			Host.RunFrames(0.1f);
+		}
+		Assert.Equal(2, BattleManager.GetInstance.age);
+		Assert.True(Host.Tap("ButtonAuto"));
+		Host.RunFrames(1);
+
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>(), d => d.ageIconTroop == 2);
+	}
+}
