@@ -781,8 +781,8 @@ public class TroopIconHandler : MonoBehaviour
         if (numberTroopCountByName > 0 && !ConfigGame.GetInstance.HasInitTroop(troopAI.name))
         {
             numberTroop += numberTroopCountByName;
-            // Adds the whole new total, not just the bonus, to TroopManager.
-            TroopManager.GetInstance.AddTroopByNumber(troopAI.troopAgeType, numberTroop);
+            // Only the bonus is added to TroopManager, which already holds the stock.
+            TroopManager.GetInstance.AddTroopByNumber(troopAI.troopAgeType, numberTroopCountByName);
             ConfigGame.GetInstance.AddInitTroop(troopAI.name);
         }
         if (!IsWallOrTower() || (IsWallOrTower() && GameManager.GetInstance.IsAutoMode()))

@@ -41,20 +41,19 @@ public class TroopManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The first entry for a type is set to numberAdd, or to 1 when numberAdd is 0 or less. This
-	/// holds even for a TROOP_SUB call. After that, each call moves the count by exactly one and
-	/// ignores numberAdd. Counts can go below zero.
+	/// A TROOP_ADD call adds numberAdd, or 1 when numberAdd is 0 or less; a TROOP_SUB call takes
+	/// one away. A type with no entry counts from 0, so counts can go below zero.
 	/// </summary>
 	public void PutTroop(TroopAgeType person, int type, int numberAdd)
 	{
 		if (!GetTroopMap().ContainsKey(person))
 		{
-			GetTroopMap().Add(person, numberAdd > 0 ? numberAdd : 1);
+			GetTroopMap().Add(person, type == TROOP_ADD ? (numberAdd > 0 ? numberAdd : 1) : -1);
 		}
 		else
 		{
 			var t = GetTroopMap().SingleOrDefault(d => d.Key.Equals(person));
-			int tv = t.Value + (type == TROOP_ADD ? 1 : -1);
+			int tv = t.Value + (type == TROOP_ADD ? (numberAdd > 0 ? numberAdd : 1) : -1);
 			GetTroopMap()[person] = tv;
 		}
 	}

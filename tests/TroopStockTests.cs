@@ -20,6 +20,26 @@ public class TroopStockTests : IDisposable
 		TestClient.Quit();
 	}
 
+	// Level 1, its tutorial passed, from the briefing's play button until the level's timer runs.
+	static GameManager StartLevel1()
+	{
+		TutorialGameManager.PassTutorial(1);
+		Host.Setup();
+		GameSharePref.SaveCurrentLevel(1);
+		Application.LoadLevel("MainGameScene");
+		Host.RunFrames(6);
+		Assert.True(Host.Tap("buttonPlay"));
+		GameManager game = GameManager.GetInstance;
+		for (int i = 0; i < 500 && game.gameTimer == 0; i++)
+			Engine.Step();
+		return game;
+	}
+
+	static TroopIconHandler Icon(string prefix)
+	{
+		return UnityEngine.Object.FindObjectsOfType<TroopIconHandler>().Single(i => i.troopAI.prefix == prefix);
+	}
+
 	// An army in the server's shape: its age times and its elements.
 	static string Army(int[] ageTimes, string elements)
 	{
@@ -40,6 +60,37 @@ public class TroopStockTests : IDisposable
 		Host.Setup();
 		Application.LoadLevel("BattleScene");
 		Host.RunFrames(1);
+	}
+
+	// then one added, leaves none.
+	[Fact]
+	public void TroopCountsMoveByTheNumberAddedOrTaken()
+	{
+		TroopManager manager = new GameObject("TroopManager").AddComponent<TroopManager>();
+		TroopAgeType swords = (TroopAgeType)1, bows = (TroopAgeType)2;
+
+		manager.AddTroop(swords);
+		manager.AddTroopByNumber(swords, 3);
+		Assert.Equal(4, manager.GetNumberTroop(swords));
+
+		manager.SubTroop(bows);
+		manager.AddTroop(bows);
+		Assert.Equal(0, manager.GetNumberTroop(bows));
+	}
+
+	// holds, and the stock kept for the group is what the icon shows.
+	[Fact]
+	public void NextAgeIconWithAStartBonusAddsOnlyTheBonusToTheGroupStock()
+	{
+		GameManager game = StartLevel1();
+		game.levelData.initTroops = game.levelData.initTroops.Concat(new[] { new LevelData.InitTroop { name = "axe_man", count = 2 } }).ToArray();
+
+		game.UpgradeAge(1);
+		Host.RunFrames(1);
+
+		TroopIconHandler axe = Icon("axe_man");
+		Assert.Equal(5, axe.numberTroop);
+		Assert.Equal(5, TroopManager.GetInstance.GetNumberTroop(axe.troopAI.troopAgeType));
 	}
 
 	// Auto fill on an age whose troops are all locked at the player's level places nothing there.
