@@ -426,8 +426,11 @@ public class TroopIconHandler : MonoBehaviour
 
     public void SubBuyTroopSeedUp()
     {
-        numberBuyTroop = 0;
-        SubTroop(true);
+        // Each queued purchase leaves TroopManager's group count as well.
+        while (numberBuyTroop > 0)
+        {
+            SubTroop(true);
+        }
     }
 
     /// <summary>

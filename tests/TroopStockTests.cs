@@ -93,6 +93,31 @@ public class TroopStockTests : IDisposable
 		Assert.Equal(5, TroopManager.GetInstance.GetNumberTroop(axe.troopAI.troopAgeType));
 	}
 
+	// would train them a second time.
+	[Fact]
+	public void FinishedPurchasesAreNotTrainedAgainAfterTheAgeChanges()
+	{
+		GameManager game = StartLevel1();
+		GameSharePref.SaveCurrentGem(100);
+		game.totalGems = 100;
+
+		// The icon's tap opens the buy panel, which lets the player buy once it has polled the cost.
+		Assert.True(Host.Tap("club_man(Clone)001"));
+		Host.RunFrames(0.5f);
+		Assert.True(Host.Tap("_ButtonAdd"));
+		Assert.True(Host.Tap("_ButtonAdd"));
+		Assert.Equal(2, Icon("club_man").numberBuyTroop);
+		// The button prices the queue every 0.75 s.
+		Host.RunFrames(1);
+		Assert.True(Host.Tap("_ButtonFinishNow"));
+		Host.RunFrames(0.5f);
+		Assert.Equal(5, Icon("club_man").numberTroop);
+
+		game.UpgradeAge(1);
+		Host.RunFrames(10);
+		Assert.Equal(5, Icon("axe_man").numberTroop);
+	}
+
 	// Auto fill on an age whose troops are all locked at the player's level places nothing there.
 	[Fact]
 	public void AutoFillOnAnAgeWithEveryTroopLockedPlacesNothing()
