@@ -55,7 +55,7 @@ public class BattleFight : MonoBehaviour
 
 		/// <summary>
 		/// Builds the timed schedule for one side. Each age starts when the previous one finishes:
-		/// its latest deploy time, or that age's timer if that is later. Example: with
+		/// its latest deploy time, or the side's own timer for that age if later. Example: with
 		/// GetTimerAge(0)=30 and age-1 deploys ending at 12, age 2 is based at 30 and the first
 		/// upgrade fires at 30.5.
 		/// </summary>
@@ -103,10 +103,11 @@ public class BattleFight : MonoBehaviour
 
 				List<BattleTroopDeploy> items0 = battleItemDict.SingleOrDefault (d => d.Key == 0).Value;
 				float maxTimer0 = 0f;
+				float ageTimer0 = !IsEnemy ? BattleUtils.GetInstance.GetTimerAge (0) : BattleUtils.GetInstance.GetTimerAgeEnemy (0);
 				if (items0.Count > 0) {
 						SetTimerDeploy (items0, new[]{0, 1, 2}, 0f, 0);
 						maxTimer0 = items0.Max (d => d.timerDeploy);
-						maxTimer0 = maxTimer0 <= BattleUtils.GetInstance.GetTimerAge (0) ? BattleUtils.GetInstance.GetTimerAge (0) : maxTimer0;
+						maxTimer0 = maxTimer0 <= ageTimer0 ? ageTimer0 : maxTimer0;
 						if (!IsEnemy) {
 								// The upgrade goes 0.5 s after the age's last event, so the
 								// upgrade comes after every troop of that age.
@@ -114,7 +115,7 @@ public class BattleFight : MonoBehaviour
 								items0.Add (battle);
 						}
 				} else {
-						maxTimer0 = BattleUtils.GetInstance.GetTimerAge (0);
+						maxTimer0 = ageTimer0;
 
 						if (!IsEnemy) {
 								BattleTroopDeploy battle = new BattleTroopDeploy (UPGRADE_AGE, maxTimer0 + 0.5f);
@@ -139,7 +140,7 @@ public class BattleFight : MonoBehaviour
 								items0.Add (battle);
 						}
 				} else {
-						maxTimer1 = maxTimer0 + BattleUtils.GetInstance.GetTimerAge (1);
+						maxTimer1 = maxTimer0 + (!IsEnemy ? BattleUtils.GetInstance.GetTimerAge (1) : BattleUtils.GetInstance.GetTimerAgeEnemy (1));
 						if (!IsEnemy) {
 								BattleTroopDeploy battle = new BattleTroopDeploy (UPGRADE_AGE, maxTimer1 + 0.5f);
 								items0.Add (battle);
@@ -158,7 +159,7 @@ public class BattleFight : MonoBehaviour
 								items0.Add (battle);
 						}
 				} else {
-						maxTimer2 = maxTimer1 + BattleUtils.GetInstance.GetTimerAge (2);
+						maxTimer2 = maxTimer1 + (!IsEnemy ? BattleUtils.GetInstance.GetTimerAge (2) : BattleUtils.GetInstance.GetTimerAgeEnemy (2));
 						if (!IsEnemy) {
 								BattleTroopDeploy battle = new BattleTroopDeploy (UPGRADE_AGE, maxTimer2 + 0.5f);
 								items0.Add (battle);

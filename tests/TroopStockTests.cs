@@ -138,4 +138,20 @@ public class TroopStockTests : IDisposable
 
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>(), d => d.ageIconTroop == 2);
 	}
+
+	// comes after the opponent's own age times, not the player's.
+	[Fact]
+	public void EnemyScheduleFollowsTheOpponentsAgeTimes()
+	{
+		OpenArenaScene();
+		BattleUtils.GetInstance.SaveBattle(Army(new[] { 30, 40, 50, 60 }, ""));
+		BattleUtils.battleEnemyJson = Army(new[] { 10, 20, 30, 40 },
+			"{\"row\":0,\"column\":0,\"age\":1,\"name\":\"club_man\"},{\"row\":1,\"column\":9,\"age\":4,\"name\":\"long_sword_man\"}");
+
+		BattleFight.GetInstance.MergeDataFight(true);
+
+		var deploys = (List<BattleTroopDeploy>)typeof(BattleFight).GetField("enemieDeploys", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BattleFight.GetInstance);
+		BattleTroopDeploy last = deploys.Single(d => d.element.name == "long_sword_man");
+		Assert.Equal(10 + 20 + 30 + last.battleItemTroop.troopAI.timeDelay, last.timerDeploy);
+	}
 }
