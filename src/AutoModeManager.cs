@@ -72,7 +72,7 @@ public class AutoModeManager : MonoBehaviour{
 		
 		if(item.action == BUY_TROOP)
 		{	
-			TroopIconHandler troop = troopIconList.SingleOrDefault(d => d.troopAI.name.StartsWith(item.unitName));
+			TroopIconHandler troop = troopIconList.FirstOrDefault(d => d.troopAI.name.StartsWith(item.unitName));
 			if(troop != null)
 			{
 				troop.AutoModeAddTroop(); // +1 troop

@@ -309,10 +309,9 @@ public class BattleFight : MonoBehaviour
 				yield return new WaitForSeconds (item.timerDeploy);
 				if (item.action == BUY_TROOP) {
 						if (!IsAutoDeploy) {
-								// SingleOrDefault throws when more than one icon name starts with
-								// the element name; Utils.GetTroop is the fallback when none
-								// matches.
-								TroopIconHandler troop = troopIconList.SingleOrDefault (d => d.troopAI.name.StartsWith (item.element.name));
+								// The first icon whose name starts with the element name is
+								// taken; Utils.GetTroop is the fallback when none matches.
+								TroopIconHandler troop = troopIconList.FirstOrDefault (d => d.troopAI.name.StartsWith (item.element.name));
 								if (troop != null) {
 										troop.AutoModeAddTroop ();
 								} else {

@@ -356,14 +356,13 @@ public static class Utils
     public static TroopIconHandler GetTroop(string troopName, List<TroopIconHandler> list)
     {
         TroopIconHandler tmpTroop = null;
-        // An unknown troop name gives a default pair with a null Value, so troops.Count would
-        // throw.
+        // An unknown troop name gives a default pair with a null Value: it has no candidates.
         var tmp = troopDictAutoMode.SingleOrDefault(d => d.Key == troopName);
-        var troops = tmp.Value;
+        var troops = tmp.Value ?? new List<string>();
         for (int i = 0; i < troops.Count; i++)
         {
-            // SingleOrDefault throws if two icons share the prefix.
-            tmpTroop = list.SingleOrDefault(d => d.troopAI.name.StartsWith(troops[i]));
+            // The first icon that begins with the candidate's name is taken.
+            tmpTroop = list.FirstOrDefault(d => d.troopAI.name.StartsWith(troops[i]));
             if (tmpTroop != null)
             {
                 return tmpTroop;

@@ -62,6 +62,7 @@ public class TroopStockTests : IDisposable
 		Host.RunFrames(1);
 	}
 
+	// A number of troops added to a type that has stock all count; one taken from a type with none,
 	// then one added, leaves none.
 	[Fact]
 	public void TroopCountsMoveByTheNumberAddedOrTaken()
@@ -78,6 +79,7 @@ public class TroopStockTests : IDisposable
 		Assert.Equal(0, manager.GetNumberTroop(bows));
 	}
 
+	// The next age's icon with a start bonus of its own adds the bonus to the stock its group
 	// holds, and the stock kept for the group is what the icon shows.
 	[Fact]
 	public void NextAgeIconWithAStartBonusAddsOnlyTheBonusToTheGroupStock()
@@ -93,6 +95,7 @@ public class TroopStockTests : IDisposable
 		Assert.Equal(5, TroopManager.GetInstance.GetNumberTroop(axe.troopAI.troopAgeType));
 	}
 
+	// Purchases finished at once with gems are not queued again for the next age's icon, which
 	// would train them a second time.
 	[Fact]
 	public void FinishedPurchasesAreNotTrainedAgainAfterTheAgeChanges()
@@ -139,6 +142,7 @@ public class TroopStockTests : IDisposable
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<BattleTroopDrag>(), d => d.ageIconTroop == 2);
 	}
 
+	// An opponent's army with no troops in its second and third ages: the troop of its last age
 	// comes after the opponent's own age times, not the player's.
 	[Fact]
 	public void EnemyScheduleFollowsTheOpponentsAgeTimes()
@@ -153,5 +157,12 @@ public class TroopStockTests : IDisposable
 		var deploys = (List<BattleTroopDeploy>)typeof(BattleFight).GetField("enemieDeploys", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BattleFight.GetInstance);
 		BattleTroopDeploy last = deploys.Single(d => d.element.name == "long_sword_man");
 		Assert.Equal(10 + 20 + 30 + last.battleItemTroop.troopAI.timeDelay, last.timerDeploy);
+	}
+
+	// A troop name that no upgrade list starts from, such as the top of its line, finds no icon.
+	[Fact]
+	public void AutoLookupOfATroopWithNoUpgradeListFindsNone()
+	{
+		Assert.Null(Utils.GetTroop("horse_archer", new List<TroopIconHandler>()));
 	}
 }
