@@ -323,8 +323,9 @@ public class GameManager : HeroesBase {
 
 		// CLEAR OLD ICON
 		for (int i = 0; i < troopItems.Length; i++) {
-			// Returns every current icon to the pool before the icons for the new age are loaded.
-			foreach (Transform child in troopItems[i].transform) {
+			// Returns every current icon to the pool before the icons for the new age are loaded;
+			// the children are listed first, since the pool takes each one off this parent.
+			foreach (Transform child in troopItems[i].transform.Cast<Transform> ().ToList ()) {
 				PoolUtils.DeSpawn ("Icons", child, IconPool);
 			}
 		}
