@@ -180,8 +180,9 @@ public class AgeIconHandler : ButtonBase {
         ageCost = GameManager.GetInstance.GetCostByAge(this.age);
         GameManager.GetInstance.UpdateCost(-ageCost.gold, -ageCost.food);
         
-        // Age 3 is the last age before the modern-age levels, so the cost panel is hidden.
-        if(this.age == 3) {
+        // The last age (iron, or modern from LEVEL_START_MODERN_AGE on) has no further upgrade,
+        // so the cost panel is hidden.
+        if(this.age == (GameManager.GetInstance.currentLevel >= LEVEL_START_MODERN_AGE ? 4 : 3)) {
             this.coinPanel.SetActive(false);
         }        
     }
@@ -263,8 +264,9 @@ public class AgeIconHandler : ButtonBase {
             this.numberAge.SetSprite(IRON_AGE_ICON);
             this.timer.SetSprite(IRON_AGE);
        
-            // Neu tuoi da den la iron age thi dung cac coroutine lai
-            StopAllCoroutines();
+            // Polling stops once the iron age is the last age of the level.
+            if (IsEndAge)
+                StopAllCoroutines();
         }
         else if(IsModernAge)
         {

@@ -766,7 +766,8 @@ public class TroopIconHandler : MonoBehaviour
         {
             PoolUtils.DeSpawn("Troops", troopSpawn.transform, GameManager.GetInstance.troopPool);
         }
-
+        troopSpawn = null;
+        merge = false;
     }
 
     /// <summary>
