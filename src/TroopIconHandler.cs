@@ -426,8 +426,11 @@ public class TroopIconHandler : MonoBehaviour
 
     public void SubBuyTroopSeedUp()
     {
-        numberBuyTroop = 0;
-        SubTroop(true);
+        // Each queued purchase leaves TroopManager's group count as well.
+        while (numberBuyTroop > 0)
+        {
+            SubTroop(true);
+        }
     }
 
     /// <summary>
@@ -763,7 +766,8 @@ public class TroopIconHandler : MonoBehaviour
         {
             PoolUtils.DeSpawn("Troops", troopSpawn.transform, GameManager.GetInstance.troopPool);
         }
-
+        troopSpawn = null;
+        merge = false;
     }
 
     /// <summary>
@@ -781,8 +785,8 @@ public class TroopIconHandler : MonoBehaviour
         if (numberTroopCountByName > 0 && !ConfigGame.GetInstance.HasInitTroop(troopAI.name))
         {
             numberTroop += numberTroopCountByName;
-            // Adds the whole new total, not just the bonus, to TroopManager.
-            TroopManager.GetInstance.AddTroopByNumber(troopAI.troopAgeType, numberTroop);
+            // Only the bonus is added to TroopManager, which already holds the stock.
+            TroopManager.GetInstance.AddTroopByNumber(troopAI.troopAgeType, numberTroopCountByName);
             ConfigGame.GetInstance.AddInitTroop(troopAI.name);
         }
         if (!IsWallOrTower() || (IsWallOrTower() && GameManager.GetInstance.IsAutoMode()))
