@@ -94,15 +94,9 @@ public class HostJobsTests : IDisposable
 		Assert.Contains("message: Tapjoy not connected! Try again later", Run("tap freeCoinsButton", "show"));
 	}
 
-	// Steps frames until done, or false when that many seconds of frames have passed.
 	static bool Until(Func<bool> done, float seconds)
 	{
-		for (int i = 0; i * Engine.FrameTime < seconds; i++) {
-			if (done())
-				return true;
-			Engine.Step();
-		}
-		return done();
+		return TestClient.UntilGameTime(done, seconds);
 	}
 
 	// Level 1 from home: map, level file, briefing, then the tutorial, which waits for the player's

@@ -19,17 +19,6 @@ public class PopupTests : IDisposable
 		TestClient.Quit();
 	}
 
-	// Game time of frames until done, or false when the time is up.
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i * Engine.FrameTime < seconds; i++) {
-			if (done())
-				return true;
-			Engine.Step();
-		}
-		return done();
-	}
-
 	// With no gems the queued troops' price shows the button disabled; once the queue has run out,
 	// the price is worked out again (nothing to pay) and the button shows enabled.
 	[Fact]
@@ -38,7 +27,7 @@ public class PopupTests : IDisposable
 		GameSharePref.SaveMaxCurrentLevel(2);
 		Host.Start();
 		TestClient.Run("wait 1", "tap playButton", "wait 1", "tap level2", "wait 6", "tap buttonPlay");
-		Assert.True(Until(() => GameManager.GetInstance.gameTimer > 0, 10));
+		Assert.True(TestClient.UntilGameTime(() => GameManager.GetInstance.gameTimer > 0, 10));
 		GameManager.GetInstance.totalGems = 0;
 		ButtonFinishNow button = Host.Find("_ButtonFinishNow").GetComponent<ButtonFinishNow>();
 		tk2dSprite sprite = button.GetComponent<tk2dSprite>();
@@ -50,7 +39,7 @@ public class PopupTests : IDisposable
 		Assert.NotEqual("0", button.textGems.text);
 		Assert.NotEqual(enabled, sprite.spriteId);
 
-		Assert.True(Until(() => bow.numberBuyTroop == 0, 60));
+		Assert.True(TestClient.UntilGameTime(() => bow.numberBuyTroop == 0, 60));
 		TestClient.Run("wait 1");
 		Assert.Equal("0", button.textGems.text);
 		Assert.Equal(enabled, sprite.spriteId);

@@ -92,6 +92,17 @@ static class TestClient
 		return true;
 	}
 
+	// Steps frames until done, or false when that many seconds of frames have passed.
+	public static bool UntilGameTime(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i * Engine.FrameTime < seconds; i++) {
+			if (done())
+				return true;
+			Engine.Step();
+		}
+		return done();
+	}
+
 	// The host's commands, one a line, and what they printed.
 	public static string Run(params string[] lines)
 	{
