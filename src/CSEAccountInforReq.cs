@@ -2,7 +2,7 @@ public class CSEAccountInforReq: MessageOutExt
 {
 	public CSEAccountInforReq(int userId)
 	{
-		this.tag = 61603;
+		this.tag = MessageExtTags.CSE_HOL_ACCOUNT_INFO_REQ;
 		this.writeHeader();
 		this.writeInt (userId);
 	}

@@ -2,7 +2,7 @@ public class CSEActionDeployTroopReq : MessageOutExt
 {
     public CSEActionDeployTroopReq(int stateId, int sequence, string troopName, int row, int column)
     {
-        this.tag = 25;
+        this.tag = MessageExtTags.CSE_HOL_ACTION_DEPLOY_TROOP_REQ;
         this.writeHeader();
         this.writeInt(stateId);
         this.writeInt(sequence);

@@ -2,7 +2,7 @@ public class CSEActionDestroyMineReq : MessageOutExt
 {
     public CSEActionDestroyMineReq(int stateId, int sequence, int mineType, int row, int column)
     {
-        this.tag = 33;
+        this.tag = MessageExtTags.CSE_HOL_ACTION_DESTROY_MINE_REQ;
         this.writeHeader();
         this.writeInt(stateId);
         this.writeInt(sequence);

@@ -2,7 +2,7 @@ public class CSEActionUpgradeAgeReq : MessageOutExt
 {
     public CSEActionUpgradeAgeReq(int stateId, int sequence, int age)
     {
-        this.tag = 34;
+        this.tag = MessageExtTags.CSE_HOL_UPGRADE_AGE_REQ;
         this.writeHeader();
         this.writeInt(stateId);
         this.writeInt(sequence);

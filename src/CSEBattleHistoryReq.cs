@@ -2,7 +2,7 @@ public class CSEBattleHistoryReq : MessageOutExt
 {
     public CSEBattleHistoryReq()
     {
-        this.tag = 61448;
+        this.tag = MessageExtTags.CSE_HOL_BATTLE_HISTORY_REQ;
         this.writeHeader();
             
     }

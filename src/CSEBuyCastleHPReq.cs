@@ -2,7 +2,7 @@ public class CSEBuyCastleHPReq: MessageOutExt
 {
 	public CSEBuyCastleHPReq(int current, int added, int level, int cost)
 	{
-		this.tag = 61447;
+		this.tag = MessageExtTags.CSE_HOL_BUY_CASTLE_HP_REQ;
 		this.writeHeader();
 		this.writeInt (current);
 		this.writeInt (added);

@@ -5,7 +5,7 @@ public class CSEBuyTroopReq:MessageOutExt
 {
 	public CSEBuyTroopReq(String troopName, int lastCount, int cost)
 	{
-		this.tag = 61445;
+		this.tag = MessageExtTags.CSE_HOL_BUY_TROOP_REQ;
 		this.writeHeader();
 		this.writeUTF(troopName);
 		this.writeInt (lastCount);

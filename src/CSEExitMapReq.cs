@@ -2,7 +2,7 @@ public class CSEExitMapReq: MessageOutExt
 {
     public CSEExitMapReq()
     {
-        this.tag = 24;
+        this.tag = MessageExtTags.CSE_HOL_EXIT_MAP_REQ;
         this.writeHeader();
     }
 }

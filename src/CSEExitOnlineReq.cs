@@ -2,7 +2,7 @@ public class CSEExitOnlineReq : MessageOutExt
 {
     public CSEExitOnlineReq()
     {
-        this.tag = 23;
+        this.tag = MessageExtTags.CSE_HOL_EXIT_ONLINE_REQ;
         this.writeHeader();
     }
 }

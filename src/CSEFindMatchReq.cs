@@ -2,7 +2,7 @@ public class CSEFindMatchReq:MessageOutExt
 {
 	public CSEFindMatchReq()
 	{
-		this.tag = 61442;
+		this.tag = MessageExtTags.CSE_HOL_FIND_MATCH_REQ;
 		this.writeHeader();
 	}
 }

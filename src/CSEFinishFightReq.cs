@@ -5,7 +5,7 @@ public class CSEFinishFightReq:MessageOutExt
 {
 	public CSEFinishFightReq(int oppUserId,int gems,int coins, long timeInMiliseconds,int isWin,String attackerJson,String defenderJson,String battleJson,int isRefight,int reason)
 	{
-		this.tag = 61444;
+		this.tag = MessageExtTags.CSE_HOL_FINISH_FIGHT_REQ;
 		this.writeHeader();
 		this.writeInt(oppUserId);
 		this.writeInt(gems);

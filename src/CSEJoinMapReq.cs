@@ -2,7 +2,7 @@ public class CSEJoinMapReq : MessageOutExt
 {
     public CSEJoinMapReq(int gems, int coins, int mapId)
     {
-        this.tag = 21;
+        this.tag = MessageExtTags.CSE_HOL_JOIN_MAP_REQ;
         this.writeHeader();
         this.writeInt(gems);
         this.writeInt(coins);

@@ -6,7 +6,7 @@ public class CSELevelCompleteReq:MessageOutExt
 {
 	public CSELevelCompleteReq(int level, int currentGems, int currentCoins, int stars,long timeInMilisecond,int taskData1,int taskData2)
 	{
-		this.tag = 8;
+		this.tag = MessageExtTags.CSE_HOL_LEVEL_COMPLETE_REQ;
 		this.writeHeader();
 		this.writeInt(level);
 		this.writeInt(currentGems);
@@ -18,7 +18,7 @@ public class CSELevelCompleteReq:MessageOutExt
 	}
 
 	public static void SaveJson(int level, int currentGems, int currentCoins, int stars,long timeInMilisecond,int taskData1,int taskData2){
-			string pingStr = "{\"tag\" : "+8
+			string pingStr = "{\"tag\" : "+MessageExtTags.CSE_HOL_LEVEL_COMPLETE_REQ
 			+",\"level\" : "+level
 			+",\"gems\" : "+currentGems
 			+",\"coins\" : "+currentCoins
