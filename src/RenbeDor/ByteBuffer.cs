@@ -73,7 +73,7 @@ namespace RenbeDor
 						byte[] packet = new byte[pLen];
 						for(int i = 0; i < pLen; i++){
 							packet[i] = this.buff[(this.beginIndex + i) % size];
-							if(i >= 4 && tag != 0x10000001){
+							if(i >= 4 && tag != MessageTags.SC_VALIDATION_CODE){
 								packet[i] = (byte)((packet[i] ^ ConnectionManager.Instance.validationCode) & 0xff);
 							}
 						}
