@@ -18,7 +18,7 @@ public class CSELevelCompleteReq:MessageOutExt
 	}
 
 	public static void SaveJson(int level, int currentGems, int currentCoins, int stars,long timeInMilisecond,int taskData1,int taskData2){
-			string pingStr = "{\"tag\" : "+MessageExtTags.CSE_HOL_LEVEL_COMPLETE_REQ
+			string json = "{\"tag\" : "+MessageExtTags.CSE_HOL_LEVEL_COMPLETE_REQ
 			+",\"level\" : "+level
 			+",\"gems\" : "+currentGems
 			+",\"coins\" : "+currentCoins
@@ -27,18 +27,18 @@ public class CSELevelCompleteReq:MessageOutExt
 			+",\"task1\" : "+taskData1
 			+",\"task2\" : "+taskData2
 			+"}";
-			GameSharePref.SaveRequest(pingStr);
+			GameSharePref.SaveRequest(json);
 	}
 
 	public static CSELevelCompleteReq Parse(string json){
-		Dictionary<string,object> e = JsonReader.Deserialize<Dictionary<string,object>>(json);
-		int level = (int)e["level"];
-		int currentGems = (int)e["gems"];
-		int currentCoins= (int)e["coins"];
-		int stars = (int)e["stars"];
-		int time = (int)e["time"];
-		int task1 = (int)e["task1"];
-		int task2 = (int)e["task2"];
+		Dictionary<string,object> values = JsonReader.Deserialize<Dictionary<string,object>>(json);
+		int level = (int)values["level"];
+		int currentGems = (int)values["gems"];
+		int currentCoins= (int)values["coins"];
+		int stars = (int)values["stars"];
+		int time = (int)values["time"];
+		int task1 = (int)values["task1"];
+		int task2 = (int)values["task2"];
 		return new CSELevelCompleteReq(level,currentGems,currentCoins,stars,time,task1,task2);
 	}
 }

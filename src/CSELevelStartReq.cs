@@ -23,21 +23,21 @@ public class CSELevelStartReq : MessageOutExt {
 	/// in Parse.
 	/// </summary>
 	public static void SaveJson(int level, int currentGems, int currentCoins) {
-		string s = @"{""tag"" : " + MessageExtTags.CSE_HOL_LEVEL_START_REQ 
+		string json = @"{""tag"" : " + MessageExtTags.CSE_HOL_LEVEL_START_REQ 
 			+ @",""level"" : " + level 
 			+ @",""gems"" : " + currentGems 
 			+ @",""coins"" : " + currentCoins + @"}";
-		GameSharePref.SaveRequest(s);
+		GameSharePref.SaveRequest(json);
 	}
 	
 	/// <summary>
 	/// Rebuilds the request from JSON made by SaveJson. The "tag" key has already routed it here.
 	/// </summary>
 	public static CSELevelStartReq Parse(string json) {
-		Dictionary<string, object> s = JsonReader.Deserialize<Dictionary<string, object>>(json);
-		int level = (int)s["level"];
-		int currentGems = (int)s["gems"];
-		int currentCoins = (int)s["coins"];
+		Dictionary<string, object> values = JsonReader.Deserialize<Dictionary<string, object>>(json);
+		int level = (int)values["level"];
+		int currentGems = (int)values["gems"];
+		int currentCoins = (int)values["coins"];
 		return new CSELevelStartReq(level, currentGems, currentCoins);
 	}
 }

@@ -13,9 +13,9 @@ public class CSESaveTroopJsonReq : MessageOutExt {
 	
 	public static void SaveJson(string troopJson) {
 		// troopJson is inserted without quotes, so it must itself be valid JSON.
-		string s = @"{""tag"" : " + MessageExtTags.CSE_HOL_SAVE_TROOP_JSON_REQ 
+		string json = @"{""tag"" : " + MessageExtTags.CSE_HOL_SAVE_TROOP_JSON_REQ 
 			+ @",""troopJson"" : " + troopJson + "}";
-		GameSharePref.SaveRequest(s);
+		GameSharePref.SaveRequest(json);
 	}
 	
 	/// <summary>

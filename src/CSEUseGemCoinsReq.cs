@@ -15,21 +15,21 @@ public class CSEUseGemCoinsReq : MessageOutExt {
 	}
 	
 	public static void SaveJson(int gems, int coins, string desc) {
-		string s = @"{""tag"" : " + MessageExtTags.CSE_HOL_USE_GEM_COIN_REQ 
+		string json = @"{""tag"" : " + MessageExtTags.CSE_HOL_USE_GEM_COIN_REQ 
 			+ @",""gems"" : " + gems 
 			+ @",""coins"" : " + coins
 			+ @",""desc"" : """ + desc + @"""}";
-		GameSharePref.SaveRequest(s);
+		GameSharePref.SaveRequest(json);
 	}
 	
 	/// <summary>
 	/// Reads back the keys written by SaveJson. A missing key throws.
 	/// </summary>
 	public static CSEUseGemCoinsReq Parse(string json) {
-		Dictionary<string, object> s = JsonReader.Deserialize<Dictionary<string, object>>(json);
-		int gems = (int)s["gems"];;
-		int coins = (int)s["coins"];;
-		string desc = (string)s["desc"];
+		Dictionary<string, object> values = JsonReader.Deserialize<Dictionary<string, object>>(json);
+		int gems = (int)values["gems"];;
+		int coins = (int)values["coins"];;
+		string desc = (string)values["desc"];
 		return new CSEUseGemCoinsReq(gems, coins, desc);
 	}
 }

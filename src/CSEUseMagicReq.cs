@@ -16,14 +16,14 @@ public class CSEUseMagicReq : MessageOutExt {
 	/// Caches the request. Parse reads the "magicId" key back.
 	/// </summary>
 	public static void SaveJson(int magicId) {
-		string s = @"{""tag"" : " + MessageExtTags.CSE_HOL_USE_MAGIC 
+		string json = @"{""tag"" : " + MessageExtTags.CSE_HOL_USE_MAGIC 
 			+ @",""magicId"" : " + magicId + @"}";
-		GameSharePref.SaveRequest(s);
+		GameSharePref.SaveRequest(json);
 	}
 	
 	public static CSEUseMagicReq Parse(string json) {
-		Dictionary<string, object> s = JsonReader.Deserialize<Dictionary<string, object>>(json);
-		int magicId = (int)s["magicId"];
+		Dictionary<string, object> values = JsonReader.Deserialize<Dictionary<string, object>>(json);
+		int magicId = (int)values["magicId"];
 		return new CSEUseMagicReq(magicId);
 	}
 }

@@ -28,8 +28,8 @@ public abstract class MessageOutExt : MessageOut {
 	/// Rebuilds a cached request from its "tag" key. Tags without a case here give null.
 	/// </summary>
 	public static MessageOutExt Parse(string json) {
-		Dictionary<string, object> s = JsonReader.Deserialize<Dictionary<string, object>>(json);
-		int tag = (int)s["tag"];
+		Dictionary<string, object> values = JsonReader.Deserialize<Dictionary<string, object>>(json);
+		int tag = (int)values["tag"];
 		switch (tag) {
 		case MessageExtTags.CSE_HOL_LEVEL_START_REQ:
 				return CSELevelStartReq.Parse(json);
