@@ -27,8 +27,8 @@ public class CSEUseGemCoinsReq : MessageOutExt {
 	/// </summary>
 	public static CSEUseGemCoinsReq Parse(string json) {
 		Dictionary<string, object> values = JsonReader.Deserialize<Dictionary<string, object>>(json);
-		int gems = (int)values["gems"];;
-		int coins = (int)values["coins"];;
+		int gems = (int)values["gems"];
+		int coins = (int)values["coins"];
 		string desc = (string)values["desc"];
 		return new CSEUseGemCoinsReq(gems, coins, desc);
 	}

@@ -45,8 +45,7 @@ public class SCERevengeFightRsp : MessageInExt
 
         // Only the win coins come from this reply; the other two match values are fixed at zero
         // for a revenge fight.
-        MatchInfo match = new MatchInfo(winCoins, 0, 0);
-        BattleUtils.matchInfo = match;
+        BattleUtils.matchInfo = new MatchInfo(winCoins, 0, 0);
         // Set before StartRevenge so the fight code started on the next line already sees the
         // revenge flag.
         BattleHistoryFight.IsRevenge = true;
@@ -167,6 +166,6 @@ public class SCEUpgradeRsp : MessageInExt
     {
         Debug.Log("SCEUpgradeRespone");
         // Any value other than 1 counts as an optional upgrade.
-        GameContext.Instance.OnUpgradeReport(title, message, needUpgrage==1?true:false,url);
+        GameContext.Instance.OnUpgradeReport(title, message, needUpgrage==1,url);
     }
 }

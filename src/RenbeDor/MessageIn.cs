@@ -73,7 +73,7 @@ namespace RenbeDor
 
 		public float readFloat(){
 			int x = this.readInt ();
-			return (float) (x/1000.0f);
+			return x/1000.0f;
 		}
 	}
 }
