@@ -191,7 +191,7 @@ public class ClientConnection : MonoBehaviour {
     public void LoginBattle() {
         int gems = GameSharePref.GetCurrentGems();
         int coins = GameSharePref.GetCurrentCoins();
-        if(!TutorialGameManager.GetPassTutorial(1000)){
+        if(!TutorialGameManager.GetPassTutorial(TutorialGameManager.TUTORIAL_BATTLE)){
             RenbeDor.ConnectionManager.Instance.Send(new CSEJoinArenaReq(gems, coins, 1));
         }else{
             RenbeDor.ConnectionManager.Instance.Send(new CSEJoinArenaReq(gems, coins, 0));

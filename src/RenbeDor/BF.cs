@@ -18,16 +18,16 @@ namespace RenbeDor
 		}
 
 		/// <summary>
-		/// Sends a one-field request; the number is the command code the server expects.
+		/// Sends a one-field request; the tag is the command code the server expects.
 		/// </summary>
 		public static void RequestFullAds()
 		{
-			ConnectionManager.Instance.Send(new CSSimple(20));
+			ConnectionManager.Instance.Send(new CSSimple(MessageTags.CS_FULL_ADS_REQ));
 		}
 
 		public static void RequestTopup()
 		{
-			ConnectionManager.Instance.Send(new CSSimple(8));
+			ConnectionManager.Instance.Send(new CSSimple(MessageTags.CS_SHOP_LIST_REQ));
 		}
 
 		public static void ShowMessage(string title, string message, string url_download)

@@ -123,7 +123,7 @@ namespace RenbeDor
 				BF.ShowNotification(3,"Check Wifi or 3G !");
 				return;
 			}
-			if (mo.getTag() != 0x00){
+			if (mo.getTag() != MessageTags.CS_CLIENT_INFO){
 				if (!this.isReceivedUserInfo) return;
 			}
 			try{

@@ -22,7 +22,7 @@ namespace RenbeDor
 			while(isActive){
 				try{
 					if(ConnectionManager.Instance.isOnline){
-						ConnectionManager.Instance.Send(new CSSimple(0x00000002,Utils.getCurTime()));
+						ConnectionManager.Instance.Send(new CSSimple(MessageTags.CS_PING_REQ,Utils.getCurTime()));
 					}
 				}catch(WebException){
 				}
