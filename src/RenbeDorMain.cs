@@ -19,11 +19,11 @@ public class RenbeDorMain : MonoBehaviour {
 				_instance = GameObject.FindObjectOfType<RenbeDorMain>();
 				
 				if (_instance == null) {
-					GameObject Obj = new GameObject("[RenbeDorMain]");
-					_instance = Obj.AddComponent<RenbeDorMain>();
+					GameObject go = new GameObject("[RenbeDorMain]");
+					_instance = go.AddComponent<RenbeDorMain>();
 					
 					//Tell unity not to destroy this object when loading a new scene
-					DontDestroyOnLoad(Obj);
+					DontDestroyOnLoad(go);
 				}
 			}
 			
@@ -102,10 +102,10 @@ public class RenbeDorMain : MonoBehaviour {
         }
         
 		// Takes from the front of the list, so queued messages run in arrival order; one per frame.
-		if(RenbeDor.RenbeDorContext.listMI.Count > 0){
-            RenbeDor.MessageIn temp = (RenbeDor.MessageIn)RenbeDor.RenbeDorContext.listMI[0];
-			RenbeDor.RenbeDorContext.listMI.RemoveAt(0);
-			temp.execute();
+		if(RenbeDor.RenbeDorContext.incomingMessages.Count > 0){
+            RenbeDor.MessageIn message = (RenbeDor.MessageIn)RenbeDor.RenbeDorContext.incomingMessages[0];
+			RenbeDor.RenbeDorContext.incomingMessages.RemoveAt(0);
+			message.execute();
 		}
 	}
 	

@@ -64,12 +64,12 @@ public class ProtocolTests : IDisposable
 		byte[] first = new byte[10];
 		Array.Copy(bytes, first, first.Length);
 		buffer.add(first);
-		Assert.Empty(RenbeDorContext.listMI);
+		Assert.Empty(RenbeDorContext.incomingMessages);
 		byte[] rest = new byte[bytes.Length - first.Length];
 		Array.Copy(bytes, first.Length, rest, 0, rest.Length);
 		buffer.add(rest);
 
-		SCShopListRsp rsp = Assert.IsType<SCShopListRsp>(Assert.Single(RenbeDorContext.listMI));
+		SCShopListRsp rsp = Assert.IsType<SCShopListRsp>(Assert.Single(RenbeDorContext.incomingMessages));
 		Assert.Equal(bytes.Length, rsp.getLength());
 		Assert.Equal(MessageTags.SC_SHOP_LIST_RSP, rsp.getTag());
 		Assert.Equal(0, rsp.getAppId());

@@ -57,7 +57,7 @@ static class TestClient
 		Stream.SetValue(connection, null);
 		Engine.Reset();
 		Time.timeScale = 1f;
-		RenbeDorContext.listMI.Clear();
+		RenbeDorContext.incomingMessages.Clear();
 		BattleUtils.userInfo = null;
 		BattleUtils.matchInfo = null;
 		BattleFight.IsFightOnline = false;
@@ -73,9 +73,9 @@ static class TestClient
 	public static void EndConnection()
 	{
 		Quit();
-		if (RenbeDorContext.pingT != null)
-			RenbeDorContext.pingT.Exit();
-		RenbeDorContext.pingT = null;
+		if (RenbeDorContext.pingThread != null)
+			RenbeDorContext.pingThread.Exit();
+		RenbeDorContext.pingThread = null;
 		PointAt();
 	}
 

@@ -83,7 +83,7 @@ namespace RenbeDor
 						
 						MessageIn mi = MessageFactory.execute(packet);
 						if (mi!=null){
-							RenbeDorContext.listMI.Add (mi);
+							RenbeDorContext.incomingMessages.Add (mi);
 						}
 					}else{
 						//need read more

@@ -11,14 +11,14 @@ namespace RenbeDor
 		#region singleton
 		public ConnectionManager(){ }
 		private Thread mThread;
-		private static ConnectionManager connectM = null;
+		private static ConnectionManager mInstance = null;
 		
 		public static ConnectionManager Instance{
 			get{
-				if (connectM == null){
-					connectM = new ConnectionManager();
+				if (mInstance == null){
+					mInstance = new ConnectionManager();
 				}
-				return connectM;
+				return mInstance;
 			}
 		}
 		#endregion singleton
@@ -27,11 +27,11 @@ namespace RenbeDor
 		
 		private TcpClient client = null;
 		private Stream stream;
-		private BinaryReader bR;
-		private BinaryWriter bW;
+		private BinaryReader reader;
+		private BinaryWriter writer;
 
 		private ByteBuffer buffer = new ByteBuffer(65000);
-		private byte[] buff = new byte[1000];
+		private byte[] readBuffer = new byte[1000];
 		
 		public bool isSendingLogin = false;
 		public long lastPingReceivedTime = 0;
@@ -81,8 +81,8 @@ namespace RenbeDor
 						Thread.Sleep(1000);
 					}else{
 						if(stream.CanRead){
-		                    int l = stream.Read(buff,0,buff.Length);
-		                    buffer.add (buff, l);
+		                    int count = stream.Read(readBuffer,0,readBuffer.Length);
+		                    buffer.add (readBuffer, count);
 		                }
 						Thread.Sleep(100);
 					}
@@ -101,8 +101,8 @@ namespace RenbeDor
 				buffer.Reset();
 				client.Connect(serverIP,serverPort);
 				stream = client.GetStream();
-				bR = new BinaryReader(stream);
-				bW = new BinaryWriter(stream);
+				reader = new BinaryReader(stream);
+				writer = new BinaryWriter(stream);
 
 				this.lastPingReceivedTime = Utils.getCurTime();
 				this.isOnline = true;
@@ -115,22 +115,22 @@ namespace RenbeDor
 		/// <summary>
 		/// Send packages to server
 		/// </summary>
-		/// <param name="mo">
+		/// <param name="message">
 		/// A <see cref="MessageOut"/>
 		/// </param>
-		public void Send(MessageOut mo){
+		public void Send(MessageOut message){
 			if(!this.isOnline){
 				BF.ShowNotification(3,"Check Wifi or 3G !");
 				return;
 			}
-			if (mo.getTag() != MessageTags.CS_CLIENT_INFO){
+			if (message.getTag() != MessageTags.CS_CLIENT_INFO){
 				if (!this.isReceivedUserInfo) return;
 			}
 			try{
 				if (stream == null){
 					return;
 				}
-				byte[] data = mo.toBytes();
+				byte[] data = message.toBytes();
 				stream.Write(data, 0, data.Length);
 				stream.Flush();
 			}catch (Exception){

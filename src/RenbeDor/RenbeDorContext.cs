@@ -17,7 +17,7 @@ namespace RenbeDor
 		public static String imei; //Luu tru imei device
 		public static String deviceInfo;
 		public static int screenWidth = 0, screenHeight = 0; //Kich thuoc man hinh 		
-		public static PingThread pingT = null;
+		public static PingThread pingThread = null;
 		
 		public static String username = string.Empty;
 		public static String password = string.Empty;
@@ -26,7 +26,7 @@ namespace RenbeDor
 		public static string country = string.Empty;
 		
 		//Luu tru cac message Login/password/...
-		public static ArrayList listMI = new ArrayList();
+		public static ArrayList incomingMessages = new ArrayList();
 		
 		public static int showNewGameOnQuit = 0;
 		public static string url_quit_game_image = string.Empty;

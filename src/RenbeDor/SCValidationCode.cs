@@ -12,11 +12,11 @@ namespace RenbeDor
 		public override void execute ()
 		{
 			ConnectionManager.Instance.validationCode = this.validationCode;
-			if (RenbeDorContext.pingT != null) {
-				RenbeDorContext.pingT.Exit ();
+			if (RenbeDorContext.pingThread != null) {
+				RenbeDorContext.pingThread.Exit ();
 			}
-			RenbeDorContext.pingT = new PingThread ();
-			RenbeDorContext.pingT.Start ();
+			RenbeDorContext.pingThread = new PingThread ();
+			RenbeDorContext.pingThread.Start ();
 			ConnectionManager.Instance.Send(new CSClientInfo());
 
 		}
