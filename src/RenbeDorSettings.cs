@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class RenbeDorSettings : ScriptableObject
 {
-	private const string facebookSettingsAssetName = "RenbeDorSettings";
-	private const string facebookSettingsPath = "RenbeDor/Resources";
-	private const string facebookSettingsAssetExtension = ".asset";
+	private const string settingsAssetName = "RenbeDorSettings";
+	private const string settingsPath = "RenbeDor/Resources";
+	private const string settingsAssetExtension = ".asset";
 	
 	private static RenbeDorSettings instance;
 	
@@ -60,7 +60,7 @@ public class RenbeDorSettings : ScriptableObject
 		{
 			if (instance == null)
 			{
-				instance = Resources.Load(facebookSettingsAssetName) as RenbeDorSettings;
+				instance = Resources.Load(settingsAssetName) as RenbeDorSettings;
 
 				if (instance == null)
 				{
