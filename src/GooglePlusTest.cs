@@ -3,7 +3,7 @@ using UnityEngine;
 public class GooglePlusTest : MonoBehaviour
 {
     private bool isOffline = false;
-    private string text = "http://adconfig.example/adsm/file.cfg";
+    private string url = "http://adconfig.example/adsm/file.cfg";
     /// <summary>
     /// The events are static, so this object unsubscribes on disable to stop them calling a
     /// disabled or destroyed object.
@@ -26,7 +26,7 @@ public class GooglePlusTest : MonoBehaviour
     }
     void OnGUI()
     {
-        float coutH = 5.0f;
+        float buttonY = 5.0f;
         float startX = 5.0f;
 
         // Buttons are 320×80 when either screen side is at least 800, else 160×40. The row step is
@@ -38,43 +38,43 @@ public class GooglePlusTest : MonoBehaviour
         //======================================================================
         GUILayout.BeginHorizontal();
         GUILayout.Label("URL", GUILayout.MaxWidth(150));
-        text = GUILayout.TextField(text, GUILayout.MaxWidth(550));
+        url = GUILayout.TextField(url, GUILayout.MaxWidth(550));
         GUILayout.EndHorizontal();
         // The y position advances only for buttons actually drawn, so hidden buttons leave no gap.
         // The first large button sits at 5 + 90 = 95.
-        if (GUI.Button(new Rect(startX, coutH += delta, buttonW, buttonH), "OPEN"))
+        if (GUI.Button(new Rect(startX, buttonY += delta, buttonW, buttonH), "OPEN"))
         {
-            VelroRo.VelroRoAPI.openApk(text);
+            VelroRo.VelroRoAPI.openApk(url);
         }
         if (!GooglePlugin.IsInitialized)
         {
-            if (GUI.Button(new Rect(startX, coutH += delta, buttonW, buttonH), "Init Online"))
+            if (GUI.Button(new Rect(startX, buttonY += delta, buttonW, buttonH), "Init Online"))
             {
-                print("url: " + text);
+                print("url: " + url);
                 isOffline = false;
-                GooglePlugin.init(text);
+                GooglePlugin.init(url);
             }
         }
         if (!GooglePlugin.IsInitialized)
         {
-            if (GUI.Button(new Rect(startX, coutH += delta, buttonW, buttonH), "Init Offline"))
+            if (GUI.Button(new Rect(startX, buttonY += delta, buttonW, buttonH), "Init Offline"))
             {
                 isOffline = true;
                 GooglePlugin.init();
             }
         }
-        if (GUI.Button(new Rect(startX, coutH += delta, buttonW, buttonH), "Test Google+"))
+        if (GUI.Button(new Rect(startX, buttonY += delta, buttonW, buttonH), "Test Google+"))
         {
             GooglePlugin.showGooglePlusByLocation("back");
         }
         if (GooglePlugin.IsInitialized)
         {
-            if (GUI.Button(new Rect(startX, coutH += delta, buttonW, buttonH), "Quit"))
+            if (GUI.Button(new Rect(startX, buttonY += delta, buttonW, buttonH), "Quit"))
             {
                 Application.Quit();
             }
         }
-        if (GUI.Button(new Rect(startX, coutH += delta, buttonW, buttonH), "EnableLog"))
+        if (GUI.Button(new Rect(startX, buttonY += delta, buttonW, buttonH), "EnableLog"))
         {
             GooglePlugin.setDeviceTest(true);
             VelroRo.VelroRoAPI.enableDebugLogging(true);
