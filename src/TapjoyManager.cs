@@ -28,7 +28,7 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
 				DontDestroyOnLoad(gameObj);
 
 				gameObj.AddComponent<TapjoyPlugin>();
-				instance = gameObj.AddComponent<TapjoyManager>() as TapjoyManager;
+				instance = gameObj.AddComponent<TapjoyManager>();
 			}
 			return instance;
 		}
