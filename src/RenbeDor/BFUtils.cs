@@ -76,18 +76,18 @@ namespace RenbeDor
 		/// </summary>
 		public static byte[] toBytes(string str)
 		{
-			byte[] temp = Encoding.UTF8.GetBytes(str);
-			byte[] ret = new byte[temp.Length + 2];
+			byte[] utf8 = Encoding.UTF8.GetBytes(str);
+			byte[] ret = new byte[utf8.Length + 2];
 			
-			byte[] header = toBytes((short)temp.Length);
+			byte[] header = toBytes((short)utf8.Length);
 			
 			// Because of big endian
 			ret[0] = header[0];
 			ret[1] = header[1];
 			
-			for(int i = 0; i < temp.Length; i++)
+			for(int i = 0; i < utf8.Length; i++)
 			{
-				ret[2+i] = temp[i];
+				ret[2+i] = utf8[i];
 			}
 			
 			return ret;
@@ -105,33 +105,33 @@ namespace RenbeDor
 		/// </summary>
 		public static void DrawText(GameObject textObject, Vector3 position, int width) 
 		{
-			GUIText mGuiText = textObject.GetComponent<GUIText>();
+			GUIText guiText = textObject.GetComponent<GUIText>();
 			
-			string[] arr = mGuiText.text.Split(' ');
+			string[] words = guiText.text.Split(' ');
 			
 			string newString = string.Empty;
 			
 			Rect bounds = new Rect();
 			
-			for (int i = 0; i < arr.Length; i++) 
+			for (int i = 0; i < words.Length; i++) 
 			{
 				// The text is reset on each word only to measure it; the final text is set after
 				// the loop.
-				mGuiText.text = newString + arr[i].Trim() + " ";
+				guiText.text = newString + words[i].Trim() + " ";
 				
-				bounds = mGuiText.GetScreenRect();
+				bounds = guiText.GetScreenRect();
 				
 				if (bounds.width > width) 
 				{
-					newString = newString + '\n' + arr[i].Trim() + " ";
+					newString = newString + '\n' + words[i].Trim() + " ";
 				} 
 				else 
 				{
-					newString = mGuiText.text;
+					newString = guiText.text;
 				}
 			}
 			
-			mGuiText.text = newString;
+			guiText.text = newString;
 			
 			textObject.transform.position = position;
 		}
