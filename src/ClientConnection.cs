@@ -10,8 +10,8 @@ public class ClientConnection : MonoBehaviour {
         {
             if (instance==null)
             {
-                GameObject gm=new GameObject("[ClientConnection]");
-                gm.AddComponent<ClientConnection>();
+                GameObject go=new GameObject("[ClientConnection]");
+                go.AddComponent<ClientConnection>();
                 instance=GameObject.FindObjectOfType<ClientConnection>();
             }
             return instance;

@@ -127,8 +127,8 @@ public class GameSharePref : MonoBehaviour {
         return gameStateObj;
     }
 
-    public static void SaveSaveGameStateObj(GameSharePrefData obj) {
-        string jsonData = JsonWriter.Serialize(obj);
+    public static void SaveSaveGameStateObj(GameSharePrefData gameState) {
+        string jsonData = JsonWriter.Serialize(gameState);
         SaveGameStateInfo(jsonData);
     }
     #endregion
