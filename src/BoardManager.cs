@@ -62,8 +62,7 @@ public class BoardManager : MonoBehaviour {
         txtWinMorale.text = "Win " + winMorale.ToString();
         txtLoseMorale.text = "Lose " + loseMorale.ToString();
         IsFind = false;
-        MatchInfo matchInfo = new MatchInfo(winCoins,winMorale,loseMorale);
-        BattleUtils.matchInfo = matchInfo;
+        BattleUtils.matchInfo = new MatchInfo(winCoins,winMorale,loseMorale);
     }
 
     public void StartFight() {

@@ -131,10 +131,10 @@ public class InviteFB : MonoBehaviour
 						List < object > data = (List < object >)dict ["data"];
 						string[] listID = new string[data.Count];
 						for (int i = 0; i < data.Count; i++) {
-								var friends = (Dictionary<string,object>)data [i];
-								var friendId = (string)friends ["id"];
-								var friendName = (string)friends ["name"];
-								var friendPicture = (Dictionary<string,object>)friends ["picture"];
+								var friend = (Dictionary<string,object>)data [i];
+								var friendId = (string)friend ["id"];
+								var friendName = (string)friend ["name"];
+								var friendPicture = (Dictionary<string,object>)friend ["picture"];
 								var friendData = (Dictionary<string,object>)friendPicture ["data"];
 								var friendAvator = (string)friendData ["url"];
 
