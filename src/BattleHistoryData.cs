@@ -68,17 +68,17 @@ public class BattleHistoryFight : UnityEngine.MonoBehaviour
 		public static bool IsReplay;
 		public static bool IsRevenge;
 
-		static BattleHistoryFight ins;
+		static BattleHistoryFight instance;
 
 		public static BattleHistoryFight Instance {
 				get {
-						if (ins == null) {
+						if (instance == null) {
 								UnityEngine.GameObject gameObject = new UnityEngine.GameObject ("[BattleHistoryFight]");
 								gameObject.AddComponent<BattleHistoryFight> ();
-								ins = gameObject.GetComponent<BattleHistoryFight> ();
+								instance = gameObject.GetComponent<BattleHistoryFight> ();
 								UnityEngine.Object.DontDestroyOnLoad (gameObject);
 						}
-						return ins;
+						return instance;
 				}
 		}
 
