@@ -50,7 +50,7 @@ public class RenbeDorMain : MonoBehaviour {
 	void Start () {
 
         // Screen aspect relative to 640x960, e.g. 1080x1920 gives 1.5 times 0.5625 = 0.84375.
-        ratio = (float)(Screen.width * 960) / (float)(Screen.height * 640);
+        ratio = (float)(Screen.width * 960) / (Screen.height * 640);
 
         RenbeDor.RenbeDorContext.imei = SystemInfo.deviceUniqueIdentifier;
 
