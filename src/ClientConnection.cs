@@ -10,8 +10,8 @@ public class ClientConnection : MonoBehaviour {
         {
             if (instance==null)
             {
-                GameObject gm=new GameObject("[ClientConnection]");
-                gm.AddComponent<ClientConnection>();
+                GameObject go=new GameObject("[ClientConnection]");
+                go.AddComponent<ClientConnection>();
                 instance=GameObject.FindObjectOfType<ClientConnection>();
             }
             return instance;
@@ -191,7 +191,7 @@ public class ClientConnection : MonoBehaviour {
     public void LoginBattle() {
         int gems = GameSharePref.GetCurrentGems();
         int coins = GameSharePref.GetCurrentCoins();
-        if(!TutorialGameManager.GetPassTutorial(1000)){
+        if(!TutorialGameManager.GetPassTutorial(TutorialGameManager.TUTORIAL_BATTLE)){
             RenbeDor.ConnectionManager.Instance.Send(new CSEJoinArenaReq(gems, coins, 1));
         }else{
             RenbeDor.ConnectionManager.Instance.Send(new CSEJoinArenaReq(gems, coins, 0));
