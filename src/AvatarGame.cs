@@ -15,7 +15,7 @@ public class AvatarGame : MonoBehaviour {
 
     private bool haveData;
     private Transform trans;
-    private string links;
+    private string avatarUrl;
     private bool avatarDownloaded;
     private Vector3 posUIGrid;
 
@@ -33,7 +33,7 @@ public class AvatarGame : MonoBehaviour {
     void Start() {
         if (!IsEnemy) {
             if (!string.IsNullOrEmpty(BattleUtils.userInfo.fbId)) {
-                links = "https://graph.facebook.com/" + BattleUtils.userInfo.fbId + "/picture?type=large";
+                avatarUrl = "https://graph.facebook.com/" + BattleUtils.userInfo.fbId + "/picture?type=large";
                 haveData = true;
             }
         } else {
@@ -66,7 +66,7 @@ public class AvatarGame : MonoBehaviour {
                 LeanTween.moveLocalY(uiGrid.gameObject, 234f, 1f).setEase(LeanTweenType.easeSpring);
                 StopCoroutine("SpinSound");
             } else {
-                links = "https://graph.facebook.com/" + BattleUtils.enemyInfo.fbId + "/picture?type=large";
+                avatarUrl = "https://graph.facebook.com/" + BattleUtils.enemyInfo.fbId + "/picture?type=large";
                 haveData = true;
                 avatarDownloaded = false;
             }
@@ -90,8 +90,8 @@ public class AvatarGame : MonoBehaviour {
     void Update() {
         if (!avatarDownloaded && haveData) {
             avatarDownloaded = true;
-            Debug.Log(links);
-            StartCoroutine(DownloadImage(UserAvatar, links));
+            Debug.Log(avatarUrl);
+            StartCoroutine(DownloadImage(UserAvatar, avatarUrl));
         }
     }
 

@@ -5,7 +5,7 @@ public class AvatarGamePlay : MonoBehaviour {
 
 	private bool haveData = false;
 	private Transform trans;
-	private string links;
+	private string avatarUrl;
 	private bool avatarDownloaded = false;
 	private tk2dSpriteFromTexture avatar;
 	private tk2dSprite avatarSprite;
@@ -21,7 +21,7 @@ public class AvatarGamePlay : MonoBehaviour {
 		{
 			if(!string.IsNullOrEmpty(BattleUtils.userInfo.fbId))
 			{
-				links = "https://graph.facebook.com/" + BattleUtils.userInfo.fbId+"/picture?width=70&height=70";
+				avatarUrl = "https://graph.facebook.com/" + BattleUtils.userInfo.fbId+"/picture?width=70&height=70";
 				haveData = true;
 				avatarDefault.SetActive(false);
 			}
@@ -30,7 +30,7 @@ public class AvatarGamePlay : MonoBehaviour {
 		{
 			if(!string.IsNullOrEmpty(BattleUtils.enemyInfo.fbId))
 			{
-				links = "https://graph.facebook.com/" + BattleUtils.enemyInfo.fbId + "/picture?width=70&height=70";
+				avatarUrl = "https://graph.facebook.com/" + BattleUtils.enemyInfo.fbId + "/picture?width=70&height=70";
 				haveData = true;
 				avatarDefault.SetActive(false);
 			}
@@ -45,8 +45,8 @@ public class AvatarGamePlay : MonoBehaviour {
 		if(!avatarDownloaded && haveData)
 		{
 			avatarDownloaded = true;
-			Debug.Log(links);
-			StartCoroutine(DownloadImage(links));
+			Debug.Log(avatarUrl);
+			StartCoroutine(DownloadImage(avatarUrl));
 		}
 	}
 

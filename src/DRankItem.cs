@@ -11,7 +11,7 @@ public class DRankItem : DGridItem {
 	public UILabel userGem;
     public UITexture UserAvatar;
 
-	private string links;
+	private string avatarUrl;
 	private bool avatarDownloaded = false;
 	private bool haveData = false;
     private bool downLoadFinish = false;
@@ -26,7 +26,7 @@ public class DRankItem : DGridItem {
         userLevel.text = item.level.ToString();
         userGem.text = item.gem.ToString();
         // The avatar link is the public Facebook Graph picture for the player's fb id.
-        links = "https://graph.facebook.com/" + item.fbId +  "/picture?type=large";
+        avatarUrl = "https://graph.facebook.com/" + item.fbId +  "/picture?type=large";
         
         haveData = true;
 	}
@@ -38,7 +38,7 @@ public class DRankItem : DGridItem {
         if (!avatarDownloaded && haveData)
 		{
 			avatarDownloaded = true;
-			StartCoroutine(DownloadImage(UserAvatar, links));
+			StartCoroutine(DownloadImage(UserAvatar, avatarUrl));
 		}
     }
     /// <summary>

@@ -22,7 +22,7 @@ public class PopupBattleAccInformation : MonoBehaviour
 	public UIButton buttonInputName;
 
 	bool haveData = false;
-	string links;
+	string avatarUrl;
 	bool avatarDownloaded;
 	public UITexture UserAvatar;
 	public static bool IsEnemy;
@@ -63,7 +63,7 @@ public class PopupBattleAccInformation : MonoBehaviour
 		// haveData is set.
 		if (!string.IsNullOrEmpty(BattleUtils.userAccountInfo.fbId))
 		{
-			links = "https://graph.facebook.com/" + BattleUtils.userAccountInfo.fbId + "/picture?type=large";
+			avatarUrl = "https://graph.facebook.com/" + BattleUtils.userAccountInfo.fbId + "/picture?type=large";
 			haveData = true;
 		}
 		else
@@ -151,7 +151,7 @@ public class PopupBattleAccInformation : MonoBehaviour
 		if (!avatarDownloaded && haveData)
 		{
 			avatarDownloaded = true;
-			StartCoroutine(DownloadImage(UserAvatar, links));
+			StartCoroutine(DownloadImage(UserAvatar, avatarUrl));
 		}
 	}
 
