@@ -97,23 +97,22 @@ public class PopupGameMode : MonoBehaviour {
         }
 
         float totalIcon = appearEnemies.Count;
-        float maxRow = 5;
-        float maxColumn = 75f;
-        float maxRow2 = 100f;
+        float iconsPerRow = 5;
+        float columnSpacing = 75f;
+        float rowSpacing = 100f;
 
         // Icons are laid out five per row. For example, 7 icons give ceil(7/5) = 2 rows at x =
         // k*0.75 and y = -i*1.0. An empty list gives 0 rows and adds nothing.
-        int totalRow = (int)Mathf.Ceil(totalIcon/maxRow);
+        int totalRow = (int)Mathf.Ceil(totalIcon/iconsPerRow);
         int totalAdded = 0;
 
         for (int i= 0; i < totalRow; i++) {
-            for (int k = 0; k < maxRow; k++) {
-                var x = appearEnemies.ElementAt(totalAdded);
-                var clone1 = Instantiate(iconEnemy.gameObject, Vector3.zero, transform.rotation) as GameObject;
-                clone1.transform.parent = parentEnemy.transform;
-                var ui1 = clone1.GetComponent<tk2dSprite>();
-                ui1.SetSprite(appearEnemies.ElementAt(totalAdded).name);
-                clone1.transform.localPosition = new Vector3(k * maxColumn / 100f, -i * maxRow2 / 100f);
+            for (int k = 0; k < iconsPerRow; k++) {
+                var icon = Instantiate(iconEnemy.gameObject, Vector3.zero, transform.rotation) as GameObject;
+                icon.transform.parent = parentEnemy.transform;
+                var iconSprite = icon.GetComponent<tk2dSprite>();
+                iconSprite.SetSprite(appearEnemies.ElementAt(totalAdded).name);
+                icon.transform.localPosition = new Vector3(k * columnSpacing / 100f, -i * rowSpacing / 100f);
                 totalAdded++;
                 // Leaves the last, partly filled row once every icon has been placed.
                 if (totalAdded == totalIcon)
@@ -130,23 +129,23 @@ public class PopupGameMode : MonoBehaviour {
         var appearTroops = ConfigGame.GetInstance.GetAllTroopUnLock().OrderBy(d => d.ageIconTroop).ToArray();
 
         float totalIcon = appearTroops.Length;
-        float maxRow = 5;
-        float maxColumn = 75f;
-        float maxRow2 = 100f;
+        float iconsPerRow = 5;
+        float columnSpacing = 75f;
+        float rowSpacing = 100f;
 
-        int totalRow = (int)Mathf.Ceil(totalIcon / maxRow);
+        int totalRow = (int)Mathf.Ceil(totalIcon / iconsPerRow);
         int totalAdded = 0;
 
         for (int i = 0; i < totalRow; i++)
         {
-            for (int k = 0; k < maxRow; k++)
+            for (int k = 0; k < iconsPerRow; k++)
             {
-                var clone1 = Instantiate(iconTroop.gameObject, Vector3.zero, transform.rotation) as GameObject;
-                clone1.transform.parent = parentTroop.transform;
-                var ui1 = clone1.GetComponent<tk2dSprite>();
+                var icon = Instantiate(iconTroop.gameObject, Vector3.zero, transform.rotation) as GameObject;
+                icon.transform.parent = parentTroop.transform;
+                var iconSprite = icon.GetComponent<tk2dSprite>();
 
-                ui1.SetSprite(appearTroops.ElementAt(totalAdded).name);
-                clone1.transform.localPosition = new Vector3(k * maxColumn / 100f, -i * maxRow2/100f);
+                iconSprite.SetSprite(appearTroops.ElementAt(totalAdded).name);
+                icon.transform.localPosition = new Vector3(k * columnSpacing / 100f, -i * rowSpacing/100f);
                 totalAdded++;
                 if (totalAdded == totalIcon)
                 {
