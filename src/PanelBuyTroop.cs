@@ -82,9 +82,9 @@ public class PanelBuyTroop : MonoBehaviour
 			return false;
 		}
 		// Both gold and food must be covered. A zero cost always passes.
-		bool flag = iconHandler.troopAI.cost.gold <= GameManager.GetInstance.goldMine && iconHandler.troopAI.cost.food <= GameManager.GetInstance.foodMine;
+		bool isEnough = iconHandler.troopAI.cost.gold <= GameManager.GetInstance.goldMine && iconHandler.troopAI.cost.food <= GameManager.GetInstance.foodMine;
 
-		if (flag) {
+		if (isEnough) {
 			return true;
 		}
 		return false;
