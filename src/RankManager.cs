@@ -44,14 +44,14 @@ public class RankManager : MonoBehaviour
 
 		ranksItems = rankInfo.getRankItems();
 
-		int temp = 0;
+		int tabIndex = 0;
 
 		// Items fill tabs in order, so tabItem must hold at least as many entries as the response.
 		foreach (ERankItem rankItem in ranksItems)
 		{
-			tabItem[temp].SetData(rankItem);
+			tabItem[tabIndex].SetData(rankItem);
 
-			temp++;
+			tabIndex++;
 		}
 
 		isShow = true;
