@@ -55,7 +55,7 @@ public class PopupPauseGame : MonoBehaviour {
         if (BattleFight.IsFightOnline)
         {
             // Online play resumes at the selected speed. Offline play resumes at normal speed.
-            Time.timeScale = (float)ButtonSpeed.speed;
+            Time.timeScale = ButtonSpeed.speed;
         }
         else
         {
@@ -81,9 +81,9 @@ public class PopupPauseGame : MonoBehaviour {
 
             // Online, leaving from pause ends the match through the castle's end-game check with
             // reason 1, instead of loading another scene.
-            var tr = GameObject.FindGameObjectWithTag("PriraRio-CastleTroop").GetComponent<Castle>();
-            tr.reason = 1;
-            tr.CheckEndGame();
+            var castle = GameObject.FindGameObjectWithTag("PriraRio-CastleTroop").GetComponent<Castle>();
+            castle.reason = 1;
+            castle.CheckEndGame();
             tween.ResetToBeginning();
             gameObject.SetActive(false);
             GameManager.GetInstance.uiRootPopup.SetActive(false);
