@@ -16,7 +16,7 @@ public class PopupLose : MonoBehaviour {
     }
 
     public GameObject fade;
-    private bool click;
+    private bool canTap;
 
     public UIButton btnReplay;
     public UIButton btnContinue;
@@ -30,7 +30,7 @@ public class PopupLose : MonoBehaviour {
         {
             // Offline, taps are ignored for the first 1.5 s so a tap still in progress does not
             // skip the screen.
-            LeanTween.delayedCall(1.5f, () => click = true);
+            LeanTween.delayedCall(1.5f, () => canTap = true);
         }
         else
         {
@@ -77,7 +77,7 @@ public class PopupLose : MonoBehaviour {
     void Update() {
         if (Input.GetMouseButtonDown(0)) {
             // Online losses are handled only through the buttons, so taps here are ignored.
-            if (!click || BattleFight.IsFightOnline) return;
+            if (!canTap || BattleFight.IsFightOnline) return;
 
             Application.LoadLevel("MainGameScene");
         }

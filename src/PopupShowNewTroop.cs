@@ -14,7 +14,7 @@ public class PopupShowNewTroop : MonoBehaviour {
     public Transform put;
     public GameObject touchObj;
     public UILabel txtName;
-    bool touch;
+    bool canTap;
 
     /// <summary>
     /// Spawns the newly unlocked troop in its idle animation under the display anchor, and records
@@ -22,13 +22,13 @@ public class PopupShowNewTroop : MonoBehaviour {
     /// </summary>
     public void Show() {
         TroopIconHandler newTroop = ConfigGame.GetInstance.GetNewTroop();
-        Transform obj = PoolUtils.Spawn("Troops",newTroop.troopAI.transform, Vector3.zero, Quaternion.identity, put);        
-        obj.GetComponent<TroopAI>().IsTesting(TroopAnimationTesting.Idle);
+        Transform troop = PoolUtils.Spawn("Troops",newTroop.troopAI.transform, Vector3.zero, Quaternion.identity, put);        
+        troop.GetComponent<TroopAI>().IsTesting(TroopAnimationTesting.Idle);
         // A scale of 160 is applied after spawning under the anchor, so it is relative to that
         // parent.
-        obj.localScale = new Vector3(160,160,160);
-        obj.localPosition = Vector3.zero;
-        obj.GetComponent<tk2dSprite>().gameObject.layer = 12;
+        troop.localScale = new Vector3(160,160,160);
+        troop.localPosition = Vector3.zero;
+        troop.GetComponent<tk2dSprite>().gameObject.layer = 12;
         txtName.text = newTroop.troopAI.troopName.Trim();
         Utils.SetNewTroop(newTroop.troopAI.prefix);
     }
@@ -36,12 +36,12 @@ public class PopupShowNewTroop : MonoBehaviour {
     public void OnFinish() {
         // Taps only lead to the map after OnFinish has been called.
         touchObj.SetActive(true);
-        touch = true;
+        canTap = true;
     }
 
     void Update() {
         if (Input.GetMouseButtonDown(0)) {
-            if (!touch) return;
+            if (!canTap) return;
             Application.LoadLevel("MapScene");
         }
     }
