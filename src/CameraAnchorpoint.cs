@@ -15,7 +15,7 @@ public class CameraAnchorPoint : MonoBehaviour
 		BottomLeft,BottomCenter,BottomRight
 	}
     [System.NonSerialized]
-    private int i=0;
+    private int playUpdateCount=0;
 	public Anchor anchor;
 	public Vector2 offset = Vector2.zero;
 	
@@ -74,10 +74,10 @@ public class CameraAnchorPoint : MonoBehaviour
 				}
 				
 				newPosition = pos + new Vector3(offset.x, offset.y, 0);
-			Vector3 aP = _transform.localPosition;
+			Vector3 currentPosition = _transform.localPosition;
 				// Assigned only when the value changes, to avoid needless transform writes in the
 				// editor.
-				if(aP != newPosition) {
+				if(currentPosition != newPosition) {
 					_transform.localPosition = newPosition;
 				}
 			}
@@ -94,8 +94,8 @@ public class CameraAnchorPoint : MonoBehaviour
 			float scale = AnchorCamera.camera.orthographicSize*2 / AnchorCamera.nativeResolutionHeight;
 			
 			Vector3 newScale = new Vector3(scale, scale, scale);
-			Vector3 aP = _transform.localScale;
-			if(aP != newScale) {
+			Vector3 currentScale = _transform.localScale;
+			if(currentScale != newScale) {
 				_transform.localScale = newScale;
 			}
 		}
@@ -120,9 +120,9 @@ public class CameraAnchorPoint : MonoBehaviour
 		}
         else
         {
-            if (i<1)
+            if (playUpdateCount<1)
             {
-                i++;
+                playUpdateCount++;
                 UpdateTransform();
             }
             
