@@ -45,7 +45,7 @@ public class PopupBuyTroop : MonoBehaviour {
 		// The grid has at least 8 slots, which is two rows of 4.
 		float totalIcon = list.Count > maxIconInList ? list.Count : maxIconInList;
 		float iconInRow = 4f;
-		int column = (int)Mathf.Ceil((totalIcon / iconInRow));
+		int rowCount = (int)Mathf.Ceil((totalIcon / iconInRow));
 		
 		int index = 0;
 		int iconDefense = 0;
@@ -54,7 +54,7 @@ public class PopupBuyTroop : MonoBehaviour {
 		// Defense icons go into the two items whose names sort last in descending order.
 		GameObject[] mainTowerItem = troopItems.OrderByDescending(d => d.name).Take(2).ToArray();
 		
-		for (int i = 0; i < column; i++) {
+		for (int i = 0; i < rowCount; i++) {
 			for (int j = 0; j < iconInRow; j++) {
 				// Slots beyond the list are skipped, but the loop keeps running.
 				if(index >= list.Count) continue;
@@ -104,17 +104,16 @@ public class PopupBuyTroop : MonoBehaviour {
 
 	public void SpawnSlientTroop(GameObject item, TroopIconHandler icon) {
 		Transform troopIcon = PoolUtils.Spawn("Icons", icon.transform, item.transform.position, Quaternion.identity, item.transform);
-		TroopIconHandler troopSilentIconHander = troopIcon.GetComponent<TroopIconHandler>();
 	}
 	
 	public void UpdateTimerWithQuickFight()
 	{
 		// Searches every icon in the scene, including wall and tower icons that are not in
 		// troopIconHanlers.
-		TroopIconHandler[] iconTrooopHandler = FindObjectsOfType<TroopIconHandler>();
+		TroopIconHandler[] iconHandlers = FindObjectsOfType<TroopIconHandler>();
 		if (GameManager.GetInstance.IsNormalMode())
         {
-			foreach (TroopIconHandler troopIcon in iconTrooopHandler)
+			foreach (TroopIconHandler troopIcon in iconHandlers)
 			{
 				// In normal mode only defenses restart their timers; every icon still refreshes
 				// its buy count.
@@ -129,17 +128,17 @@ public class PopupBuyTroop : MonoBehaviour {
 		}
 		else if(GameManager.GetInstance.IsQuickFight())
 		{
-			foreach(TroopIconHandler apply in iconTrooopHandler)
+			foreach(TroopIconHandler troopIcon in iconHandlers)
 			{
-				apply.StartUpdateTimer();
-				apply.QuickFightUpdateTimerTroop();
+				troopIcon.StartUpdateTimer();
+				troopIcon.QuickFightUpdateTimerTroop();
 			}
 		}
 		else if (GameManager.GetInstance.IsAutoMode())
 		{
-			foreach(TroopIconHandler apply in iconTrooopHandler)
+			foreach(TroopIconHandler troopIcon in iconHandlers)
 			{
-				apply.StartUpdateTimerAutoMode();
+				troopIcon.StartUpdateTimerAutoMode();
 			}
 		}
 			
