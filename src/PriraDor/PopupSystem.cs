@@ -48,12 +48,10 @@ namespace PriraDor {
 
 
         void OnEnable() {
-            UITweener t;
             // Only the first tween's finish event is hooked. That tween alone decides when showing
             // or hiding completes.
             foreach (UITweener tween in tweens) {
-                t = tween;
-                UIUtils.RegisterTweenFinishListener(t, OnTweenFinish);
+                UIUtils.RegisterTweenFinishListener(tween, OnTweenFinish);
                 break;
             }
 
@@ -64,10 +62,8 @@ namespace PriraDor {
 
 
         void OnDisable() {
-            UITweener t;
             foreach (UITweener tween in tweens) {
-                t = tween;
-                UIUtils.UnRegisterTweenFinishListener(t, OnTweenFinish);
+                UIUtils.UnRegisterTweenFinishListener(tween, OnTweenFinish);
                 break;
             }
 
@@ -100,14 +96,14 @@ namespace PriraDor {
 
             gameObject.SetActive(true);
             transparent.SetActive(true);
-            // Cleared at once, so a close tween that ends while ShowPopupc waits does not
+            // Cleared at once, so a close tween that ends while ShowPopupRoutine waits does not
             // deactivate the dialog.
             isHide = false;
 
-            StartCoroutine(ShowPopupc(title, msg, yesClickListener, noClickListener));            
+            StartCoroutine(ShowPopupRoutine(title, msg, yesClickListener, noClickListener));            
         }
 
-        IEnumerator ShowPopupc(string title, string msg, EventDelegate.Callback yesClickListener, EventDelegate.Callback noClickListener) {
+        IEnumerator ShowPopupRoutine(string title, string msg, EventDelegate.Callback yesClickListener, EventDelegate.Callback noClickListener) {
 
             // If an open or close tween is still running, the new content waits 0.1 s before being
             // applied.
@@ -158,10 +154,10 @@ namespace PriraDor {
             transparent.SetActive(true);
             isHide = false;
 
-            StartCoroutine(ShowPopupcs(title, msg));                
+            StartCoroutine(ShowPopupInformRoutine(title, msg));                
         }
 
-        IEnumerator ShowPopupcs(string title, string msg) {
+        IEnumerator ShowPopupInformRoutine(string title, string msg) {
             if (isTweening) {
                 yield return new WaitForSeconds(0.1f);
             }
