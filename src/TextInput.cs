@@ -15,8 +15,8 @@ public class TextInput : MonoBehaviour {
 			if (instance == null ){
 				// Loads the prefab when no instance is in the scene; the prefab must carry a
 				// TextInput component.
-				GameObject  tbGO = PriraDor.UIUtils.LoadPrefab ("Input", true, false);	
-				instance = tbGO.GetComponent<TextInput>();
+				GameObject  inputObject = PriraDor.UIUtils.LoadPrefab ("Input", true, false);	
+				instance = inputObject.GetComponent<TextInput>();
 			}
 			return instance;	
 		}
