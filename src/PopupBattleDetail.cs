@@ -120,9 +120,9 @@ public class PopupBattleDetail : MonoBehaviour
 			break;
 
 		case BuyType.BUY_ELEMENT:
-			object[] objs = data as object[];
-			BattleData.Element element = objs[0] as BattleData.Element;
-			BattlePos pos = objs[1] as BattlePos;
+			object[] elementAndPos = data as object[];
+			BattleData.Element element = elementAndPos[0] as BattleData.Element;
+			BattlePos pos = elementAndPos[1] as BattlePos;
 			int count = BattleManager.GetInstance.GetCountElementLock(pos.age);
 			// levelCount is the number of plots already unlocked in this age, assuming five per
 			// age. Example: 3 still locked gives levelCount 2, which picks the third price.
@@ -205,9 +205,9 @@ public class PopupBattleDetail : MonoBehaviour
 			break;
 
 		case BuyType.UPGRADE_PLACE:
-			object[] obs = data as object[];
-			BattleUpgradePlace upgrade = obs[0] as BattleUpgradePlace;
-			BattleData.ElementUpgradeCost upgradeCost = obs[1] as BattleData.ElementUpgradeCost;
+			object[] upgradeAndCost = data as object[];
+			BattleUpgradePlace upgrade = upgradeAndCost[0] as BattleUpgradePlace;
+			BattleData.ElementUpgradeCost upgradeCost = upgradeAndCost[1] as BattleData.ElementUpgradeCost;
 			float priceUpgrade = 0;
 			// The base column is 2, 5 or 8 for a target age of 1, 2 or 3, and price = (base - col)
 			// * added + start. Example: age 0, col 1, added 50, start 100 gives (2-1)*50+100 =
@@ -271,7 +271,7 @@ public class PopupBattleDetail : MonoBehaviour
 			troop = Instantiate(battleTroop.troopAI.gameObject, put.transform.position, Quaternion.identity) as GameObject;
 			troop.transform.parent = spriteImg.transform;
 			// The preview is put on layer 13 and drawn at half scale so it shows inside the popup.
-			troop.layer = 13;
+			troop.layer = Layers.UILAYER;
 			troop.transform.localScale = troop.transform.localScale / 2;
 			txtCost.text = cost.ToString();
 			txtName.text = battleTroop.troopAI.troopName.Trim();
@@ -292,9 +292,9 @@ public class PopupBattleDetail : MonoBehaviour
 
 		case BuyType.BUY_ELEMENT:
 			Destroy(troop);
-			object[] objs = data as object[];
-			BattleData.Element element = objs[0] as BattleData.Element;
-			BattlePos pos = objs[1] as BattlePos;
+			object[] elementAndPos = data as object[];
+			BattleData.Element element = elementAndPos[0] as BattleData.Element;
+			BattlePos pos = elementAndPos[1] as BattlePos;
 			int count = BattleManager.GetInstance.GetCountElementLock(pos.age);
 			int levelCount = 5 - count;
 			int costElement = BattleManager.GetInstance.GetCostUnLockElementByAge(pos.age)[levelCount];
