@@ -192,13 +192,13 @@ public class PopupBattleAccInformation : MonoBehaviour
 	{
 		PriraDor.SoundManager.Instance.playSfx("click");
 
-		TextInput.Instance.ShowTextBox("Input Name", callback =>
+		TextInput.Instance.ShowTextBox("Input Name", newName =>
 		{
 			// The new name is sent and shown locally without waiting for a server reply.
-			RenbeDor.ConnectionManager.Instance.Send(new CSEUpdateAccountFullnameReq(callback));
+			RenbeDor.ConnectionManager.Instance.Send(new CSEUpdateAccountFullnameReq(newName));
 			HintSystem.Instance.ShowHint("Your name has changed", Vector3.zero, 1.5f);
 			buttonInputName.gameObject.SetActive(false);
-			txtUserName.text = callback;
+			txtUserName.text = newName;
 		});
 	}
 }
