@@ -13,7 +13,7 @@ public class NoticeGame : MonoBehaviour
 
 	private Vector3 posBegin;
 	private tk2dSlicedSprite panelSlice;
-	private Vector2 pos;
+	private Vector2 panelSize;
 	private Vector3 posPanelText;
 	
 	public static NoticeGame GetInstance {
@@ -87,9 +87,9 @@ public class NoticeGame : MonoBehaviour
 
 		// The wide 2000x60 size is never reset, so later calls without full keep it.
 		if (full) {
-			pos.x = 2000;
-			pos.y = 60;
-			panelSlice.dimensions = pos;
+			panelSize.x = 2000;
+			panelSize.y = 60;
+			panelSlice.dimensions = panelSize;
 		}
 
 		// Drops from 540 to 120 in 0.6 s, holds 2.2 s, then returns, about 3.4 s in all.
