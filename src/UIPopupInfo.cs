@@ -94,10 +94,10 @@ public class UIPopupInfo : MonoBehaviour {
     /// All four button states get the same sprite so hover, press and disable leave the slot's look
     /// unchanged. The UIButton sits on the sprite's parent.
     /// </summary>
-    private void setupButtonSprite(UISprite upgradeItemSlots, string spriteName)
+    private void setupButtonSprite(UISprite slot, string spriteName)
     {
-        upgradeItemSlots.spriteName = spriteName;
-        UIButton button = upgradeItemSlots.gameObject.transform.parent.GetComponent<UIButton>();
+        slot.spriteName = spriteName;
+        UIButton button = slot.gameObject.transform.parent.GetComponent<UIButton>();
         button.disabledSprite = spriteName;
         button.normalSprite = spriteName;
         button.hoverSprite = spriteName;
