@@ -27,20 +27,20 @@ public static class TimerUtils
   /// </summary>
   public static IEnumerator TimerHandle(float time, bool loop, Action<TimerCallback> callback)
   {
-	TimerCallback tc = new TimerCallback();
+	TimerCallback timerCallback = new TimerCallback();
 	if (loop) {
 		while (true) {
 			yield return new WaitForSeconds (time);
-			tc.timeTick += time;
-			if (tc.stop) {
-				tc.timeTick = 0;
+			timerCallback.timeTick += time;
+			if (timerCallback.stop) {
+				timerCallback.timeTick = 0;
 				yield break;              
 			}
-			callback (tc);
+			callback (timerCallback);
 		}
 	} else {
 		yield return new WaitForSeconds(time);  
-		callback (tc);
+		callback (timerCallback);
 	}
   }
 }
