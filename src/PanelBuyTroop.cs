@@ -36,8 +36,8 @@ public class PanelBuyTroop : MonoBehaviour
 		btnSubSprite = btnSub.GetComponent<tk2dSprite>();
 		btnAddSprite = btnAdd.GetComponent<tk2dSprite>();
 
-		UIUtils.RegisterButtonListener(btnAdd, new tk2dButton.ButtonHandlerDelegate(OnClickAdd));
-		UIUtils.RegisterButtonListener(btnSub, new tk2dButton.ButtonHandlerDelegate(OnClickSub));
+		UIUtils.RegisterButtonListener(btnAdd, OnClickAdd);
+		UIUtils.RegisterButtonListener(btnSub, OnClickSub);
 	}
 
 	/// <summary>

@@ -22,14 +22,14 @@ public class RankManager : MonoBehaviour
 	void OnEnable ()
 	{
 		if (backButton != null) {
-			UIUtils.RegisterButtonListener(backButton , new EventDelegate.Callback(OnBackClick));
+			UIUtils.RegisterButtonListener(backButton , OnBackClick);
 		}
 	}
 
 	void OnDisable ()
 	{
 		if (backButton != null) {
-			UIUtils.UnRegisterButtonListener(backButton , new EventDelegate.Callback(OnBackClick));
+			UIUtils.UnRegisterButtonListener(backButton , OnBackClick);
 		}
 	}
 	
