@@ -36,8 +36,8 @@ public class PanelBuyTroop : MonoBehaviour
 		btnSubSprite = btnSub.GetComponent<tk2dSprite>();
 		btnAddSprite = btnAdd.GetComponent<tk2dSprite>();
 
-		UIUtils.RegisterButtonListener(btnAdd, new tk2dButton.ButtonHandlerDelegate(OnClickAdd));
-		UIUtils.RegisterButtonListener(btnSub, new tk2dButton.ButtonHandlerDelegate(OnClickSub));
+		UIUtils.RegisterButtonListener(btnAdd, OnClickAdd);
+		UIUtils.RegisterButtonListener(btnSub, OnClickSub);
 	}
 
 	/// <summary>
@@ -82,9 +82,9 @@ public class PanelBuyTroop : MonoBehaviour
 			return false;
 		}
 		// Both gold and food must be covered. A zero cost always passes.
-		bool flag = iconHandler.troopAI.cost.gold <= GameManager.GetInstance.goldMine && iconHandler.troopAI.cost.food <= GameManager.GetInstance.foodMine;
+		bool isEnough = iconHandler.troopAI.cost.gold <= GameManager.GetInstance.goldMine && iconHandler.troopAI.cost.food <= GameManager.GetInstance.foodMine;
 
-		if (flag) {
+		if (isEnough) {
 			return true;
 		}
 		return false;

@@ -22,14 +22,14 @@ public class RankManager : MonoBehaviour
 	void OnEnable ()
 	{
 		if (backButton != null) {
-			UIUtils.RegisterButtonListener(backButton , new EventDelegate.Callback(OnBackClick));
+			UIUtils.RegisterButtonListener(backButton , OnBackClick);
 		}
 	}
 
 	void OnDisable ()
 	{
 		if (backButton != null) {
-			UIUtils.UnRegisterButtonListener(backButton , new EventDelegate.Callback(OnBackClick));
+			UIUtils.UnRegisterButtonListener(backButton , OnBackClick);
 		}
 	}
 	
@@ -44,14 +44,14 @@ public class RankManager : MonoBehaviour
 
 		ranksItems = rankInfo.getRankItems();
 
-		int temp = 0;
+		int tabIndex = 0;
 
 		// Items fill tabs in order, so tabItem must hold at least as many entries as the response.
 		foreach (ERankItem rankItem in ranksItems)
 		{
-			tabItem[temp].SetData(rankItem);
+			tabItem[tabIndex].SetData(rankItem);
 
-			temp++;
+			tabIndex++;
 		}
 
 		isShow = true;
