@@ -52,7 +52,7 @@ public class TroopIconHandler : MonoBehaviour
     Transform trans;
     Transform timerSprite;
     GameManager gameManager;
-    GameObject go;
+    GameObject overlay;
     public ProgressBarTimer progressBar;
     public tk2dTextMesh numberTxt;
     ProgressBarTimer iconProgress;
@@ -94,26 +94,26 @@ public class TroopIconHandler : MonoBehaviour
         txtNumber.transform.localScale = new Vector3(TROOP_NUMBER_SCALE, TROOP_NUMBER_SCALE, TROOP_NUMBER_SCALE);
         progressBar.IsLoadTimer = true;
 
-        // The dimmed overlay "go" only exists in these modes; the code that toggles it runs only
+        // The dimmed overlay only exists in these modes; the code that toggles it runs only
         // for quick fight, walls and towers, or auto mode.
         if (gameManager.IsQuickFight() || IsWallOrTower() || gameManager.IsAutoMode())
         {
-            go = Instantiate(timerSprite.gameObject, transform.position, Quaternion.identity) as GameObject;
-            Color c = go.GetComponent<tk2dClippedSprite>().color;
-            go.GetComponent<tk2dClippedSprite>().color = new Color(c.r, c.g, c.b, 0.7f);
-            Renderer rende = go.GetComponent<Renderer>();
-            rende.sortingLayerName = OBJECTS_LAYER;
-            rende.sortingOrder = TIMER_ORDER;
-            go.transform.parent = transform;
-            go.SetActive(false);
+            overlay = Instantiate(timerSprite.gameObject, transform.position, Quaternion.identity) as GameObject;
+            Color color = overlay.GetComponent<tk2dClippedSprite>().color;
+            overlay.GetComponent<tk2dClippedSprite>().color = new Color(color.r, color.g, color.b, 0.7f);
+            Renderer overlayRenderer = overlay.GetComponent<Renderer>();
+            overlayRenderer.sortingLayerName = OBJECTS_LAYER;
+            overlayRenderer.sortingOrder = TIMER_ORDER;
+            overlay.transform.parent = transform;
+            overlay.SetActive(false);
         }
 
         // The purchase-queue progress bar only exists in normal mode, so iconProgress stays null
         // elsewhere.
         if (gameManager.IsNormalMode())
         {
-            GameObject o = Instantiate(GameManager.GetInstance.prefIconHandler, transform.position, Quaternion.identity) as GameObject;
-            iconProgress = o.GetComponent<ProgressBarTimer>();
+            GameObject progressObj = Instantiate(GameManager.GetInstance.prefIconHandler, transform.position, Quaternion.identity) as GameObject;
+            iconProgress = progressObj.GetComponent<ProgressBarTimer>();
             iconProgress.transform.parent = panelObj.transform;
             iconProgress.transform.localPosition = Vector3.zero;
             numberTxt.SortingOrder = NUMBER_TROOP_ORDER;
@@ -218,40 +218,40 @@ public class TroopIconHandler : MonoBehaviour
             {
                 if (gameManager.foodMine >= troopAI.cost.food && numberTroop == 0)
                 {
-                    go.SetActive(false);
+                    overlay.SetActive(false);
                 }
                 else if (gameManager.foodMine < troopAI.cost.food && numberTroop == 0)
                 {
-                    go.SetActive(true);
+                    overlay.SetActive(true);
                 }
 
                 if (gameManager.foodMine >= troopAI.cost.food && numberTroop > 0)
                 {
-                    go.SetActive(false);
+                    overlay.SetActive(false);
                 }
                 else if (gameManager.foodMine < troopAI.cost.food && numberTroop > 0)
                 {
-                    go.SetActive(true);
+                    overlay.SetActive(true);
                 }
             }
             else if (troopAI.cost.gold > 0) // mua phong thu ngoai thanh
             {
                 if (gameManager.goldMine >= troopAI.cost.gold && numberTroop == 0)
                 {
-                    go.SetActive(false);
+                    overlay.SetActive(false);
                 }
                 else if (gameManager.goldMine < troopAI.cost.gold && numberTroop == 0)
                 {
-                    go.SetActive(true);
+                    overlay.SetActive(true);
                 }
 
                 if (gameManager.goldMine >= troopAI.cost.gold && numberTroop > 0)
                 {
-                    go.SetActive(false);
+                    overlay.SetActive(false);
                 }
                 else if (gameManager.goldMine < troopAI.cost.gold && numberTroop > 0)
                 {
-                    go.SetActive(true);
+                    overlay.SetActive(true);
                 }
             }
         }
@@ -292,17 +292,17 @@ public class TroopIconHandler : MonoBehaviour
     {
         if (numberTroop > 0)
         {
-            go.SetActive(false);
+            overlay.SetActive(false);
         }
         else
         {
-            go.SetActive(true);
+            overlay.SetActive(true);
         }
     }
 
     public void StartUpdateTimerAutoMode()
     {
-        StartCoroutine(TimerUtils.TimerHandle(0.1f, true, (action) =>
+        StartCoroutine(TimerUtils.TimerHandle(TIMER_DURATION, true, (action) =>
         {
             AutoModeTimer();
         }));
@@ -661,8 +661,7 @@ public class TroopIconHandler : MonoBehaviour
                         troopSpawn.SetVisible(true);
                         posMerge.x = go.transform.parent.localPosition.x;
                         posMerge.y = go.transform.localPosition.y;
-                        Vector3 pos = posMerge;
-                        troopTransform.localPosition = pos;
+                        troopTransform.localPosition = posMerge;
                         merge = true;
                         parentSpawn = go;
                         MiniMapManager.GetInstance.ShowNavigate(parentSpawn.name);
@@ -712,7 +711,7 @@ public class TroopIconHandler : MonoBehaviour
             GameManager.GetInstance.ShowAppear(troopTransform.position);
             SoundTrackManager.GetInstance.PlaySoundSpawn(troopSpawn.soundType);
             // Tag and layer 8 are set before PutToMap so the placed unit counts as on the map.
-            troopSpawn.SetTagAndLayer(TAG_TROOP, 8);
+            troopSpawn.SetTagAndLayer(TAG_TROOP, Layers.NUMBER_LAYER_TROOPS);
             troopSpawn.PutToMap();
             numberTroop--;
             TroopManager.GetInstance.SubTroop(troopAI.troopAgeType);
