@@ -150,12 +150,12 @@ public class BattleManager : MonoBehaviour
             // for the same row and column.
             var cellData = elementDataList.SingleOrDefault(d => d.row == item.row && d.column == item.col); if (cellData == null) continue;
 
-            var e = Instantiate(rectAge, item.pos, Quaternion.identity) as Rectangle;
-            e.UpdateNumber(cellData.age);
-            e.element = cellData;
-            e.battlePos = item;
-			rectList.Add(e);
-            Utils.SortOrderTextToolkit2D(e.GetComponent<tk2dTextMesh>(), -item.zIndex - 1);
+            var rect = Instantiate(rectAge, item.pos, Quaternion.identity) as Rectangle;
+            rect.UpdateNumber(cellData.age);
+            rect.element = cellData;
+            rect.battlePos = item;
+			rectList.Add(rect);
+            Utils.SortOrderTextToolkit2D(rect.GetComponent<tk2dTextMesh>(), -item.zIndex - 1);
             item.element = cellData;
             // Element ages in the data start at 1, while BattlePos.age and the four lists keyed 0
             // to 3 start at 0; for example data age 2 becomes list key 1.
@@ -164,10 +164,10 @@ public class BattleManager : MonoBehaviour
 
             if (cellData.name == MAP_LOCK)
             {
-                GameObject f = Instantiate(rectangleLock, item.pos, Quaternion.identity) as GameObject;
-                f.name = item.row + "_" + item.col;
-                f.transform.parent = matrix;
-                BattleElementBuy battle = f.GetComponent<BattleElementBuy>();
+                GameObject lockObject = Instantiate(rectangleLock, item.pos, Quaternion.identity) as GameObject;
+                lockObject.name = item.row + "_" + item.col;
+                lockObject.transform.parent = matrix;
+                BattleElementBuy battle = lockObject.GetComponent<BattleElementBuy>();
                 item.IsLock = true;
                 battle.element = cellData;
                 battle.battlePos = item;
@@ -175,23 +175,23 @@ public class BattleManager : MonoBehaviour
 			}
             else
             {
-                ElementCheck d = Instantiate(rectangle, item.pos, Quaternion.identity) as ElementCheck;
-                d.name = item.row + "_" + item.col;
-                d.transform.parent = matrix;
-                d.battlePos = item;
+                ElementCheck elementCheck = Instantiate(rectangle, item.pos, Quaternion.identity) as ElementCheck;
+                elementCheck.name = item.row + "_" + item.col;
+                elementCheck.transform.parent = matrix;
+                elementCheck.battlePos = item;
                 item.IsLock = false;
-                PutElementCheck(item, d);
+                PutElementCheck(item, elementCheck);
 
                 // Restores a saved troop. AddTroopAuto lowers the item's count by one, so the
                 // saved layout spends troops the same way a manual drop does.
                 if (cellData.name != string.Empty)
                 {
-                    var battleIBtem = BattleConfig.GetInstance.GetBattleItemTroopByName(cellData.name);
+                    var battleItem = BattleConfig.GetInstance.GetBattleItemTroopByName(cellData.name);
 
-                    if (battleIBtem != null)
+                    if (battleItem != null)
                     {
                         item.element = cellData;
-                        AddTroopAuto(battleIBtem, item);
+                        AddTroopAuto(battleItem, item);
                     }
                 }
             }
@@ -395,10 +395,10 @@ public class BattleManager : MonoBehaviour
             // locked ones.
             go.transform.localPosition = new Vector3(0.75f*i, 0f, 0f);
             var battle = go.GetComponent<BattleItemTroop>();
-            // Each troop icon needs a count entry with a matching name. Without one, dd is null
+            // Each troop icon needs a count entry with a matching name. Without one, troopData is null
             // and Init throws.
-            var dd = troopNumberDataList.SingleOrDefault(d => d.name == battle.troopAI.prefix);
-            battle.Init(dd.count, troopList[i].IsLock);
+            var troopData = troopNumberDataList.SingleOrDefault(d => d.name == battle.troopAI.prefix);
+            battle.Init(troopData.count, troopList[i].IsLock);
         }
         BattleNextAge.GetInstance.CalculateTimerAge(age);
         TutorialGameManager.ActionButtonOnClick();
@@ -450,7 +450,7 @@ public class BattleManager : MonoBehaviour
         // Placed troops are drawn at 1/1.2 of the prefab scale, about 83 percent.
         newTroop.transform.localScale = newTroop.transform.localScale / 1.2f;
         GameObject go = new GameObject("troop_drag");
-        go.layer = 5;
+        go.layer = Layers.NUMBER_UI;
         go.transform.parent = newTroop.transform;
         go.transform.position = Vector3.zero;
         go.transform.localPosition = Vector3.zero;
@@ -594,12 +594,12 @@ public class BattleManager : MonoBehaviour
         // cell.
         if(battle != null)
         {
-            ElementCheck d = Instantiate(rectangle, item.pos, Quaternion.identity) as ElementCheck;
-            d.name = item.row + "_" + item.col;
-            d.transform.parent = matrix;
-            d.battlePos = item;
+            ElementCheck elementCheck = Instantiate(rectangle, item.pos, Quaternion.identity) as ElementCheck;
+            elementCheck.name = item.row + "_" + item.col;
+            elementCheck.transform.parent = matrix;
+            elementCheck.battlePos = item;
             item.IsLock = false;
-            PutElementCheck(item, d);
+            PutElementCheck(item, elementCheck);
             Destroy(battle.gameObject);
         }
         BattleUtils.GetInstance.SaveChange(battleDataMain);
@@ -779,7 +779,7 @@ public class BattleManager : MonoBehaviour
     {
         // Every existing upgrade button is destroyed and the cache cleared first, so a call
         // rebuilds the whole set from rectList. Destroy takes effect at the end of the frame,
-        // which is why GetButtonUpgradePlace checks the freshly cleared upgradeButtonList, not the
+        // which is why HasButtonUpgradePlace checks the freshly cleared upgradeButtonList, not the
         // scene.
         BattleUpgradePlace[] arrayButton = FindObjectsOfType<BattleUpgradePlace>();
 
@@ -795,21 +795,21 @@ public class BattleManager : MonoBehaviour
             BattleData.Element element = rectList[i].element;
 			
             // upgrade next column
-            if (element.column <= 8 && rectList[i].element.column < rectList[i+1].element.column && rectList[i].battlePos.age < rectList[i+1].battlePos.age && !CheckCondt(rectList[i + 1].element.column, rectList[i].element.age))
+            if (element.column <= 8 && rectList[i].element.column < rectList[i+1].element.column && rectList[i].battlePos.age < rectList[i+1].battlePos.age && !HasRectangleOfAge(rectList[i + 1].element.column, rectList[i].element.age))
             {
                 // upgrade this place ( rect --> button )
-                if (!rectList[i].battlePos.IsLock && !GetButtonUpgradePlace(rectList[i].battlePos))
+                if (!rectList[i].battlePos.IsLock && !HasButtonUpgradePlace(rectList[i].battlePos))
                 {
-                    BattleUpgradePlace element11 = Instantiate(buttonUpgradePlace, rectList[i].battlePos.pos, Quaternion.identity) as BattleUpgradePlace;
-                    Utils.SortOrderToolkit2D(element11.GetComponent<tk2dSprite>(), -rectList[i].battlePos.zIndex);
-                    element11.element = element;
-                    element11.battlePos = rectList[i].battlePos;
-                    element11.UpdateImg();
-                    upgradeButtonList.Add(element11);
+                    BattleUpgradePlace upgradeButton = Instantiate(buttonUpgradePlace, rectList[i].battlePos.pos, Quaternion.identity) as BattleUpgradePlace;
+                    Utils.SortOrderToolkit2D(upgradeButton.GetComponent<tk2dSprite>(), -rectList[i].battlePos.zIndex);
+                    upgradeButton.element = element;
+                    upgradeButton.battlePos = rectList[i].battlePos;
+                    upgradeButton.UpdateImg();
+                    upgradeButtonList.Add(upgradeButton);
 
                     if (!string.IsNullOrEmpty(rectList[i].element.name))
                     {
-                        element11.gameObject.SetActive(false);
+                        upgradeButton.gameObject.SetActive(false);
                     }
                 }
 
@@ -817,11 +817,11 @@ public class BattleManager : MonoBehaviour
         }
     }
 
-    public bool CheckCondt(int column, int age)
+    public bool HasRectangleOfAge(int column, int age)
     {
         return rectList.Count(d => d.element.column == column && d.element.age == age) > 0;
     }
-    public bool GetButtonUpgradePlace(BattlePos battlePos)
+    public bool HasButtonUpgradePlace(BattlePos battlePos)
     {
         BattleUpgradePlace battle = upgradeButtonList.SingleOrDefault(d => d.battlePos.col == battlePos.col && d.battlePos.row == battlePos.row);
 
@@ -839,8 +839,7 @@ public class BattleManager : MonoBehaviour
     }
     public Rectangle GetRectangleNextColumn(int column, int row)
     {
-        Rectangle rect = rectList.SingleOrDefault(d => d.element.column == column + 1 && d.element.row == row);
-        return rect;
+        return rectList.SingleOrDefault(d => d.element.column == column + 1 && d.element.row == row);
     }
     public Rectangle GetRectangleByElement(BattleData.Element element)
     {
