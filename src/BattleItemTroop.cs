@@ -66,8 +66,8 @@ public class BattleItemTroop : MonoBehaviour
 		UpdateNumberTroop (numberTroopTotal);
 		if (IsLock) {
 			// hien thi khoa
-			GameObject tmp = Instantiate (BattleManager.GetInstance.lockAvatar, trans.position, Quaternion.identity) as GameObject;
-			tmp.transform.parent = trans;
+			GameObject lockIcon = Instantiate (BattleManager.GetInstance.lockAvatar, trans.position, Quaternion.identity) as GameObject;
+			lockIcon.transform.parent = trans;
 		}
 
 	}
@@ -103,13 +103,13 @@ public class BattleItemTroop : MonoBehaviour
 
 	void OnMouseDrag ()
 	{
-		DragWallAndTower ();
+		DragTroop ();
 	}
 
 	private Vector3 posDistance;
 	private Vector3 posItem;
 
-	private void DragWallAndTower ()
+	private void DragTroop ()
 	{
 		if (numberTroop <= 0 || troopSpawn == null || IsLock) {
 			return;
@@ -157,30 +157,30 @@ public class BattleItemTroop : MonoBehaviour
 		}
 		BattleManager.GetInstance.HideElementCheck (ageIconTroop);
 		if (merge) {
-			// checkHave being true means the tile is taken; the troop is placed only on a free,
+			// isTileTaken being true means the tile is taken; the troop is placed only on a free,
 			// unlocked tile of the matching age.
-			bool checkHave = BattleManager.GetInstance.CheckCanDropTroop (troopTransform.localPosition, troopTransform.gameObject);
+			bool isTileTaken = BattleManager.GetInstance.CheckCanDropTroop (troopTransform.localPosition, troopTransform.gameObject);
 			bool checkTileAge = false;
 			// A tile fits only when its element age is one above the battle's age, e.g. battle age
 			// 1 needs tile age 2.
 			if (BattleManager.GetInstance.age == (parentSpawn.element.age - 1)) {
 				checkTileAge = true;
 			}
-			if (!checkHave && checkTileAge && !parentSpawn.IsLock) {
+			if (!isTileTaken && checkTileAge && !parentSpawn.IsLock) {
 				troopTransform.localPosition = parentSpawn.pos;
 				troopTransform.localScale = troopTransform.localScale / 1.2f;
 				// tao item drag
 				GameObject troopDrag = new GameObject ("troop_drag");
-				troopDrag.layer = 5;
+				troopDrag.layer = Layers.NUMBER_UI;
 				troopDrag.transform.parent = troopTransform;
 				troopDrag.transform.position = Vector3.zero;
 				troopDrag.transform.localPosition = Vector3.zero;
-				Rigidbody r = troopDrag.AddComponent<Rigidbody> ();
-				r.useGravity = false;
-				BoxCollider b = troopDrag.AddComponent<BoxCollider> ();
+				Rigidbody rigidBody = troopDrag.AddComponent<Rigidbody> ();
+				rigidBody.useGravity = false;
+				BoxCollider boxCollider = troopDrag.AddComponent<BoxCollider> ();
 
-				b.size = new Vector3 (0.8f, 0.8f, 1f);
-				b.isTrigger = true;
+				boxCollider.size = new Vector3 (0.8f, 0.8f, 1f);
+				boxCollider.isTrigger = true;
 				troopDrag.AddComponent<BattleTroopDrag> ();
 				troopDrag.GetComponent<BattleTroopDrag> ().SetBattlePosition (parentSpawn);
 				troopDrag.GetComponent<BattleTroopDrag> ().SetBattleItem (this);
@@ -203,16 +203,16 @@ public class BattleItemTroop : MonoBehaviour
 				// ageIconTroop 0 to 3 picks the era name; any other value leaves the hint with an
 				// empty era.
 				string whereAge = string.Empty;
-				if (ageIconTroop == 0) {
+				if (ageIconTroop == Constants.STONE_AGE) {
 					whereAge = "Stone";
 				}
-				if (ageIconTroop == 1) {
+				if (ageIconTroop == Constants.TOOL_AGE) {
 					whereAge = "Tool";
 				}
-				if (ageIconTroop == 2) {
+				if (ageIconTroop == Constants.BRONZE_AGE) {
 					whereAge = "Bronze";
 				}
-				if (ageIconTroop == 3) {
+				if (ageIconTroop == Constants.IRON_AGE) {
 					whereAge = "Iron";
 				}
 				

@@ -70,10 +70,10 @@ public class BattleTroopDrag : MonoBehaviour
 
 	void OnMouseDrag()
 	{
-		DragWallAndTower();
+		DragTroop();
 	}
 
-	private void DragWallAndTower()
+	private void DragTroop()
 	{
 		Vector3 pos = cameraMain.ScreenToWorldPoint(Input.mousePosition) + offset;
 		pos.z = 0f;
@@ -130,10 +130,10 @@ public class BattleTroopDrag : MonoBehaviour
 
 				BattleManager.GetInstance.RemoveTroopToMap(battlePos.row, battlePos.col, troopPrefix);
 
-				var btt = BattleManager.GetInstance.GetBattleItemTroopOnMap(troopPrefix);
-				if (btt != null)
+				var battleItemTroop = BattleManager.GetInstance.GetBattleItemTroopOnMap(troopPrefix);
+				if (battleItemTroop != null)
 				{
-					btt.UpdateNumberTroop(1);
+					battleItemTroop.UpdateNumberTroop(1);
 				}
 
 				// The age timer is only shown for the current age, so only those troops need a
@@ -155,7 +155,7 @@ public class BattleTroopDrag : MonoBehaviour
 		{
 			if (merge)
 			{
-				bool check = BattleManager.GetInstance.CheckCanDropTroop(troopTransform.localPosition, troopTransform.gameObject);
+				bool isTileTaken = BattleManager.GetInstance.CheckCanDropTroop(troopTransform.localPosition, troopTransform.gameObject);
 				bool IsSameAge = false;
 				if (battlePos.age == parentSpawn.age)
 				{
@@ -164,7 +164,7 @@ public class BattleTroopDrag : MonoBehaviour
 
 				// A move is allowed only when the target slot is free, matches the troop's slot
 				// age and is unlocked.
-				if (!check && IsSameAge && !parentSpawn.IsLock)
+				if (!isTileTaken && IsSameAge && !parentSpawn.IsLock)
 				{
 					troopTransform.localPosition = parentSpawn.pos;
 					Utils.SortOrderToolkit2D(troopTransform.GetComponent<tk2dSprite>(), -parentSpawn.zIndex);
@@ -181,19 +181,19 @@ public class BattleTroopDrag : MonoBehaviour
 					string age = string.Empty;
 					// Indices 0 to 3 map to age names. Any other value leaves the name empty in
 					// the hint.
-					if (ageIconTroop == 0)
+					if (ageIconTroop == Constants.STONE_AGE)
 					{
 						age = "Stone";
 					}
-					if (ageIconTroop == 1)
+					if (ageIconTroop == Constants.TOOL_AGE)
 					{
 						age = "Tool";
 					}
-					if (ageIconTroop == 2)
+					if (ageIconTroop == Constants.BRONZE_AGE)
 					{
 						age = "Bronze";
 					}
-					if (ageIconTroop == 3)
+					if (ageIconTroop == Constants.IRON_AGE)
 					{
 						age = "Iron";
 					}
