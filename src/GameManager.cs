@@ -300,7 +300,7 @@ public class GameManager : HeroesBase {
 		// castle enemy
 		castleEnemy.transform.localPosition = new Vector3 (findMargin + Constants.TILE_WIDTH, castleEnemy.transform.localPosition.y);
 		// set physition for list playable enemies
-		foreach (var item in GameObject.FindGameObjectsWithTag ("PriraRio-Spawner-Enemies") as GameObject[]) {
+		foreach (var item in GameObject.FindGameObjectsWithTag ("PriraRio-Spawner-Enemies")) {
 			item.transform.localPosition = new Vector3 (findMargin + (Constants.TILE_WIDTH * 2), item.transform.localPosition.y, item.transform.localPosition.z);
 		}
 	}
@@ -334,7 +334,7 @@ public class GameManager : HeroesBase {
 		PopupBuyTroop.GetInstance.LoadItemTroop (age);
 
 		//upgrade mine
-		foreach (var item in GameObject.FindGameObjectsWithTag ("PriraRio-Mines") as GameObject[]) {
+		foreach (var item in GameObject.FindGameObjectsWithTag ("PriraRio-Mines")) {
 			if (item.GetComponent (typeof(MineAI))) {
 				item.GetComponent<MineAI> ().UpgradeMineByAge ();
 			}
@@ -396,7 +396,7 @@ public class GameManager : HeroesBase {
 	{
 		posMine.x = mineGroupButton.transform.localPosition.x;
 		// Moves the button group off screen instead of turning it off.
-		posMine.y = -400f;
+		posMine.y = Constants.MINE_GROUP_POSITION;
 		mineGroupButton.transform.localPosition = posMine;
 		PanelBuyTroop.GetInstance.Hide ();
 	}
@@ -554,18 +554,18 @@ public class GameManager : HeroesBase {
 	public void SCSpawnMineEnemy (int mineType, int row, int col)
 	{
 		// Type 0 is gold and anything else is food. A mine at an unknown grid spot is ignored.
-		if (mineType == 0) {// gold mine
-			MineClickHandler a = (MineClickHandler)goldMineList.SingleOrDefault (d => {
+		if (mineType == ClientConnection.MINE_TYPE_GOLD) {// gold mine
+			MineClickHandler mine = goldMineList.SingleOrDefault (d => {
 				return d.row == row && d.col == col;
 			});
-			if (a != null)
-				a.SCSpawnMine (false, false);
+			if (mine != null)
+				mine.SCSpawnMine (false, false);
 		} else {
-			MineClickHandler a = (MineClickHandler)foodMineList.SingleOrDefault (d => {
+			MineClickHandler mine = foodMineList.SingleOrDefault (d => {
 				return d.row == row && d.col == col;
 			});
-			if (a != null)
-				a.SCSpawnMine (false, false);
+			if (mine != null)
+				mine.SCSpawnMine (false, false);
 		}
 	}
 
