@@ -48,7 +48,7 @@ public class AgeIconHandler : ButtonBase {
     /// the glow tween is running. It is reset to 0 after each upgrade so the glow can start again
     /// for the next age.
     /// </summary>
-    private int isEnought = 0;
+    private int lightState = 0;
 
     public bool isUpgrade {
         get;
@@ -100,19 +100,19 @@ public class AgeIconHandler : ButtonBase {
     IEnumerator CheckLight() {
         while(true) {
             yield return new WaitForSeconds(0.5f);
-            if (IsEnoughtUpgradeAge() && isEnought == 0) {
-                isEnought = 1;
+            if (IsEnoughtUpgradeAge() && lightState == 0) {
+                lightState = 1;
             }
             if(!IsEnoughtUpgradeAge()){
-                isEnought = 0;
+                lightState = 0;
                 light.SetActive(false);
             }
-            if (isEnought == 1) {            
+            if (lightState == 1) {            
                 light.SetActive(true);
                 scale.x = 0.4f;
                 scale.y = 0.4f;
                 LeanTween.scale(light, scale, 1.5f).setLoopPingPong();
-                isEnought = 2;
+                lightState = 2;
             }
         }
     }
@@ -182,7 +182,7 @@ public class AgeIconHandler : ButtonBase {
         
         // The last age (iron, or modern from LEVEL_START_MODERN_AGE on) has no further upgrade,
         // so the cost panel is hidden.
-        if(this.age == (GameManager.GetInstance.currentLevel >= LEVEL_START_MODERN_AGE ? 4 : 3)) {
+        if(this.age == (GameManager.GetInstance.currentLevel >= LEVEL_START_MODERN_AGE ? Constants.MODERN_AGE : Constants.IRON_AGE)) {
             this.coinPanel.SetActive(false);
         }        
     }
@@ -202,7 +202,7 @@ public class AgeIconHandler : ButtonBase {
 
         // sau khi doi tuoi thanh cong thi cho light false roi hien thi neu 
         // thuoc du dk upgrade
-        isEnought = 0;
+        lightState = 0;
 
         if (callback != null)
         {
@@ -232,7 +232,7 @@ public class AgeIconHandler : ButtonBase {
 
         // sau khi doi tuoi thanh cong thi cho light false roi hien thi neu 
         // thuoc du dk upgrade
-        isEnought = 0;
+        lightState = 0;
 
         TutorialGameManager.ActionComplete();
 
@@ -322,31 +322,31 @@ public class AgeIconHandler : ButtonBase {
     // Phuong thuc kiem tra da cap nhat don tuoi faL chua
     public bool IsStoneAge {
         get {
-            return GameManager.GetInstance.age == 0;
+            return GameManager.GetInstance.age == Constants.STONE_AGE;
         }
     }
 
     public bool IsToolAge {
         get {  
-            return GameManager.GetInstance.age == 1;
+            return GameManager.GetInstance.age == Constants.TOOL_AGE;
         }
     }
 
     public bool IsBronzeAge {
         get {
-            return GameManager.GetInstance.age == 2;
+            return GameManager.GetInstance.age == Constants.BRONZE_AGE;
         }
     }
 
     public bool IsIronAge {
         get {
-            return GameManager.GetInstance.age == 3;
+            return GameManager.GetInstance.age == Constants.IRON_AGE;
         }
     }
 
     public bool IsModernAge {
         get {
-            return GameManager.GetInstance.age == 4;
+            return GameManager.GetInstance.age == Constants.MODERN_AGE;
         }
     }
 

@@ -37,10 +37,10 @@ public class BattleNextAge : MonoBehaviour
 	/// </summary>
 	public void CalRemove(int age)
 	{
-		StartCoroutine(cal(age));
+		StartCoroutine(CalculateTimerAgeLater(age));
 	}
 
-	private IEnumerator cal(int age)
+	private IEnumerator CalculateTimerAgeLater(int age)
 	{
 		yield return new WaitForSeconds(0.1f);
 		CalculateTimerAge(age);
@@ -49,7 +49,7 @@ public class BattleNextAge : MonoBehaviour
 	public void CalculateTimerAge(int age)
 	{
 		// Age 3 is the last age, so there is no next-age timer to show.
-		if (age == 3)
+		if (age == Constants.IRON_AGE)
 		{
 			panel.SetActive(false);
 		}
