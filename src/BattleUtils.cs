@@ -19,7 +19,7 @@ public class BattleUtils
 {
 	public const string BATTLE_SAVE_KEY = "battle_key";
 
-	private static BattleUtils ins;
+	private static BattleUtils instance;
 
 	public static BattleUserInfo userInfo;
 	public static UserAccountInfo userAccountInfo;
@@ -38,11 +38,11 @@ public class BattleUtils
 	{
 		get
 		{
-			if (ins == null)
+			if (instance == null)
 			{
-				ins = new BattleUtils();
+				instance = new BattleUtils();
 			}
-			return ins;
+			return instance;
 		}
 	}
 
@@ -68,8 +68,7 @@ public class BattleUtils
 		}
 		else
 		{
-			var data = LevelLoader.ParserDataFromJsonString<BattleData>(json);
-			return data;
+			return LevelLoader.ParserDataFromJsonString<BattleData>(json);
 		}
 	}
 
@@ -79,8 +78,7 @@ public class BattleUtils
 	public BattleData GetBattleDataEnemy()
 	{
 		Debug.Log(battleEnemyJson);
-		var data = LevelLoader.ParserDataFromJsonString<BattleData>(battleEnemyJson);
-		return data;
+		return LevelLoader.ParserDataFromJsonString<BattleData>(battleEnemyJson);
 	}
 
 	public string GetBattleJson()
@@ -99,14 +97,12 @@ public class BattleUtils
 		var data = GetBattleData();
 		// Times are keyed 1-based by age, so age 0 reads entry 1. A missing entry gives null, and
 		// .current then throws.
-		var age1 = data.min_upgrade_age_time.SingleOrDefault(d => d.age == (age + 1)).current;
-		return age1;
+		return data.min_upgrade_age_time.SingleOrDefault(d => d.age == (age + 1)).current;
 	}
 
 	public float GetTimerAgeEnemy(int age)
 	{
 		var data = GetBattleDataEnemy();
-		var age1 = data.min_upgrade_age_time.SingleOrDefault(d => d.age == (age + 1)).current;
-		return age1;
+		return data.min_upgrade_age_time.SingleOrDefault(d => d.age == (age + 1)).current;
 	}
 }

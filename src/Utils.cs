@@ -104,7 +104,7 @@ public static class Utils
             {
                 // With TILE_WIDTH 80, local x 200 gives (200-80)/80 = 1.5 and rounds up to column
                 // 2; x at or below TILE_WIDTH clamps to column 0.
-                var pos = (obj.transform.localPosition.x - Constants.TILE_WIDTH)/80f;
+                var pos = (obj.transform.localPosition.x - Constants.TILE_WIDTH)/Constants.TILE_WIDTH;
                 if (pos < 0)
                 {
                     pos = 0;
@@ -160,10 +160,10 @@ public static class Utils
         {
             obj.renderer.sortingLayerName = layerName;
             obj.renderer.sortingOrder = sortOrder;
-            var rens = obj.GetComponentsInChildren<Renderer>();
-            if (rens != null)
+            var renderers = obj.GetComponentsInChildren<Renderer>();
+            if (renderers != null)
             {
-                foreach (var item in rens)
+                foreach (var item in renderers)
                 {
                     item.sortingLayerName = layerName;
                     item.sortingOrder = sortOrder;
@@ -226,18 +226,18 @@ public static class Utils
     /// <summary>
     /// Same grouping as the enemy overload, for troops.
     /// </summary>
-    public static LevelData.Troop[] CheckSpawnerInRow(LevelData.Troop[] enemies)
+    public static LevelData.Troop[] CheckSpawnerInRow(LevelData.Troop[] troops)
     {
         var listResult = new List<LevelData.Troop>();
 
-        for (int i = 0; i < enemies.Length; i++)
+        for (int i = 0; i < troops.Length; i++)
         {
-            if (listResult.Where(d => d.spawnTime == enemies[i].spawnTime && d.spawnPos.col == enemies[i].spawnPos.col).Count() > 0)
+            if (listResult.Where(d => d.spawnTime == troops[i].spawnTime && d.spawnPos.col == troops[i].spawnPos.col).Count() > 0)
             {
                 continue;
             }
-            listResult.AddRange(GetTroopSameTimer(enemies, enemies[i].spawnTime, enemies[i].spawnPos.col));
-            if (listResult.Count == enemies.Length)
+            listResult.AddRange(GetTroopSameTimer(troops, troops[i].spawnTime, troops[i].spawnPos.col));
+            if (listResult.Count == troops.Length)
             {
                 break;
             }
@@ -246,10 +246,10 @@ public static class Utils
         return listResult.ToArray();
     }
     
-    private static List<LevelData.Troop> GetTroopSameTimer(LevelData.Troop[] enemies, float timer, int col)
+    private static List<LevelData.Troop> GetTroopSameTimer(LevelData.Troop[] troops, float timer, int col)
     {
 
-        var listSameTimer = enemies.Where(d => d.spawnTime == timer && d.spawnPos.col == col).ToList();
+        var listSameTimer = troops.Where(d => d.spawnTime == timer && d.spawnPos.col == col).ToList();
 
         var listUnique = new List<int>();
         
@@ -355,17 +355,17 @@ public static class Utils
 
     public static TroopIconHandler GetTroop(string troopName, List<TroopIconHandler> list)
     {
-        TroopIconHandler tmpTroop = null;
+        TroopIconHandler troop = null;
         // An unknown troop name gives a default pair with a null Value: it has no candidates.
-        var tmp = troopDictAutoMode.SingleOrDefault(d => d.Key == troopName);
-        var troops = tmp.Value ?? new List<string>();
+        var entry = troopDictAutoMode.SingleOrDefault(d => d.Key == troopName);
+        var troops = entry.Value ?? new List<string>();
         for (int i = 0; i < troops.Count; i++)
         {
             // The first icon that begins with the candidate's name is taken.
-            tmpTroop = list.FirstOrDefault(d => d.troopAI.name.StartsWith(troops[i]));
-            if (tmpTroop != null)
+            troop = list.FirstOrDefault(d => d.troopAI.name.StartsWith(troops[i]));
+            if (troop != null)
             {
-                return tmpTroop;
+                return troop;
             }
         }
         return null;
