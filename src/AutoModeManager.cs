@@ -28,10 +28,10 @@ public class AutoModeManager : MonoBehaviour{
 	public void AddHouseList()
 	{
 		troopIconList.Clear();
-		GameObject[] igol = GameObject.FindGameObjectsWithTag("PriraRio-IconTroop");
-		for(int i = 0; i < igol.Length; i ++)
+		GameObject[] icons = GameObject.FindGameObjectsWithTag("PriraRio-IconTroop");
+		for(int i = 0; i < icons.Length; i ++)
 		{
-			troopIconList.Add(igol[i].GetComponent<TroopIconHandler>());
+			troopIconList.Add(icons[i].GetComponent<TroopIconHandler>());
 		}
 	}
 	

@@ -392,8 +392,8 @@ public class BattleFight : MonoBehaviour
 		{
 				yield return new WaitForSeconds (historyData.endTime);
 				StopAllCoroutines ();
-				Castle c = GameObject.FindGameObjectWithTag (historyData.isWin == 1 ? "PriraRio-CastleTroop" : "PriraRio-CastleEnemy").GetComponent<Castle> ();
-				c.CheckEndGame ();
+				Castle castle = GameObject.FindGameObjectWithTag (historyData.isWin == 1 ? "PriraRio-CastleTroop" : "PriraRio-CastleEnemy").GetComponent<Castle> ();
+				castle.CheckEndGame ();
 		}
 
 		private IEnumerator SpawnEnemies (string name, float time, int row, int column)

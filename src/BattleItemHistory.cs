@@ -15,7 +15,7 @@ public class BattleItemHistory : MonoBehaviour
 		public UILabel txtTimer;
 		public UILabel txtRewardMorale;
 		bool haveData = false;
-		string links;
+		string avatarUrl;
 		bool avatarDownloaded = false;
 		public UITexture UserAvatar;
 
@@ -39,7 +39,7 @@ public class BattleItemHistory : MonoBehaviour
 
 
 				if (!string.IsNullOrEmpty (historyItem.oppFbId)) {
-						links = "https://graph.facebook.com/" + historyItem.oppFbId + "/picture?type=large";
+						avatarUrl = "https://graph.facebook.com/" + historyItem.oppFbId + "/picture?type=large";
 						haveData = true;
 				}
 		}
@@ -50,8 +50,7 @@ public class BattleItemHistory : MonoBehaviour
 				RenbeDor.ConnectionManager.Instance.Send (new CSEReplayFightReq (historyItem.battleId));
 				// The match reward is set to the row's recorded coins and morale before the replay
 				// starts.
-				MatchInfo matchInfo = new MatchInfo (historyItem.getCoins, historyItem.getMorale, historyItem.getMorale);
-				BattleUtils.matchInfo = matchInfo;
+				BattleUtils.matchInfo = new MatchInfo (historyItem.getCoins, historyItem.getMorale, historyItem.getMorale);
 		}
 
 		public void OnClickRevenge ()
@@ -65,8 +64,8 @@ public class BattleItemHistory : MonoBehaviour
 				// Starts the download at most once, and only after Init has set a link.
 				if (!avatarDownloaded && haveData) {
 						avatarDownloaded = true;
-						Debug.Log (links);
-						StartCoroutine (DownloadImage (UserAvatar, links));
+						Debug.Log (avatarUrl);
+						StartCoroutine (DownloadImage (UserAvatar, avatarUrl));
 				}
 		}
 
@@ -84,8 +83,8 @@ public class BattleItemHistory : MonoBehaviour
 						try {
 								Texture2D texFacebook = www.texture;
 
-								Shader shader1 = Shader.Find ("Unlit/Transparent Colored");
-								if (shader1 != null && texFacebook != null) {
+								Shader shader = Shader.Find ("Unlit/Transparent Colored");
+								if (shader != null && texFacebook != null) {
 										attachTexture.mainTexture = texFacebook;
 								}
 						} catch

@@ -52,14 +52,14 @@ public class BattlePanelUI : MonoBehaviour
 		// Clip width is a 0..1 fraction, so 30 of 100 HP clips to 0.3. A max of 0 gives infinity
 		// or NaN.
 		Rect rect = new Rect(0, 0, 0, 1);
-		rect.width = (float)current / ((float)max);
+		rect.width = (float)current / max;
 		hpBar.ClipRect = rect;
 
 		// The second bar previews HP after the pending addition and can exceed 1 when current plus
 		// added is above max.
-		Rect rect1 = new Rect(0, 0, 0, 1);
-		rect1.width = ((float)current + (float)battle.base_hp.added) / ((float)max);
-		htBarUp.ClipRect = rect1;
+		Rect rectUp = new Rect(0, 0, 0, 1);
+		rectUp.width = ((float)current + battle.base_hp.added) / max;
+		htBarUp.ClipRect = rectUp;
 
 		txtCastleHp.text = current.ToString();
 	}
@@ -70,12 +70,12 @@ public class BattlePanelUI : MonoBehaviour
 		int max = baseHP.max;
 
 		Rect rect = new Rect(0, 0, 0, 1);
-		rect.width = (float)current / ((float)max);
+		rect.width = (float)current / max;
 		hpBar.ClipRect = rect;
 
-		Rect rect1 = new Rect(0, 0, 0, 1);
-		rect1.width = ((float)current + (float)baseHP.added) / ((float)max);
-		htBarUp.ClipRect = rect1;
+		Rect rectUp = new Rect(0, 0, 0, 1);
+		rectUp.width = ((float)current + baseHP.added) / max;
+		htBarUp.ClipRect = rectUp;
 
 		txtCastleHp.text = current.ToString();
 	}

@@ -4,7 +4,7 @@ public class ButtonBuyTroopManager : MonoBehaviour
 {
 	private static ButtonBuyTroopManager instance;
 
-	private Vector3 pos;
+	private Vector3 hidePos;
 	private Vector3 posCurrent;
 
 	private tk2dButton btnBuy;
@@ -28,9 +28,9 @@ public class ButtonBuyTroopManager : MonoBehaviour
 	private void Awake()
 	{
 		posCurrent = transform.position;
-		pos.x = transform.position.x;
-		pos.y = -10;
-		transform.position = pos;
+		hidePos.x = transform.position.x;
+		hidePos.y = -10;
+		transform.position = hidePos;
 
 		btnBuy = GetComponent<tk2dButton>();
 		btnBuy.ButtonDownEvent += OnClickBuyTroop;
@@ -52,6 +52,6 @@ public class ButtonBuyTroopManager : MonoBehaviour
 	public void Hide()
 	{
 		BattleManager.GetInstance.HideFocus();
-		transform.position = pos;
+		transform.position = hidePos;
 	}
 }

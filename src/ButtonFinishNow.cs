@@ -48,10 +48,10 @@ public class ButtonFinishNow : ButtonBase {
 			yield return new WaitForSeconds(.75f);
 
 			maxTimeList.Clear();
-			foreach(TroopIconHandler i in PopupBuyTroop.GetInstance.troopIconHanlers)
+			foreach(TroopIconHandler icon in PopupBuyTroop.GetInstance.troopIconHanlers)
 			{
-				if(i.numberBuyTroop > 0)
-					maxTimeList.Add((float)(i.numberBuyTroop * i.troopAI.timeDelay));
+				if(icon.numberBuyTroop > 0)
+					maxTimeList.Add(icon.numberBuyTroop * icon.troopAI.timeDelay);
 			}
 			// The queue with the longest remaining time sets the price; if nothing is queued the
 			// time is 0.
@@ -89,10 +89,10 @@ public class ButtonFinishNow : ButtonBase {
 	}
 	void BuyAllTroop()
 	{
-		foreach(TroopIconHandler i in PopupBuyTroop.GetInstance.troopIconHanlers)
+		foreach(TroopIconHandler icon in PopupBuyTroop.GetInstance.troopIconHanlers)
 		{
-			i.UpdateNumberTroopSeedUp();
-			i.SubBuyTroopSeedUp();
+			icon.UpdateNumberTroopSeedUp();
+			icon.SubBuyTroopSeedUp();
 		}
 	}
 }

@@ -29,7 +29,6 @@ public class ButtonMineGroupManager : MonoBehaviour {
 	}
 	
 	void OnClickBuildAndUpgrade(tk2dButton source) {
-		int age = GameManager.GetInstance.currentLevel;
 		// The button group is hidden before building or upgrading.
 		GameManager.GetInstance.HideButtonGroup();
 		// One button serves both actions: it builds a mine if none exists, otherwise it upgrades

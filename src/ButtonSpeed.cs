@@ -28,10 +28,10 @@ public class ButtonSpeed : ButtonBase
 		Time.timeScale = speeds[index];
 	}
 
-	public void UpdateSpeed(int time)
+	public void UpdateSpeed(int newSpeed)
 	{
-		speed = time;
-		Time.timeScale = time;
-		txtLabel.text = "X" + time;
+		speed = newSpeed;
+		Time.timeScale = newSpeed;
+		txtLabel.text = "X" + newSpeed;
 	}
 }
