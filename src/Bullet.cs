@@ -129,7 +129,7 @@ public class Bullet : MonoBehaviour
 			RecycleBullet();
 			castle = null;
 		}
-		else if(string.Equals(col.tag, "PriraRio-Mines") && col.gameObject.layer == 8
+		else if(string.Equals(col.tag, "PriraRio-Mines") && col.gameObject.layer == Layers.NUMBER_LAYER_TROOPS
 		        && bulletType == BulletType.BulletEnemy)
 		{
 			// Ground bullets damage a mine only in their own lane, unless they come from a tower.
@@ -146,7 +146,7 @@ public class Bullet : MonoBehaviour
 					}
 			}
 		}
-		else if(string.Equals(col.tag, "PriraRio-Mines") && col.gameObject.layer == 9
+		else if(string.Equals(col.tag, "PriraRio-Mines") && col.gameObject.layer == Layers.NUMBER_LAYER_ENEMIES
 		        && bulletType == BulletType.BulletAlly)
 		{
 			if (string.Equals (col.GetComponent<MineAI> ().parentName, transform.parent.transform.parent.name) || troopAI.IsTower()) {

@@ -38,7 +38,7 @@ public class MineAI : Mine
     this.progressHp.Deactive();
 
     // Hp before the mine is finished is 30% of the age hp, rounded. For example, 250 gives 75.
-    this.hpMine = Mathf.RoundToInt((this.GetHPByAge() * 30.0f) / 100.0f);
+    this.hpMine = Mathf.RoundToInt((this.GetHPByAge() * Mine.PERCENT_BUILDING_HP) / 100.0f);
   }
 
   /// <summary>

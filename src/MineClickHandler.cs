@@ -249,7 +249,7 @@ public class MineClickHandler : BaseGameObject
 		if(!IsTroop)
 		{
 			mineSpawn.FlipFace ();
-			mineSpawn.gameObject.layer = 9;
+			mineSpawn.gameObject.layer = Layers.NUMBER_LAYER_ENEMIES;
 			mineSpawn.PutToMap(spawnNow, true);
 		}
 		else

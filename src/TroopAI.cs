@@ -63,7 +63,7 @@ public class TroopAI : Troop
 		ResetVar();
 		
 		if (string.Equals(myTag, "PriraRio-Enemies", StringComparison.OrdinalIgnoreCase)) {
-			SetTagAndLayer("PriraRio-Enemies", 9);
+			SetTagAndLayer("PriraRio-Enemies", Layers.NUMBER_LAYER_ENEMIES);
 		}
 		
 		if (navigate != null && navigate.activeSelf) {
