@@ -34,7 +34,7 @@ public class BossAI : TroopAI
   /// Number of effect waves per attack: 3 for ANGRY_02, 5 for the others.
   /// </summary>
   private int length = 5;
-  private float total;
+  private float reach;
   private List<Collider2D> collides;
   private Vector3 pointBegin;
   private Vector3 pointEnd;
@@ -72,7 +72,7 @@ public class BossAI : TroopAI
     this.BOSS_ANGRY = this.prefix + "_angry";
     // Reach to the left in world units. For example, range 3 with TILE_WIDTH 100 gives 3 + 0.4 =
     // 3.4.
-    this.total = (this.range * Constants.TILE_WIDTH / 100f) + 0.4f;
+    this.reach = (this.range * Constants.TILE_WIDTH / 100f) + 0.4f;
     this.animo.AnimationEventTriggered = new System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>(this.HandleAnimationEvent);
     // Extra lane whose troops count as targets. Jump changes it to match the lane the boss moved
     // to.
@@ -81,7 +81,7 @@ public class BossAI : TroopAI
   }
 
   private void HandleAnimationEvent(
-    tk2dSpriteAnimator arg1, 
+    tk2dSpriteAnimator animator, 
     tk2dSpriteAnimationClip clip, 
     int frameNo)
   {
@@ -107,7 +107,7 @@ public class BossAI : TroopAI
   }
 
   /// <summary>
-  /// Rebuilds the target list every physics step. The box runs from 0.8 above the boss to `total`
+  /// Rebuilds the target list every physics step. The box runs from 0.8 above the boss to `reach`
   /// to its left, and only keeps colliders in its own lane, in parentSpawn02, or on a castle.
   /// </summary>
   private IEnumerator CheckEnemyArea()
@@ -120,7 +120,7 @@ public class BossAI : TroopAI
       {
         this.pointBegin.x = this.troopTransform.position.x;
         this.pointBegin.y = this.troopTransform.position.y + 0.8f;
-        this.pointEnd.x = this.troopTransform.position.x - this.total;
+        this.pointEnd.x = this.troopTransform.position.x - this.reach;
         this.pointEnd.y = this.troopTransform.position.y;
 
         this.collides = Physics2D
@@ -256,13 +256,13 @@ public class BossAI : TroopAI
     animo.Play(IDLE);
     this.rigid.velocity = Vector3.zero;
 
-    var path01s = new Vector3[2];
+    var risePath = new Vector3[2];
     this.pos0.x = this.troopTransform.localPosition.x;
     this.pos0.y = this.troopTransform.localPosition.y;
     this.pos1.x = this.troopTransform.localPosition.x;
     this.pos1.y = this.troopTransform.localPosition.y + 500f;
-    path01s[0] = this.pos0;
-    path01s[1] = this.pos1;
+    risePath[0] = this.pos0;
+    risePath[1] = this.pos1;
 
     LeanTween.delayedCall(0.5f, () =>
     {
@@ -275,7 +275,7 @@ public class BossAI : TroopAI
       {
         HOTween.To(this.troopTransform, 1.0f,
           new TweenParms().Prop("localPosition",
-            new PlugVector3Path(path01s, false, PathType.Linear)
+            new PlugVector3Path(risePath, false, PathType.Linear)
               .Is2D(false), false)
           .Ease(EaseType.EaseOutQuad)
           .OnComplete((TweenEvent callback) =>
@@ -284,16 +284,16 @@ public class BossAI : TroopAI
           // localPosition at once.
           HOTween.Kill(this.troopTransform);
 
-          var path02s = new Vector3[2];
+          var fallPath = new Vector3[2];
           this.pos0.x = this.troopTransform.localPosition.x;
           this.pos0.y = this.troopTransform.localPosition.y;
           this.pos1.x = this.troopTransform.localPosition.x;
           this.pos1.y = 0f;
-          path02s[0] = this.pos0;
-          path02s[1] = this.pos1;
+          fallPath[0] = this.pos0;
+          fallPath[1] = this.pos1;
           HOTween.To(this.troopTransform, 1.0f,
             new TweenParms().Prop("localPosition",
-              new PlugVector3Path(path02s, false, PathType.Linear)
+              new PlugVector3Path(fallPath, false, PathType.Linear)
                 .Is2D(false), false)
             .Ease(EaseType.EaseOutBounce)
             .OnComplete(
@@ -330,25 +330,25 @@ public class BossAI : TroopAI
   }
 
   /// <summary>
-  /// Plays the effect waves for attack `k`, then deals one hit through UpdateHP to every collider
+  /// Plays the effect waves for attack `attackId`, then deals one hit through UpdateHP to every collider
   /// in the current target list. 2 and 4 set isAngry, which pauses UpdateFire and StartBoss until
   /// the angry coroutine's wave 0 clears it.
   /// </summary>
-  private void LoadEffectBoss(int k)
+  private void LoadEffectBoss(int attackId)
   {
     LeanTween.cancel(this.gameObject);
 
     var troopPos = this.troopTransform.position;
-    var a = this.troopTransform.localPosition.x;
-    var b = this.troopTransform.localPosition.y;
+    var localX = this.troopTransform.localPosition.x;
+    var localY = this.troopTransform.localPosition.y;
 
-    if (k == 2 || k == 4)
+    if (attackId == BossAI.ANGRY_01 || attackId == BossAI.ANGRY_02)
     {
       this.isAngry = true;
       this.animo.Play(BOSS_ANGRY);
     }
 
-    if (k == 4)
+    if (attackId == BossAI.ANGRY_02)
     {
       this.length = 3;
     }
@@ -359,28 +359,28 @@ public class BossAI : TroopAI
 
     for (int i = 0; i < length; ++i)
     {
-      if (k == 2)
+      if (attackId == BossAI.ANGRY_01)
       {
-        this.StartCoroutine(SpawnAngryType01(i * 0.2f, i, a, b, troopPos));
+        this.StartCoroutine(SpawnAngryType01(i * 0.2f, i, localX, localY, troopPos));
 
         SoundTrackManager.GetInstance.PlayBossAngry();
       }
-      else if (k == 4)
+      else if (attackId == BossAI.ANGRY_02)
       {
-        this.StartCoroutine(SpawnFireType01(i * 0.3f, i, a, b, troopPos));
-        this.StartCoroutine(SpawnAngryType02(i * 0.5f, i, a, b, troopPos));
+        this.StartCoroutine(SpawnFireType01(i * 0.3f, i, localX, localY, troopPos));
+        this.StartCoroutine(SpawnAngryType02(i * 0.5f, i, localX, localY, troopPos));
 
         SoundTrackManager.GetInstance.PlayBossAngry();
       }
-      else if (k == 3)
+      else if (attackId == BossAI.FIRE_03)
       {
-        this.StartCoroutine(SpawnFireType02(i * 0.3f, i, a, b, troopPos));
+        this.StartCoroutine(SpawnFireType02(i * 0.3f, i, localX, localY, troopPos));
 
         SoundTrackManager.GetInstance.PlayBossFireMagicLand();
       }
-      else if (k == 1 || k == 0)
+      else if (attackId == BossAI.FIRE_01 || attackId == BossAI.FIRE_00)
       {
-        this.StartCoroutine(SpawnFireType01(i * 0.1f, i, a, b, troopPos));
+        this.StartCoroutine(SpawnFireType01(i * 0.1f, i, localX, localY, troopPos));
       }
     }
         
@@ -389,8 +389,8 @@ public class BossAI : TroopAI
     {
       if (collide.GetComponent(typeof(TroopAI)))
       {
-        TroopAI tempAI = collide.GetComponent<TroopAI>();
-        tempAI.UpdateHP(this);
+        TroopAI target = collide.GetComponent<TroopAI>();
+        target.UpdateHP(this);
       }
       else if (collide.GetComponent(typeof(Castle)))
       {
@@ -412,8 +412,8 @@ public class BossAI : TroopAI
   private IEnumerator SpawnAngryType01(
     float time, 
     int i, 
-    float a, 
-    float b, 
+    float localX, 
+    float localY, 
     Vector3 pos)
   {
     yield return new WaitForSeconds(time);
@@ -466,8 +466,8 @@ public class BossAI : TroopAI
   private IEnumerator SpawnAngryType02(
     float time, 
     int i, 
-    float a, 
-    float b, 
+    float localX, 
+    float localY, 
     Vector3 pos)
   {
     yield return new WaitForSeconds(time);
@@ -516,8 +516,8 @@ public class BossAI : TroopAI
   private IEnumerator SpawnFireType02(
     float time, 
     int i, 
-    float a, 
-    float b, 
+    float localX, 
+    float localY, 
     Vector3 pos)
   {
     yield return new WaitForSeconds(time);
@@ -544,8 +544,8 @@ public class BossAI : TroopAI
   private IEnumerator SpawnFireType01(
     float time, 
     int i, 
-    float a, 
-    float b, 
+    float localX, 
+    float localY, 
     Vector3 pos)
   {
     yield return new WaitForSeconds(time);

@@ -17,7 +17,7 @@ public class TowerAI : TroopAI
   private Vector3 pointEnd;
   private Vector3 pointLimitBegin;
   private Vector3 pointLimitEnd;
-  private float total;
+  private float halfWidth;
   private float totalLimit;
   private int layerMarkEnemy;
   private int layerMarkTroop;
@@ -29,7 +29,7 @@ public class TowerAI : TroopAI
   private void Start()
   {
     // Scan half-width in world units. For example, range 2 and TILE_WIDTH 100 give 2.
-    this.total = rangeTroop * Constants.TILE_WIDTH / 100f;
+    this.halfWidth = rangeTroop * Constants.TILE_WIDTH / 100f;
     this.animo.AnimationEventTriggered = new System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int>(this.HandleAnimationEvent);
     this.layerMarkEnemy = LayerMask.NameToLayer("PriraRio-Enemies");
     this.layerMarkTroop = LayerMask.NameToLayer("PriraRio-Troops");
@@ -41,7 +41,7 @@ public class TowerAI : TroopAI
   }
 
   private void HandleAnimationEvent(
-    tk2dSpriteAnimator arg1, 
+    tk2dSpriteAnimator animator, 
     tk2dSpriteAnimationClip clip, 
     int frameNo)
   {
@@ -74,15 +74,15 @@ public class TowerAI : TroopAI
   {
     while (true)
     {
-      // Scans every 0.5 s. The box is 2*total wide and total tall, and centred on the tower.
+      // Scans every 0.5 s. The box is 2*halfWidth wide and halfWidth tall, and centred on the tower.
       yield return new WaitForSeconds(0.5f);
 
       if (this.putToMap && !isBuilding)
       {
-        this.pointBegin.x = troopTransform.position.x + total;
-        this.pointBegin.y = troopTransform.position.y + total / 2f;
-        this.pointEnd.x = troopTransform.position.x - total;
-        this.pointEnd.y = troopTransform.position.y - total / 2f;
+        this.pointBegin.x = troopTransform.position.x + halfWidth;
+        this.pointBegin.y = troopTransform.position.y + halfWidth / 2f;
+        this.pointEnd.x = troopTransform.position.x - halfWidth;
+        this.pointEnd.y = troopTransform.position.y - halfWidth / 2f;
         
         // Player towers look for enemies and enemy towers look for troops.
         if (string.Equals(myTag, "PriraRio-Troops", System.StringComparison.Ordinal))
@@ -269,16 +269,16 @@ public class TowerAI : TroopAI
     }
   }
 
-  private IEnumerator StartUpgrade(LevelData.EnemyMoveTrace timeAI)
+  private IEnumerator StartUpgrade(LevelData.EnemyMoveTrace trace)
   {
     // Trace times are counted from level start, so the tower's own spawn time is subtracted. For
     // example, 40 - 25 gives a 15 s wait.
-    yield return new WaitForSeconds(timeAI.time - enemyData.spawnTime);
+    yield return new WaitForSeconds(trace.time - enemyData.spawnTime);
 
     UpgradeTroop(() =>
     {
       // Range can change on upgrade, so the scan size is worked out again.
-      this.total = rangeTroop * Constants.TILE_WIDTH / 100f;
+      this.halfWidth = rangeTroop * Constants.TILE_WIDTH / 100f;
     });
   }
 
