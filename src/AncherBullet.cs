@@ -11,7 +11,7 @@ public class AncherBullet : Bullet {
 	
 	private Rigidbody2D rigid;
 	
-	private Vector2 position= Vector2.zero;
+	private Vector2 velocity= Vector2.zero;
 	
 	private WaitForFixedUpdate wait= new WaitForFixedUpdate();
 	
@@ -34,11 +34,11 @@ public class AncherBullet : Bullet {
 			yield return wait;		
 			if(this.bulletType == BulletType.BulletAlly )
 			{
-				position.x =speed;			
-				rigid.velocity= position;
+				velocity.x =speed;			
+				rigid.velocity= velocity;
 			}else{
-				position.x=-speed;			
-				rigid.velocity= position;
+				velocity.x=-speed;			
+				rigid.velocity= velocity;
 			}
 		}
 	}

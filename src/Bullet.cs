@@ -12,14 +12,14 @@ public class Bullet : MonoBehaviour
 	public tk2dSprite bulletSprite;
 	private string parentName;
 	private string parentParentName;
-	private int layerMaskEnemy;
-	private int layerMaskTroop;
+	private int layerEnemy;
+	private int layerTroop;
 	private Transform effectTransform;
 	private Transform trans;
 	private Vector3 posBegin;
 	private Vector3 posEnd;
 	private Collider2D[] collides;
-	private float total = 0;
+	private float range = 0;
 	[HideInInspector]
 	public float distanceCatapult;
 	private Vector3 pos;
@@ -48,8 +48,8 @@ public class Bullet : MonoBehaviour
 			effectTransform = effect.transform;
 		}
 		// These hold layer indices; the overlap query shifts them into masks.
-		layerMaskEnemy = LayerMask.NameToLayer ("PriraRio-Enemies");
-		layerMaskTroop = LayerMask.NameToLayer ("PriraRio-Troops");
+		layerEnemy = LayerMask.NameToLayer ("PriraRio-Enemies");
+		layerTroop = LayerMask.NameToLayer ("PriraRio-Troops");
 	}
 
 	/// <summary>
@@ -170,7 +170,7 @@ public class Bullet : MonoBehaviour
 	{
 		// The area is uneven: it reaches rangeAffect ahead of and above the bullet, but only half
 		// of that behind and below. Example: range 2 at (0,0) covers x from -1 to 2.
-		total = troopAI.rangeAffect;
+		range = troopAI.rangeAffect;
 		// A catapult's blast is moved to a point distanceCatapult from the shooter at local height
 		// 20.
 		if(troopAI.IsCannon()) //Ban ra vi tri cua quan doch
@@ -182,19 +182,19 @@ public class Bullet : MonoBehaviour
 		}
 		if(string.Equals(troopAI.myTag, "PriraRio-Troops"))
 		{
-			posBegin.x = transform.position.x + total;
-			posBegin.y = transform.position.y + total;
-			posEnd.x = transform.position.x - (total / 2) - 0.2f;
-			posEnd.y = transform.position.y - (total / 2);
-			collides = Physics2D.OverlapAreaAll(posBegin, posEnd, 1 << layerMaskEnemy);
+			posBegin.x = transform.position.x + range;
+			posBegin.y = transform.position.y + range;
+			posEnd.x = transform.position.x - (range / 2) - 0.2f;
+			posEnd.y = transform.position.y - (range / 2);
+			collides = Physics2D.OverlapAreaAll(posBegin, posEnd, 1 << layerEnemy);
 		}
 		else
 		{
-			posBegin.x = transform.position.x + total;
-			posBegin.y = transform.position.y + total;
-			posEnd.x = transform.position.x - (total / 2);
-			posEnd.y = transform.position.y - (total / 2);
-			collides = Physics2D.OverlapAreaAll(posBegin, posEnd, 1 << layerMaskTroop);
+			posBegin.x = transform.position.x + range;
+			posBegin.y = transform.position.y + range;
+			posEnd.x = transform.position.x - (range / 2);
+			posEnd.y = transform.position.y - (range / 2);
+			collides = Physics2D.OverlapAreaAll(posBegin, posEnd, 1 << layerTroop);
 		}
 
 		// Neu troop la Boss thi mien dich cac quan linh

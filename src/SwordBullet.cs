@@ -8,7 +8,7 @@ public class SwordBullet : Bullet {
 	private Transform bulletTransform;
 	private Rigidbody2D rigid;
 
-	private Vector2 position = Vector2.zero;
+	private Vector2 velocity = Vector2.zero;
 	private WaitForFixedUpdate wait = new WaitForFixedUpdate();
 
 	void Start () {
@@ -31,11 +31,11 @@ public class SwordBullet : Bullet {
 
 			// Velocity is set again on every step, so collisions cannot slow the bullet.
 			if(bulletType == BulletType.RIGHT) {
-				position.x = speed;
-				rigid.velocity = position; 
+				velocity.x = speed;
+				rigid.velocity = velocity; 
 			} else {
-				position.x = -speed;
-				rigid.velocity = position;
+				velocity.x = -speed;
+				rigid.velocity = velocity;
 				
 			}
 		}
