@@ -125,7 +125,6 @@ public class Castle : BaseGameObject
         GameObject[] bullets = GameObject.FindGameObjectsWithTag("PriraRio-Bullets");
         foreach (GameObject t in bullets)
         {
-            TroopAI bullet = t.GetComponent<TroopAI>();
             PoolUtils.DeSpawn("Bullets", t.transform, GameManager.GetInstance.bulletPool);
         }
 

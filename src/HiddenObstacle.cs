@@ -37,15 +37,15 @@ public class HiddenObstacle : MonoBehaviour
         IsExplosion = false;
     }
 
-    public void ConfigHiddenObstacle(LevelData.HiddenObject obj)
+    public void ConfigHiddenObstacle(LevelData.HiddenObject hiddenObject)
     {
-        hp = obj.hpAffect;
+        hp = hiddenObject.hpAffect;
         // affectType 0 hits troops, 1 hits enemies, and any other value hits both.
-        if (obj.affectType == 0)
+        if (hiddenObject.affectType == 0)
         {
             reduceType = ReduceType.Troop;
         }
-        else if (obj.affectType == 1)
+        else if (hiddenObject.affectType == 1)
         {
             reduceType = ReduceType.Enemy;
         }

@@ -73,7 +73,7 @@ public class MineClickHandler : BaseGameObject
 		timeWait = true;
 		// The spawned mine is parented under this slot; UpgradeMine finds it again by scanning
 		// this transform's children for a MineAI.
-		Transform mineObj = PoolUtils.Spawn("ObsAndMines", ((Component)mineAI).transform, transform.position, transform.rotation, transform);
+		Transform mineObj = PoolUtils.Spawn("ObsAndMines", mineAI.transform, transform.position, transform.rotation, transform);
 		mineSpawn = mineObj.GetComponent<MineAI>();
 
 		GameObject parentLane = Utils.GetSpawnByName(this.parentName);
@@ -167,7 +167,7 @@ public class MineClickHandler : BaseGameObject
 		}
 		
 		// The tutorial step fires only after the button group finishes sliding into view.
-		LeanTween.moveLocalY(((Component)groupButton).gameObject, 320, 0.2f).setOnComplete(()=>{
+		LeanTween.moveLocalY(groupButton.gameObject, 320, 0.2f).setOnComplete(()=>{
 			TutorialGameManager.ActionButtonOnClick();
 		});
 
@@ -235,7 +235,7 @@ public class MineClickHandler : BaseGameObject
 		hasMine = true;
 		timeWait = true;
 		
-		Transform mineObj = PoolUtils.Spawn("ObsAndMines", ((Component)mineAI).transform, transform.position, transform.rotation, transform);
+		Transform mineObj = PoolUtils.Spawn("ObsAndMines", mineAI.transform, transform.position, transform.rotation, transform);
 		mineSpawn = mineObj.GetComponent<MineAI>();
 		
 		GameObject parentLane = Utils.GetSpawnByName(this.parentName);

@@ -18,25 +18,25 @@ public class Obstacle : BaseGameObject {
 	/// Copies hp, kind and affected side from level data; type codes other than 0 or 1 leave type
 	/// at its default.
 	/// </summary>
-	public void ConfigObstacle(LevelData.FixedObject obj)
+	public void ConfigObstacle(LevelData.FixedObject fixedObject)
 	{
-		hp = obj.hpAffect;
+		hp = fixedObject.hpAffect;
 		
-		if(obj.type == 0)
+		if(fixedObject.type == 0)
 		{
 			type = ObstacleType.Obstacle;
 		}
-		else if(obj.type == 1)
+		else if(fixedObject.type == 1)
 		{
 			type = ObstacleType.Trap;
 		}
 		
 		// affectType 0 hits troops, 1 hits enemies, and any other value hits both sides.
-		if(obj.affectType == 0)
+		if(fixedObject.affectType == 0)
 		{
 			reduceUnitType = ReduceType.Troop;
 		}
-		else if(obj.affectType == 1)
+		else if(fixedObject.affectType == 1)
 		{
 			reduceUnitType = ReduceType.Enemy;
 		}

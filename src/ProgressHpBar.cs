@@ -7,7 +7,7 @@ public class ProgressHpBar : MonoBehaviour {
     Rect rect;
 
     float ratio;
-    float totalHp; 
+    float hpRatio; 
 
     void Awake() {
         rect = new Rect(0, 0, 1, 1);
@@ -16,11 +16,11 @@ public class ProgressHpBar : MonoBehaviour {
     public void RunOnUpdateHp(float hpBegin, float hpEnd, Action action) {        
         // The bar width is the remaining share of hp. For example, 30 of 120 gives 0.25. At zero
         // or below, action is invoked.
-        totalHp = hpEnd / hpBegin; 
-        rect.width = totalHp; 
+        hpRatio = hpEnd / hpBegin; 
+        rect.width = hpRatio; 
         hpBar.ClipRect = rect;
 
-        if (totalHp <= 0) {
+        if (hpRatio <= 0) {
             if (action != null) action.Invoke();
         }
     }
