@@ -76,7 +76,7 @@ public class Troop : BaseGameObject {
 	public SoundTroopType soundType;
 
 	[HideInInspector]public bool isFire;
-	protected Vector2 transTroop = Vector2.zero;
+	protected Vector2 velocity = Vector2.zero;
 	protected string WALK = string.Empty;
 	protected string IDLE = string.Empty;
 	protected string FIRE = string.Empty;
@@ -199,7 +199,7 @@ public class Troop : BaseGameObject {
 
 	public void ChangeInterfaceTroopWallAndTower(string tagTroop)
 	{
-		float xx = 0;
+		float powerScore = 0;
 		if(string.Equals(tagTroop, "PriraRio-Enemies", StringComparison.OrdinalIgnoreCase))
 		{
 			power = TroopUtils.GetTroopPowerByName(LoadLevelAsync.enemyPowerList, prefix);
@@ -214,13 +214,13 @@ public class Troop : BaseGameObject {
 			// Score of how far stats are above the base power entry. Below 3 uses the base look, 3
 			// to under 6 uses suffix "1", and 6 or more uses "2". A power hp or a timeDelay of 0
 			// divides by zero.
-			xx = (attack - power.attack) + (range - power.range) + (10 * ((hp - power.hp)/power.hp)) - (10 * ((timeDelay - power.cooldown) / timeDelay));
+			powerScore = (attack - power.attack) + (range - power.range) + (10 * ((hp - power.hp)/power.hp)) - (10 * ((timeDelay - power.cooldown) / timeDelay));
 			string endPrefix = string.Empty;
-			if(xx < 3)
+			if(powerScore < 3)
 			{
 				endPrefix = string.Empty;
 			}
-			else if(xx < 6)
+			else if(powerScore < 6)
 			{
 				endPrefix = "1";
 			}

@@ -28,7 +28,7 @@ public class TroopAI : Troop
 	{
 		// Animation frames drive combat. A "Fire" frame spawns a bullet unless castingLimit is
 		// set. A "Die" frame starts the delayed return to the pool.
-		animo.AnimationEventTriggered = delegate(tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip clip, int frameNo) {
+		animo.AnimationEventTriggered = delegate(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip, int frameNo) {
 			if (string.Equals(clip.GetFrame(frameNo).eventInfo, "Fire", StringComparison.OrdinalIgnoreCase) && !castingLimit) {
 				SoundTrackManager.GetInstance.PlayAttack(type);
 				Fire();
@@ -140,13 +140,13 @@ public class TroopAI : Troop
 			if (putToMap) {
 				if (string.Equals(myTag, "PriraRio-Troops", StringComparison.OrdinalIgnoreCase)) {
 					if (string.Equals(animo.CurrentClip.name, WALK, StringComparison.OrdinalIgnoreCase) && speedTroop > 0) {
-				    	transTroop.x = speedTroop;
-				    	rigid.velocity = transTroop;
+				    	velocity.x = speedTroop;
+				    	rigid.velocity = velocity;
 				    }
 				} else {
 				    if (string.Equals(animo.CurrentClip.name, WALK, StringComparison.OrdinalIgnoreCase) && speedTroop > 0) {
-				        transTroop.x = -speedTroop;
-				        rigid.velocity = transTroop;
+				        velocity.x = -speedTroop;
+				        rigid.velocity = velocity;
 				    }
 				}
 				
@@ -384,12 +384,12 @@ public class TroopAI : Troop
 		UpdateHP(null, hpSub);
 	}
 	
-	public void UpdateHP(TroopAI ai)
+	public void UpdateHP(TroopAI attacker)
 	{
-		UpdateHP(ai, 0);
+		UpdateHP(attacker, 0);
 	}
 	
-	public virtual void UpdateHP(TroopAI ai, float hpSub) 
+	public virtual void UpdateHP(TroopAI attacker, float hpSub) 
 	{
 		// An idle unit waiting at a stop that is hit sets IsAttack, which makes StopWalk return
 		// early. It then plays WALK so Move drives it on. UpdateWarning clears IsAttack again.
@@ -399,12 +399,12 @@ public class TroopAI : Troop
 			if (!IsWall() && !IsTower()) {
 				if (string.Equals(myTag, "PriraRio-Enemies", StringComparison.OrdinalIgnoreCase)) {
 					if (traces != null && traces.Length > 0) {
-						troopAttackMe = ai;
+						troopAttackMe = attacker;
 						StartCoroutine("UpdateWarning");
 					}
 				} else if (string.Equals(myTag, "PriraRio-Troops", StringComparison.OrdinalIgnoreCase)) {
 					if (troopTraces != null && troopTraces.Length > 0) {
-						troopAttackMe = ai;
+						troopAttackMe = attacker;
 						StartCoroutine("UpdateWarning");
 					}
 				}
@@ -412,10 +412,10 @@ public class TroopAI : Troop
 			}
 		}
 		
-		if (ai != null) {
+		if (attacker != null) {
 			// Armour divides and then subtracts. For attack 30 and armour 10: 30/20*10 = 15, minus
 			// 3.75 = 11.25. A hit never does less than no damage.
-			float damage = Mathf.Max(0f, ai.attackTroop / (10f + armorTroop) * 10f - armorTroop * 0.375f);
+			float damage = Mathf.Max(0f, attacker.attackTroop / (10f + armorTroop) * 10f - armorTroop * 0.375f);
 			hpTroop = hpTroop - damage;
 		} else {
 			float damage = Mathf.Max(0f, hpSub / (10f + armorTroop) * 10f - armorTroop * 0.375f);
@@ -681,15 +681,15 @@ public class TroopAI : Troop
 	
 	#region World Map Obstacle
 	
-	public void setDefine(bool isRespawn, System.Object obj)
+	public void setDefine(bool isRespawn, System.Object entry)
 	{
 		this.isRespawn = isRespawn;
 		
 		if (string.Equals(myTag, "PriraRio-Enemies", StringComparison.OrdinalIgnoreCase)) {
-			// "as" leaves the define null when obj is of the other type.
-			enemyDefine = obj as LevelData.Enemy;
+			// "as" leaves the define null when entry is of the other type.
+			enemyDefine = entry as LevelData.Enemy;
 		} else {
-			troopDefine = obj as LevelData.Troop;
+			troopDefine = entry as LevelData.Troop;
 		}
 	}
 	
