@@ -47,7 +47,7 @@ public class Spawner : MonoBehaviour {
 
     private int indexSpawn;
     private LevelData.Enemy[] enemies;
-    List<LevelData.Enemy> numberLists = new List<LevelData.Enemy>();
+    List<LevelData.Enemy> respawnEnemies = new List<LevelData.Enemy>();
     /// <summary>
     /// Collects the entries timed inside the respawn window first, then starts one timer for every
     /// entry; the collected list drives each later wave.
@@ -60,7 +60,7 @@ public class Spawner : MonoBehaviour {
             LevelData.Enemy item = list[i];
             if(item.spawnTime >= GameManager.GetInstance.levelData.timeReSpawnMin && item.spawnTime <= GameManager.GetInstance.levelData.timeReSpawnMax)
             {
-                numberLists.Add(item);
+                respawnEnemies.Add(item);
             }
         }
         foreach (LevelData.Enemy item in list)
@@ -71,10 +71,10 @@ public class Spawner : MonoBehaviour {
     
     void StartContinueEnemy()
     {
-        for (int i=0; i< numberLists.Count; i++)
+        for (int i=0; i< respawnEnemies.Count; i++)
         {
-            LevelData.Enemy itemr = numberLists[i];
-            StartCoroutine(Spawn(itemr, true));
+            LevelData.Enemy item = respawnEnemies[i];
+            StartCoroutine(Spawn(item, true));
         }
     }
 
@@ -126,8 +126,7 @@ public class Spawner : MonoBehaviour {
         trans.localPosition = pos;
         if (item.spawnPos.col > 0)
         {
-            float posX = Utils.GetPositionSpawnEnemy(item.spawnPos.col);
-            pos.x = posX;
+            pos.x = Utils.GetPositionSpawnEnemy(item.spawnPos.col);
             pos.y = 0;
             trans.localPosition = pos;
         }
@@ -156,7 +155,7 @@ public class Spawner : MonoBehaviour {
         indexSpawn++;
         // When every spawn of the current pass has run, the next wave of respawn-window entries
         // starts. If the window holds no entries, there are no more waves.
-        if(indexSpawn >= (again? numberLists.Count : enemies.Length))
+        if(indexSpawn >= (again? respawnEnemies.Count : enemies.Length))
         {
             indexSpawn = 0;
             StartContinueEnemy();
@@ -175,7 +174,7 @@ public class Spawner : MonoBehaviour {
 
     private int indexSpawnTroop;
     private LevelData.Troop[] troops;
-    List<LevelData.Troop> numberTroopLists = new List<LevelData.Troop>();
+    List<LevelData.Troop> respawnTroops = new List<LevelData.Troop>();
     public void StartSpawnerTroop(LevelData.Troop[] list)
     {
         troops = list;
@@ -184,7 +183,7 @@ public class Spawner : MonoBehaviour {
             LevelData.Troop item = list[i];
             if (item.spawnTime >= GameManager.GetInstance.levelData.timeReSpawnMin && item.spawnTime <= GameManager.GetInstance.levelData.timeReSpawnMax)
             {
-                numberTroopLists.Add(item);
+                respawnTroops.Add(item);
             }
         }
         foreach (LevelData.Troop item in list)
@@ -195,10 +194,10 @@ public class Spawner : MonoBehaviour {
 
     void StartContinueTroop()
     {
-        for (int i = 0; i < numberTroopLists.Count; i++)
+        for (int i = 0; i < respawnTroops.Count; i++)
         {
-            LevelData.Troop itemr = numberTroopLists[i];
-            StartCoroutine(SpawnTroop(itemr,true));
+            LevelData.Troop item = respawnTroops[i];
+            StartCoroutine(SpawnTroop(item,true));
         }
     }
 
@@ -222,8 +221,7 @@ public class Spawner : MonoBehaviour {
         trans.localPosition = pos;
         if (item.spawnPos.col > 0)
         {
-            float posX = Utils.GetPositionSpawnTroop(item.spawnPos.col);
-            pos.x = posX;
+            pos.x = Utils.GetPositionSpawnTroop(item.spawnPos.col);
             pos.y = 0;
             trans.localPosition = pos;
         }
@@ -245,7 +243,7 @@ public class Spawner : MonoBehaviour {
 
         StartCoroutine(StartEnemyWalk(trp));
         indexSpawnTroop++;
-        if (indexSpawnTroop >= (reSpawn ? numberTroopLists.Count : troops.Length))
+        if (indexSpawnTroop >= (reSpawn ? respawnTroops.Count : troops.Length))
         {
             indexSpawnTroop = 0;
             StartContinueTroop();
@@ -355,11 +353,11 @@ public class Spawner : MonoBehaviour {
     int GetCol(int row)
     {
         // When a lane has no columns left, ElementAt throws.
-        List<int> temp = towerCols.SingleOrDefault(d => d.Key == row).Value;
-        int n = temp.ElementAt(Random.Range(0, temp.Count));
-        temp.Remove(n);
-        towerCols[row] = temp;
-        return n;
+        List<int> freeCols = towerCols.SingleOrDefault(d => d.Key == row).Value;
+        int col = freeCols.ElementAt(Random.Range(0, freeCols.Count));
+        freeCols.Remove(col);
+        towerCols[row] = freeCols;
+        return col;
     }
 
     public void SCSpawnEnemy(string name,int row,int col)
@@ -391,7 +389,6 @@ public class Spawner : MonoBehaviour {
         posRangeEnd.y = vectorLocal.y;
         enm.rangeEnd.localPosition = posRangeEnd;
 
-        float posX;
         Vector3 posSpawner = spawnRow.transform.localPosition;
         pos.x = posSpawner.x;
         pos.y = 0;
@@ -417,8 +414,7 @@ public class Spawner : MonoBehaviour {
             
         if (col > 0)
         {
-            posX = Utils.GetPositionSpawnEnemy(col);
-            pos.x = posX;
+            pos.x = Utils.GetPositionSpawnEnemy(col);
             pos.y = 0;
             trans.localPosition = pos;
         }
@@ -458,7 +454,6 @@ public class Spawner : MonoBehaviour {
         Transform trans = PoolUtils.Spawn(Constants.POOL_TROOPS, troop.transform, Vector3.zero, spawnTroop.transform.rotation, spawnTroop.transform);
         TroopAI trp = trans.GetComponent<TroopAI>();
 
-        float posX;
         pos.x = spawnTroop.transform.localPosition.x;
         pos.y = 0;
         pos.z = 0;
@@ -473,8 +468,7 @@ public class Spawner : MonoBehaviour {
         }
         if (col > 0)
         {
-            posX = Utils.GetPositionSpawnTroop(col);
-            pos.x = posX;
+            pos.x = Utils.GetPositionSpawnTroop(col);
             pos.y = 0;
             trans.localPosition = pos;
         }

@@ -62,12 +62,11 @@ public class TroopProcessAI : MonoBehaviour
 		}
 		
 		StartTimer(isRespawn, enemyDefine, null);
-		LevelData.EnemyMoveTrace edt = traces[index];
+		LevelData.EnemyMoveTrace trace = traces[index];
         // A zero posStop means the stop isn't computed yet. Resetting x to 0 after each stop
         // forces it to be recomputed for the next trace.
         if (posStop == vectorZero) {
-			float col = Utils.GetPositionSpawnEnemy(edt.col);
-			posStop.x = col;
+			posStop.x = Utils.GetPositionSpawnEnemy(trace.col);
         }
 
 		currentX = Mathf.RoundToInt(troopTransform.localPosition.x);
@@ -75,10 +74,10 @@ public class TroopProcessAI : MonoBehaviour
 
 		// Stop inside the 6-unit window or short of it before the time. A time of -1 stops the
 		// unit for good once it reaches the stop.
-		if ((currentX >= stopX && currentX <= stopX + 6 && timerRun < edt.time) || stopForever || ((currentX < stopX + 6 && timerRun < edt.time) || (edt.time == -1 && currentX < stopX + 6))) {
+		if ((currentX >= stopX && currentX <= stopX + 6 && timerRun < trace.time) || stopForever || ((currentX < stopX + 6 && timerRun < trace.time) || (trace.time == -1 && currentX < stopX + 6))) {
 			anim.Play(idle);
 			troopTransform.rigidbody2D.velocity = Vector2.zero;
-			if (edt.time == -1) {
+			if (trace.time == -1) {
 				stopForever = true;
 				return;
 			}
@@ -86,7 +85,7 @@ public class TroopProcessAI : MonoBehaviour
 	
 		// Frozen enemies don't advance to the next trace; they do once they thaw, even when the
 		// time has passed meanwhile.
-		if (timerRun >= edt.time && edt.time != -1 && !isIce) {
+		if (timerRun >= trace.time && trace.time != -1 && !isIce) {
 			anim.Play(walk);
 			posStop.x = 0;
 			index++;
@@ -103,27 +102,26 @@ public class TroopProcessAI : MonoBehaviour
 			return;
 		}
 		
-		LevelData.TroopMoveTrace edt = traces[index];
+		LevelData.TroopMoveTrace trace = traces[index];
 		StartTimer(isRespawn, null, troopDefine);
         if (posStop == vectorZero) {
-			float col = Utils.GetPositionSpawnTroop(edt.col);
-			posStop.x = col;
+			posStop.x = Utils.GetPositionSpawnTroop(trace.col);
         }
 
 		currentX = Mathf.RoundToInt(troopTransform.localPosition.x);
 		stopX = Mathf.RoundToInt(posStop.x);
 		
 		// Like StopWalk, but the side of the window is mirrored.
-		if ((currentX >= stopX && currentX <= stopX + 6 && timerRun < edt.time) || stopForever || ((currentX > stopX + 6 && timerRun < edt.time) || (edt.time == -1 && currentX > stopX + 6))) {
+		if ((currentX >= stopX && currentX <= stopX + 6 && timerRun < trace.time) || stopForever || ((currentX > stopX + 6 && timerRun < trace.time) || (trace.time == -1 && currentX > stopX + 6))) {
 			anim.Play(idle);
 			troopTransform.rigidbody2D.velocity = Vector2.zero;
-			if (edt.time == -1) {
+			if (trace.time == -1) {
 				stopForever = true;
 				return;
 			}
 		}
 	
-		if (timerRun >= edt.time && edt.time != -1) {
+		if (timerRun >= trace.time && trace.time != -1) {
 			anim.Play(walk);
 			posStop.x = 0;
 			index++;
