@@ -52,9 +52,9 @@ public class TroopManager : MonoBehaviour
 		}
 		else
 		{
-			var t = GetTroopMap().SingleOrDefault(d => d.Key.Equals(person));
-			int tv = t.Value + (type == TROOP_ADD ? (numberAdd > 0 ? numberAdd : 1) : -1);
-			GetTroopMap()[person] = tv;
+			var entry = GetTroopMap().SingleOrDefault(d => d.Key.Equals(person));
+			int count = entry.Value + (type == TROOP_ADD ? (numberAdd > 0 ? numberAdd : 1) : -1);
+			GetTroopMap()[person] = count;
 		}
 	}
 
@@ -64,8 +64,8 @@ public class TroopManager : MonoBehaviour
 		{
 			return 0;
 		}
-		var t = GetTroopMap().SingleOrDefault(d => d.Key.Equals(person));
-		return t.Value;
+		var entry = GetTroopMap().SingleOrDefault(d => d.Key.Equals(person));
+		return entry.Value;
 	}
 
 	public IDictionary<TroopAgeType, int> GetTroopMap()
@@ -90,8 +90,8 @@ public class TroopManager : MonoBehaviour
 	{
 		if (GetTroopGroup().ContainsKey(group))
 		{
-			int t = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value + 1;
-			GetTroopGroup()[group] = t;
+			int count = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value + 1;
+			GetTroopGroup()[group] = count;
 		}
 		else
 		{
@@ -106,8 +106,8 @@ public class TroopManager : MonoBehaviour
 	{
 		if (GetTroopGroup().ContainsKey(group))
 		{
-			int t = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value - 1;
-			GetTroopGroup()[group] = t;
+			int count = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value - 1;
+			GetTroopGroup()[group] = count;
 		}
 	}
 
@@ -116,7 +116,6 @@ public class TroopManager : MonoBehaviour
 	/// </summary>
 	public int GetNumberGroup(int group)
 	{
-		var t = GetTroopGroup().SingleOrDefault(d => d.Key == group).Value;
-		return t;
+		return GetTroopGroup().SingleOrDefault(d => d.Key == group).Value;
 	}
 }
