@@ -71,19 +71,19 @@ public class HeroesBase : MonoBehaviour
     /// </summary>
     public Cost GetCostByAge(int age)
     {
-        if (age == 1)
+        if (age == Constants.TOOL_AGE)
         {
             return toolAgeCost;
         }
-        else if (age == 2)
+        else if (age == Constants.BRONZE_AGE)
         {
             return bronzeAgeCost;
         }
-        else if (age == 3)
+        else if (age == Constants.IRON_AGE)
         {
             return ironAgeCost;
         }
-        else if (age == 4)
+        else if (age == Constants.MODERN_AGE)
         {
             return modernAgeCost;
         }

@@ -40,19 +40,19 @@ public class Mine : BaseGameObject
     /// </summary>
     public float GetHPByAge()
     {
-        if (GameManager.GetInstance.age == 0)
+        if (GameManager.GetInstance.age == Constants.STONE_AGE)
         {
             return hpStoneAge;
         }
-        else if (GameManager.GetInstance.age == 1)
+        else if (GameManager.GetInstance.age == Constants.TOOL_AGE)
         {
             return hpToolAge;
         }
-        else if (GameManager.GetInstance.age == 2)
+        else if (GameManager.GetInstance.age == Constants.BRONZE_AGE)
         {
             return hpBronzeAge;
         }
-        else if (GameManager.GetInstance.age == 3)
+        else if (GameManager.GetInstance.age == Constants.IRON_AGE)
         {
             return hpIronAge;
         }

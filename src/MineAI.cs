@@ -213,7 +213,7 @@ public class MineAI : Mine
   /// </summary>
   public void UpgradeMineByAge()
   {
-    if (GameManager.GetInstance.age == 4)
+    if (GameManager.GetInstance.age == Constants.MODERN_AGE)
     {
       return;
     }
