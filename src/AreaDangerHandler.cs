@@ -50,11 +50,11 @@ public class AreaDangerHandler : MonoBehaviour {
     /// </summary>
     public GameObject GetSpawnDanger() {
         this.protectedList.Clear();
-        foreach (GameObject s in areaDict.Keys) {
-            List<TroopAI> lst = areaDict.SingleOrDefault (d => d.Key.Equals (s)).Value;
+        foreach (GameObject spawn in areaDict.Keys) {
+            List<TroopAI> lst = areaDict.SingleOrDefault (d => d.Key.Equals (spawn)).Value;
             foreach (TroopAI troop in lst) {
-                if (troop.castingCastle && !protectedList.Contains (s)) {
-                    protectedList.Add (s);
+                if (troop.castingCastle && !protectedList.Contains (spawn)) {
+                    protectedList.Add (spawn);
                 }
             }
 
@@ -84,8 +84,8 @@ public class AreaDangerHandler : MonoBehaviour {
     }
 
     public bool IsDanger() {
-        foreach (List<TroopAI> t in areaDict.Values) {
-            if(t.Count > 0)
+        foreach (List<TroopAI> troops in areaDict.Values) {
+            if(troops.Count > 0)
                 return true;
         }
         return false;

@@ -87,15 +87,15 @@ public class BossAI : TroopAI
   {
     // One roll is shared by every event. "Angry" only fires when the roll lands on 2 or 4, and
     // "Fire" uses whichever effect the roll picks.
-    var index = UnityEngine.Random.Range(0, 5);
+    var attackId = UnityEngine.Random.Range(0, 5);
 
     if (string.Equals(clip.GetFrame(frameNo).eventInfo, "Angry", System.StringComparison.Ordinal)
-      && (index == BossAI.ANGRY_01 || index == BossAI.ANGRY_02))
+      && (attackId == BossAI.ANGRY_01 || attackId == BossAI.ANGRY_02))
     {
-      this.LoadEffectBoss(index);
+      this.LoadEffectBoss(attackId);
     } else if (string.Equals(clip.GetFrame(frameNo).eventInfo, "Fire", System.StringComparison.Ordinal))
     {
-      this.LoadEffectBoss(index);
+      this.LoadEffectBoss(attackId);
     } else if (string.Equals(clip.GetFrame(frameNo).eventInfo, "StopIdle", System.StringComparison.Ordinal))
     {
       this.StopFireToIdle();

@@ -18,7 +18,7 @@ public class Castle : BaseGameObject
     [HideInInspector]
     public string myTag;
     private int numberExplosion = 15;
-    private Vector3 begin;
+    private Vector3 offset;
     [HideInInspector]
     public Transform castleTransform;
     /// <summary>
@@ -275,9 +275,9 @@ public class Castle : BaseGameObject
             yield return new WaitForSeconds(0.2f);
             Transform explodeAnimation =PoolUtils.Spawn("Explosions", explosion, homeCastle.position, Quaternion.identity, homeCastle);
             int randomDirection = Random.Range(-1, 1);
-            begin.x = Random.Range(-0.8f, 0.8f);
-            begin.y = Random.Range(-2f, 0.6f);
-            explodeAnimation.localPosition = begin;
+            offset.x = Random.Range(-0.8f, 0.8f);
+            offset.y = Random.Range(-2f, 0.6f);
+            explodeAnimation.localPosition = offset;
             numberExplosion--;
             SoundTrackManager.GetInstance.PlayExplodeCastle();
         }

@@ -161,7 +161,7 @@ public class TowerAI : TroopAI
   /// </summary>
   public void FireTower()
   {
-    Transform enemy = this.FindMinEnemy(this.collides);
+    Transform enemy = this.FindFirstActiveEnemy(this.collides);
 
     if (enemy != null)
     {
@@ -208,7 +208,7 @@ public class TowerAI : TroopAI
   /// <summary>
   /// Returns the first active collider in scan order, not the nearest one.
   /// </summary>
-  private Transform FindMinEnemy(List<Collider2D> collides)
+  private Transform FindFirstActiveEnemy(List<Collider2D> collides)
   {
     if (collides == null || collides.Count <= 0)
     {
