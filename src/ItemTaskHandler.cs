@@ -32,31 +32,31 @@ public class ItemTaskHandler : MonoBehaviour {
 	/// </summary>
 	private void CheckTask(StarData star){
 		switch (star.taskId) {
-		case 1://Time
+		case StarManager.FINISH_WITH_TIMER://Time
 			StartCoroutine (CheckFinishTimer(star));
 			break;
-		case 2://Kill 
+		case StarManager.KILL_ENEMY://Kill 
 			StartCoroutine (CheckKillEnemey(star));
 			break;
-		case 3://Troop die 
+		case StarManager.TROOP_DEAD://Troop die 
 			StartCoroutine (CheckTroopDead(star));
 			break;
-		case 4://Castle die 
+		case StarManager.CASTLE_HP://Castle die 
 			StartCoroutine (CheckCastleDie(star));
 			break;
-		case 5://Mine Not lose
+		case StarManager.MINE_NOT_LOSE://Mine Not lose
 			StartCoroutine (CheckMineNotLose(star));
 			break;
-		case 6://Age Upgrade
+		case StarManager.AGE_UPGRADE://Age Upgrade
 			StartCoroutine (CheckAgeUpgrade(star));
 			break;
-		case 7://Yield Mint Gold
+		case StarManager.YIELD_MINE_GOLD_PRODUCT://Yield Mint Gold
 			StartCoroutine (CheckYieldMineGoldProduct(star));
 			break;
-		case 8://Yield Mine Food
+		case StarManager.YIELD_MINE_FOOD_PRODUCT://Yield Mine Food
 			StartCoroutine (CheckYieldMineFoodProduct(star));
 			break;
-		case 9://Boss Die
+		case StarManager.KILL_BOSS://Boss Die
 			StartCoroutine (CheckBossDie(star));
 			break;
 		default:
@@ -232,7 +232,7 @@ public class ItemTaskHandler : MonoBehaviour {
 	public void Fail(){
 		string desc = starData.description.Replace ("%", StarManager.GetInstance.TextFail(starData));
 		// Mine tasks with a limit of 0 or 1 replace the templated text with a fixed message.
-		if (starData.taskId == 5 && starData.data <= 1) {
+		if (starData.taskId == StarManager.MINE_NOT_LOSE && starData.data <= 1) {
 			desc = "Don't lose any mine";
 		}
 		NoticeGame.GetInstance.ShowText("Task failed: " + desc, true);
