@@ -83,52 +83,51 @@ public class LevelLoader : MonoBehaviour {
 		int[] enemyAges = {1,2,3,4,1,2,3,4,3,4,4,4,3,4,4,2,3,4,2,3,4};
 		int[] enemyLevels = {1,1,1,1,1,4,6,20,9,15,21,24,26,36,35,11,17,30,12,31,32};
 		// watch enemies
-		int ens = 0; 
-		int enby1 = 0; int enby2 = 0; int enby3 = 0; int enby4 = 0; 
+		int appearEnemyCount = 0; 
+		int enemyCountAge1 = 0; int enemyCountAge2 = 0; int enemyCountAge3 = 0; int enemyCountAge4 = 0; 
 		// defence enemies
-		int def = 0; 
-		int defby1 = 0; int defby2 = 0; int defby3 = 0; int defby4 = 0; 
+		int defenceCountAge1 = 0; int defenceCountAge2 = 0; int defenceCountAge3 = 0; int defenceCountAge4 = 0; 
 		for(int i = 0; i < enemyNames.Length; i++){
 			if(enemyLevels[i] <= level){
-				ens ++;
+				appearEnemyCount ++;
 				if(enemyTypes[i] != "e_16" && enemyTypes[i] != "e_17" 
 				   && enemyTypes[i] != "e_18" && enemyTypes[i] != "e_19" 
 				   && enemyTypes[i] != "e_20" && enemyTypes[i] != "e_21")
 				{
 					if(enemyAges[i] == 1){
-						enby1 ++;
+						enemyCountAge1 ++;
 					}
 					else if(enemyAges[i] == 2){
-						enby2 ++;
+						enemyCountAge2 ++;
 					}
 					else if(enemyAges[i] == 3){
-						enby3 ++;
+						enemyCountAge3 ++;
 					}
 					else{
-						enby4 ++;
+						enemyCountAge4 ++;
 					}
 				} else {//defence towers
 					if(enemyAges[i] == 1){
-						defby1 ++;
+						defenceCountAge1 ++;
 					}
 					else if(enemyAges[i] == 2){
-						defby2 ++;
+						defenceCountAge2 ++;
 					}
 					else if(enemyAges[i] == 3){
-						defby3 ++;
+						defenceCountAge3 ++;
 					}
 					else{
-						defby4 ++;
+						defenceCountAge4 ++;
 					}
 				}
 			}
 		}
-		data.appearEnemies = new string[ens];
+		data.appearEnemies = new string[appearEnemyCount];
 		
-		string[] arrAge1 = new string[enby1];
-		string[] arrAge2 = new string[enby2];
-		string[] arrAge3 = new string[enby3];
-		string[] arrAge4 = new string[enby4];
+		string[] arrAge1 = new string[enemyCountAge1];
+		string[] arrAge2 = new string[enemyCountAge2];
+		string[] arrAge3 = new string[enemyCountAge3];
+		string[] arrAge4 = new string[enemyCountAge4];
 		
 		int curAge1 = 0;
 		int curAge2 = 0;
@@ -136,20 +135,20 @@ public class LevelLoader : MonoBehaviour {
 		int curAge4 = 0;
 		
 		// defence arr
-		string[] defArrAge1 = new string[defby1];
-		string[] defArrAge2 = new string[defby2];
-		string[] defArrAge3 = new string[defby3];
-		string[] defArrAge4 = new string[defby4];
+		string[] defArrAge1 = new string[defenceCountAge1];
+		string[] defArrAge2 = new string[defenceCountAge2];
+		string[] defArrAge3 = new string[defenceCountAge3];
+		string[] defArrAge4 = new string[defenceCountAge4];
 		
 		int defCurAge1 = 0;
 		int defCurAge2 = 0;
 		int defCurAge3 = 0;
 		int defCurAge4 = 0;
 		
-		int curAt = 0;
+		int appearIndex = 0;
 		for(int i = 0 ; i < enemyNames.Length; i++){
 			if(enemyLevels[i] <= level){
-				data.appearEnemies[curAt] = enemyNames[i];
+				data.appearEnemies[appearIndex] = enemyNames[i];
 				if(enemyTypes[i] != "e_16" && enemyTypes[i] != "e_17" 
 				   && enemyTypes[i] != "e_18" && enemyTypes[i] != "e_19" 
 				   && enemyTypes[i] != "e_20" && enemyTypes[i] != "e_21")
@@ -188,7 +187,7 @@ public class LevelLoader : MonoBehaviour {
 						defCurAge4++;
 					}
 				}
-				curAt++;
+				appearIndex++;
 			}
 		}
 				
@@ -230,7 +229,7 @@ public class LevelLoader : MonoBehaviour {
 		
 		#region create recruit traces
 		// Recruit traces Watch
-		if(mode == 1){
+		if(mode == LevelConfig.MODE_AUTO){
 			string[] troopNames = {"club_man","axe_man","short_sword_man","long_sword_man","bow_man"
 				,"imp_bow_man","comp_bow_man","horse_archer","scout","calvary","heavy_calvary","a_chariot"
 				,"scythe_chariot","chariot_archer","elephan_archer","hoplite","phalanx","stone_thrower","catapult"
@@ -240,44 +239,43 @@ public class LevelLoader : MonoBehaviour {
 			int[] troopAges = {1,2,3,4,1,2,3,4,2,3,4,3,4,3,4,3,4,3,4,4,2,3,4,2,3,4};
 			int[] troopLevels = {1,1,1,1,1,4,6,20,9,11,22,15,26,21,28,24,38,26,40,35,10,17,30,12,31,32};
 			
-			int attan1 = 0;
-			int attan2 = 0;
-			int attan3 = 0;
-			int attan4 = 0;
+			int troopCountAge1 = 0;
+			int troopCountAge2 = 0;
+			int troopCountAge3 = 0;
+			int troopCountAge4 = 0;
 			for(int i = 0; i < troopNames.Length; i++){
 				if(troopLevels[i] <= level){
-					ens++;
+					appearEnemyCount++;
 					if(troopNames[i] != "small_wall" && troopNames[i] != "medium_wall"
 					   && troopNames[i] != "fortification" && troopNames[i] != "watch_tower" 
 					   && troopNames[i] != "sentry_tower" && troopNames[i] != "guard_tower")
 					{
 						if(troopAges[i] == 1){
-							attan1 ++;
+							troopCountAge1 ++;
 						}
 						else if(troopAges[i] == 2){
-							attan2 ++;
+							troopCountAge2 ++;
 						}
 						else if(troopAges[i] == 3){
-							attan3 ++;
+							troopCountAge3 ++;
 						}
 						else{
-							attan4 ++;
+							troopCountAge4 ++;
 						}
 					}
 				}
 			}
 			
-			string[] troopArrAge1 = new string[attan1];
-			string[] troopArrAge2 = new string[attan2];
-			string[] troopArrAge3 = new string[attan3];
-			string[] troopArrAge4 = new string[attan4];
+			string[] troopArrAge1 = new string[troopCountAge1];
+			string[] troopArrAge2 = new string[troopCountAge2];
+			string[] troopArrAge3 = new string[troopCountAge3];
+			string[] troopArrAge4 = new string[troopCountAge4];
 			
 			int tcurAge1 = 0;
 			int tcurAge2 = 0;
 			int tcurAge3 = 0;
 			int tcurAge4 = 0;
 			
-			int curt = 0;
 			for(int i = 0; i < troopNames.Length; i++)
 			{
 				if(troopLevels[i] <= level)
@@ -303,7 +301,6 @@ public class LevelLoader : MonoBehaviour {
 							tcurAge4++;
 						}
 					}
-					curt++;
 				}
 			}
 			
@@ -410,7 +407,7 @@ public class LevelLoader : MonoBehaviour {
 		int toEnemyAge3 = toEnemyAge2 + number_age_enemy[2];
 		int toEnemyAge4 = toEnemyAge3 + number_age_enemy[3];
 		
-		if (mode == 2 || mode == 1) {
+		if (mode == LevelConfig.MODE_QUICK || mode == LevelConfig.MODE_AUTO) {
 			LevelData.Enemy[] enemyList = new LevelData.Enemy[totalEnemy+enemyDefenceAge1Rows.Length+enemyDefenceAge2Rows.Length
 			                                                  +enemyDefenceAge3Rows.Length+enemyDefenceAge4Rows.Length];
 			float summaryTime = 0.0f;
@@ -443,7 +440,6 @@ public class LevelLoader : MonoBehaviour {
 				}
 				
 				if(UnityEngine.Random.Range(0,3) == 0){
-					Math.Round(10.550000190734863, 1);
 					enemyTrace.spawnTime = (float)System.Math.Round(UnityEngine.Random.Range(summaryTime-(avgTime/2), summaryTime+(avgTime/2)),1);
 				}
 				else{
@@ -493,7 +489,7 @@ public class LevelLoader : MonoBehaviour {
 						enemyTrace.traces = new LevelData.EnemyMoveTrace[1];
 						enemyTrace.traces[0] = new LevelData.EnemyMoveTrace();
 						enemyTrace.spawnTime = enemyGroupSpawnTimes[i];
-						if(enemyType[i] == 1){ // enemy la
+						if(enemyType[i] == LevelConfig.TYPE_WALL_TOWER){ // enemy la
 							enemyTrace.name = "e_Wall_Tower_Name_Here";
 							if (0 <= i && i < number_age_enemy[0]) {
 								if(defArrAge1.Length > 0){
@@ -601,7 +597,7 @@ public class LevelLoader : MonoBehaviour {
                 enemy.traces = new LevelData.EnemyMoveTrace[1];
                 enemy.traces[0] = new LevelData.EnemyMoveTrace();
                 enemy.spawnTime = enemyDefenceAgeTime;
-                if (type[i] == 1)
+                if (type[i] == LevelConfig.TYPE_WALL_TOWER)
                 { // enemy la
                     enemy.name = "e_Wall_Tower_Name_Here";
                     enemy.traces[0].time = -1;
@@ -636,7 +632,7 @@ public class LevelLoader : MonoBehaviour {
                 troop.traces[0] = new LevelData.TroopMoveTrace();
                 LevelData.GridPos gp = new LevelData.GridPos();
                 
-                if (type[i] == 1)
+                if (type[i] == LevelConfig.TYPE_WALL_TOWER)
                 { // enemy la
                     troop.name = "Wall_Tower_Name_Here";
                     troop.traces[0].time = -1;
