@@ -68,14 +68,13 @@ public class StarManager : MonoBehaviour
 	void Awake ()
     {
 		starDict = new Dictionary<int, StarData>();
-		var tasks = GameManager.GetInstance.levelData.tasks;
 		foreach (var t in taskList)
 		{
-			foreach (var dd in GameManager.GetInstance.levelData.tasks)
+			foreach (var levelTask in GameManager.GetInstance.levelData.tasks)
 			{
-				if (dd.id == t.taskId)
+				if (levelTask.id == t.taskId)
 				{
-					t.data = dd.data;
+					t.data = levelTask.data;
 				}
 			}
 			starDict.Add(t.taskId, t);
@@ -96,61 +95,61 @@ public class StarManager : MonoBehaviour
 	/// </summary>
 	public int[] GetDataTasks()
 	{
-		List<int> lst = new List<int>();
+		List<int> taskValues = new List<int>();
 		foreach (var t in GameManager.GetInstance.levelData.tasks)
 		{
 			if (t.id == FINISH_WITH_TIMER)
 			{
-				lst.Add(GameManager.GetInstance.gameTimer);
+				taskValues.Add(GameManager.GetInstance.gameTimer);
 			}
 			else if (t.id == KILL_ENEMY)
 			{
-				lst.Add(numberEnemyKill);
+				taskValues.Add(numberEnemyKill);
 			}
 			else if (t.id == TROOP_DEAD)
 			{
-				lst.Add(numberTroopDead);
+				taskValues.Add(numberTroopDead);
 			}
 			else if (t.id == MINE_NOT_LOSE)
 			{
-				lst.Add(numberMineDestroy);
+				taskValues.Add(numberMineDestroy);
 			}
 			else if (t.id == AGE_UPGRADE)
 			{
-				lst.Add(GameManager.GetInstance.age);
+				taskValues.Add(GameManager.GetInstance.age);
 			}
 			else if (t.id == YIELD_MINE_GOLD_PRODUCT)
 			{
-				lst.Add((int)numberGold);
+				taskValues.Add((int)numberGold);
 			}
 			else if (t.id == YIELD_MINE_FOOD_PRODUCT)
 			{
-				lst.Add((int)numberFood);
+				taskValues.Add((int)numberFood);
 			}
 			else if (t.id == CASTLE_HP)
 			{
 				if (GameManager.GetInstance.castleTroop.hpCastle == GameManager.GetInstance.castleTroop.hp)
 				{
-					lst.Add(1);
+					taskValues.Add(1);
 				}
 				else
 				{
-					lst.Add(0);
+					taskValues.Add(0);
 				}
 			}
 			else if (t.id == KILL_BOSS)
 			{
 				if (bossDie)
 				{
-					lst.Add(1);
+					taskValues.Add(1);
 				}
 				else
 				{
-					lst.Add(0);
+					taskValues.Add(0);
 				}
 			}
 		}
-		return lst.ToArray();
+		return taskValues.ToArray();
 	}
 
 	public void LoadTask()
@@ -165,11 +164,11 @@ public class StarManager : MonoBehaviour
 			item.transform.parent = parentTask;
 		    if (i == 0)
 		    {
-		        item.transform.localPosition = new Vector3(8, (float) -110.0, 0);
+		        item.transform.localPosition = new Vector3(8, -110f, 0);
 		    }
 		    if (i == 1)
 		    {
-		        item.transform.localPosition = new Vector3(8, (float)-150.0, 0);
+		        item.transform.localPosition = new Vector3(8, -150f, 0);
 		    }
 		    item.StartTask(starData);
 		}
@@ -233,9 +232,9 @@ public class StarManager : MonoBehaviour
 	public void Task1()
 	{
 		var starData = starDict.SingleOrDefault(d => d.Key == FINISH_WITH_TIMER).Value;
-	    int tm = GameManager.GetInstance.gameTimer;
+	    int timer = GameManager.GetInstance.gameTimer;
 		// The target is an upper bound on gameTimer; reaching it exactly still earns the star.
-		if (tm <= starData.data)
+		if (timer <= starData.data)
 		{
 			starFinish++;
 		}
