@@ -88,13 +88,13 @@ public class LoadLevelAsync : MonoBehaviour {
 			}
 		} else {
 			// Tutorials 1, 4 and 7 count as passed once a player has gone past level 7.
-			if (maxLevel > 7) {
-				TutorialGameManager.PassTutorial (1);
-				TutorialGameManager.PassTutorial (4);
-				TutorialGameManager.PassTutorial (7);
+			if (maxLevel > TutorialGameManager.TUTORIAL_07) {
+				TutorialGameManager.PassTutorial (TutorialGameManager.TUTORIAL_01);
+				TutorialGameManager.PassTutorial (TutorialGameManager.TUTORIAL_04);
+				TutorialGameManager.PassTutorial (TutorialGameManager.TUTORIAL_07);
 			}
 			// show tutorial
-			if (level == 1 || level == 4 || level == 7) {
+			if (level == TutorialGameManager.TUTORIAL_01 || level == TutorialGameManager.TUTORIAL_04 || level == TutorialGameManager.TUTORIAL_07) {
 				if (!TutorialGameManager.GetPassTutorial (level)) {
 					TutorialGameManager.isRun = true;
 					UIUtils.LoadPrefab ("_Tutorial", true, false);

@@ -108,7 +108,7 @@ public class MagicEffectHandler : BaseGameObject {
 		// passed.
 		if (GameManager.GetInstance.currentLevel == 1) {
 			number = 0;
-		} else if(GameManager.GetInstance.currentLevel == 4 && !TutorialGameManager.GetPassTutorial(4) && magic.magicType == MagicType.Fire) {
+		} else if(GameManager.GetInstance.currentLevel == TutorialGameManager.TUTORIAL_04 && !TutorialGameManager.GetPassTutorial(TutorialGameManager.TUTORIAL_04) && magic.magicType == MagicType.Fire) {
 			number = 2;
 			isTutorialStock = true;
 		}

@@ -1098,30 +1098,30 @@ public class TutorialGameManager : MonoBehaviour
     /// Passed tutorial ids are stored as one ';'-separated string, for example "1;4;1000". An id is
     /// appended only if it is not already present, so duplicates are never written.
     /// </summary>
-    public static void PassTutorial(int currentLevel)
+    public static void PassTutorial(int tutorialId)
     {
         string currentSave = PlayerPrefs.GetString(HEROES_TUT_KEY);
         // GetString returns an empty string for a missing key, so the first id is written with no
         // separator.
         if (currentSave == string.Empty || currentSave == null)
         {
-            currentSave += currentLevel;
+            currentSave += tutorialId;
             PlayerPrefs.SetString(HEROES_TUT_KEY, currentSave);
             PlayerPrefs.Save();
         }
         else
         {
             var data = currentSave.Split(';');
-            if (!data.Contains(currentLevel.ToString()))
+            if (!data.Contains(tutorialId.ToString()))
             {
-                currentSave += ";" + currentLevel;
+                currentSave += ";" + tutorialId;
                 PlayerPrefs.SetString(HEROES_TUT_KEY, currentSave);
                 PlayerPrefs.Save();
             }
         }
     }
 
-    public static bool GetPassTutorial(int currentLevel)
+    public static bool GetPassTutorial(int tutorialId)
     {
         var currentSave = PlayerPrefs.GetString(HEROES_TUT_KEY);
         // Nothing stored means no tutorial has been passed. Matching works on whole split entries,
@@ -1129,7 +1129,7 @@ public class TutorialGameManager : MonoBehaviour
         if (currentSave == string.Empty) return false;
 
         var data = currentSave.Split(';');
-        if (data.Contains(currentLevel.ToString())) return true;
+        if (data.Contains(tutorialId.ToString())) return true;
 
         return false;
     }
