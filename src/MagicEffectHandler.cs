@@ -353,15 +353,15 @@ public class MagicEffectHandler : BaseGameObject {
 	/// Places one heal effect on a circle of radius 100 around the drop point; with 20 effects,
 	/// each is 18 degrees from the next.
 	/// </summary>
-	IEnumerator SpawnBuffHp(float time, int i, float a, float b, Vector3 pos){
+	IEnumerator SpawnBuffHp(float time, int i, float centerX, float centerY, Vector3 pos){
 		yield return new WaitForSeconds (time);
 		Transform trans = PoolUtils.Spawn ("Explosions", effect, pos, Quaternion.identity, GameManager.GetInstance.matrix);
 		paths = new Vector3[2];
 
 		float rand = UnityEngine.Random.Range (-2f, 2f);
 		float range = 100;
-		end.x = a + range * Mathf.Cos ((2 * Mathf.PI * i)/length);
-		end.y = b + range * Mathf.Sin ((2 * Mathf.PI * i)/length);
+		end.x = centerX + range * Mathf.Cos ((2 * Mathf.PI * i)/length);
+		end.y = centerY + range * Mathf.Sin ((2 * Mathf.PI * i)/length);
 		trans.localPosition = end;
 
 		LeanTween.moveLocalY (trans.gameObject, 1200, 5).setOnComplete (() => {

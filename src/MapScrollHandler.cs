@@ -134,9 +134,9 @@ public class MapScrollHandler : MonoBehaviour {
 		});
 	}
 
-	Vector3 a = Vector3.zero;
-	Vector3 b = Vector3.zero;
-	Vector3 c = Vector3.zero;
+	Vector3 lerpFrom = Vector3.zero;
+	Vector3 lerpTo = Vector3.zero;
+	Vector3 localPos = Vector3.zero;
 	/// <summary>
 	/// Raises the late update event.
 	/// </summary>
@@ -148,27 +148,27 @@ public class MapScrollHandler : MonoBehaviour {
 			return;
 		}
 
-		a.x = bgTransform.position.x;
-		a.y = bgTransform.position.y;
-		b.x = curPosition.x;
-		b.y = bgTransform.position.y;
+		lerpFrom.x = bgTransform.position.x;
+		lerpFrom.y = bgTransform.position.y;
+		lerpTo.x = curPosition.x;
+		lerpTo.y = bgTransform.position.y;
 
 		// Easing stops once the positions match to two decimals, so the lerp does not run without
 		// end.
-		if (System.Math.Round (a.x, 2) == System.Math.Round (b.x, 2)) {
+		if (System.Math.Round (lerpFrom.x, 2) == System.Math.Round (lerpTo.x, 2)) {
 			isScroll = false;
 			return;
 		}
 
 		// Moves 10 times the frame time of the remaining gap each frame, easing out toward the
 		// target.
-		bgTransform.position = Vector3.Lerp (a, b, Time.deltaTime * 10);
+		bgTransform.position = Vector3.Lerp (lerpFrom, lerpTo, Time.deltaTime * 10);
 
-		c.x = bgTransform.localPosition.x;
-		c.y = bgTransform.localPosition.y;
-		c.z = 0;
+		localPos.x = bgTransform.localPosition.x;
+		localPos.y = bgTransform.localPosition.y;
+		localPos.z = 0;
 		// Resets local z to 0 after the world-space lerp.
-		bgTransform.localPosition = c;
+		bgTransform.localPosition = localPos;
 	}
 		
 	#endregion
