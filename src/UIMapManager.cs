@@ -262,7 +262,6 @@ public class UIMapManager : MonoBehaviour {
         {
             if (state == MapState.PASS_LEVEL)
             {
-                int level = GameSharePref.GetLevelStar(maxPassLevel);
                 ((UIGame.StarManager)starManagers[maxPassLevel - 1]).StartAnimateStar(GameSharePref.GetLevelStar(maxPassLevel),OnStarAnimateFinish);
             }
             else if (state == MapState.PASS_OLD_LEVEL)
@@ -295,13 +294,13 @@ public class UIMapManager : MonoBehaviour {
 		Vector3 offset = new Vector3(0, 0.07f, 0);
 		for(int i = 0; i < gridLevel.Size; i++){
             EnableLevel(gridLevel.GetItem(i), i + 1 <= maxPassLevel ? true : false);
-			Transform _transform = gridLevel.GetItem(i).gameObject.transform;
+			Transform itemTransform = gridLevel.GetItem(i).gameObject.transform;
 			// Stars are parented to the item's parent, not the item, so they stay visible when
 			// EnableLevel deactivates a locked item.
-			UIGame.StarManager star = (UIGame.StarManager) Instantiate(starManager, _transform.position + offset,Quaternion.Euler(Vector3.zero));
-			Transform _transform2 = star.gameObject.transform;
-			_transform2.transform.parent = _transform.parent;
-			_transform2.localScale = Vector3.one;
+			UIGame.StarManager star = (UIGame.StarManager) Instantiate(starManager, itemTransform.position + offset,Quaternion.Euler(Vector3.zero));
+			Transform starTransform = star.gameObject.transform;
+			starTransform.transform.parent = itemTransform.parent;
+			starTransform.localScale = Vector3.one;
 			starManagers.Add(star);
 			star.Init(i+1,maxPassLevel);
 		}
