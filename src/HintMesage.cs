@@ -46,13 +46,13 @@ public class HintMesage : MonoBehaviour {
         hintMessage.text = message;
 
         //Prepare in animation and play
-        var oldPos1 = myTransform.position;
+        var inPos = myTransform.position;
         // The label rises 100 units from below into its current position over half the duration.
-        oldPos1.y -= 100;
-        tweenPositionIn.from = oldPos1;
+        inPos.y -= 100;
+        tweenPositionIn.from = inPos;
         tweenPositionIn.duration = duration / 2;
-        oldPos1.y += 100;
-        tweenPositionIn.to = oldPos1;
+        inPos.y += 100;
+        tweenPositionIn.to = inPos;
 
         tweenAlphaIn.duration = duration / 2;
 
@@ -85,12 +85,12 @@ public class HintMesage : MonoBehaviour {
     void Hide()
     {
         // The out animation continues 100 units further up from where the in animation ended.
-        var oldPos2 = myTransform.position;
+        var outPos = myTransform.position;
 
-        tweenPositionOut.from = oldPos2;
+        tweenPositionOut.from = outPos;
         tweenPositionOut.duration = duration / 2;
-        oldPos2.y +=100;
-        tweenPositionOut.to = oldPos2;
+        outPos.y +=100;
+        tweenPositionOut.to = outPos;
 
         tweenPositionOut.PlayForward();
 

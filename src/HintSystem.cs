@@ -45,8 +45,8 @@ public class HintSystem : MonoBehaviour
         script.gameObject.transform.position = pos;
         // Size is given as a percentage and passed as a fraction, so 15 becomes 0.15 and 50
         // becomes 0.5.
-        float cSize = size / 100f;
-        script.Show (message, duration, cSize,maxChars);
+        float scale = size / 100f;
+        script.Show (message, duration, scale,maxChars);
     }
 
     public void ShowHint(string message, Vector3 pos, float duration, int size, int maxChars, float distance)
@@ -55,8 +55,8 @@ public class HintSystem : MonoBehaviour
         UIUtils.LoadPrefab<tkHintMessage>(ref script, "tkHintMessage", true, false);
 
         script.gameObject.transform.position = pos;
-        float cSize = size / 100f;
-        script.Show(message, duration, cSize, maxChars, distance);
+        float scale = size / 100f;
+        script.Show(message, duration, scale, maxChars, distance);
     }
 
     public void ShowHint(string message, Vector3 pos, float duration)
