@@ -217,21 +217,21 @@ public class BookManager : MonoBehaviour {
 	/// <summary>
 	/// Sets the item data.
 	/// </summary>
-	/// <param name="arrs">Arrs.</param>
-	private void SetItemData(GridManager grid, TroopInfo[] arrs, ref int index)
+	/// <param name="troopInfos">Troop infos.</param>
+	private void SetItemData(GridManager grid, TroopInfo[] troopInfos, ref int index)
 	{
 	}
 
 	public void LoadAllTroopConfig()
 	{
-		TroopInfo[] arrs = TroopInfo.ReadTroopConfig ();
+		TroopInfo[] troopInfos = TroopInfo.ReadTroopConfig ();
 		// The index is shared by ref, so the four grids consume consecutive entries of one config
 		// array in era order.
 		int index = 0;
-		SetItemData (stoneAge, arrs, ref index);
-		SetItemData (toolAge, arrs, ref index);
-		SetItemData (broneAge, arrs, ref index);
-		SetItemData (ironAge, arrs, ref index);
+		SetItemData (stoneAge, troopInfos, ref index);
+		SetItemData (toolAge, troopInfos, ref index);
+		SetItemData (broneAge, troopInfos, ref index);
+		SetItemData (ironAge, troopInfos, ref index);
 	}
 
 
@@ -254,8 +254,8 @@ public class BookManager : MonoBehaviour {
 	void Update () {
 		if (Input.GetKeyDown(KeyCode.Escape) ) {
 			// show is update tutorial
-			bool isShow = GameSharePref.ShowUpdateTutorial();
-			if (isShow)
+			bool isUpdateTutorialShown = GameSharePref.ShowUpdateTutorial();
+			if (isUpdateTutorialShown)
 			{
 				return;
 			}
