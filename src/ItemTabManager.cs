@@ -295,8 +295,8 @@ public class ItemTabManager : MonoBehaviour {
 			return;
 		}
 
-		itemEffect.transform.position = ((UpgradeItem)item).gameObject.transform.position;
-        itemBoder.transform.position = ((UpgradeItem)item).gameObject.transform.position;
+		itemEffect.transform.position = item.gameObject.transform.position;
+        itemBoder.transform.position = item.gameObject.transform.position;
         selectedItem = item;
 		itemAvatar.spriteName = item.AvatarSprite;
 		itemName.text = item.itemName;

@@ -18,7 +18,6 @@ public class LevelData{
 	public void SetData(LevelData data)
 	{
 		instance = data;
-		int a = 0;
 	}
 	
 	public int level;
