@@ -24,7 +24,7 @@ public class MagicEffectHandler : BaseGameObject {
 	public float time;
 	public float timeDrop = 1.2f;
 	float min, max, minX, maxX;
-	bool merge;
+	bool isInDropArea;
 
 	bool isWaitMagic;
 
@@ -167,9 +167,9 @@ public class MagicEffectHandler : BaseGameObject {
 
 		// Positions are rounded before the range test; a drop beyond maxX is still accepted.
 		if (Mathf.RoundToInt (magicTransform.localPosition.y) < min || Mathf.RoundToInt (magicTransform.localPosition.y) > max || Mathf.RoundToInt (magicTransform.localPosition.x) < minX) {
-			merge = false;
+			isInDropArea = false;
 		} else {
-			merge = true;
+			isInDropArea = true;
 		}
 
 	}
@@ -183,7 +183,7 @@ public class MagicEffectHandler : BaseGameObject {
 		if (magicSpawn == null || isWaitMagic) {
 			return;
 		}
-		if (merge == true) {
+		if (isInDropArea == true) {
 			// Coins are checked only when no stock is left; too few coins cancels the drag without
 			// casting.
 			if (number <= 0) {
@@ -283,7 +283,7 @@ public class MagicEffectHandler : BaseGameObject {
 
 	private void DestroySpawn(){
 		PoolUtils.DeSpawn ("ObsAndMines", magicSpawn.transform, GameManager.GetInstance.obsMinesPool);
-		merge = false;
+		isInDropArea = false;
 		magicSpawn = null;
 	}
 
