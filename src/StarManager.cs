@@ -589,19 +589,19 @@ public class StarManager : MonoBehaviour
 		if (starData.taskId == AGE_UPGRADE)
 		{
 			// Maps the age index 0 to 3 to its name; any other value gives an empty string.
-			if (starData.data == 0)
+			if (starData.data == Constants.STONE_AGE)
 			{
 				return "Stone";
 			}
-			if (starData.data == 1)
+			if (starData.data == Constants.TOOL_AGE)
 			{
 				return "Tool";
 			}
-			if (starData.data == 2)
+			if (starData.data == Constants.BRONZE_AGE)
 			{
 				return "Bronze";
 			}
-			if (starData.data == 3)
+			if (starData.data == Constants.IRON_AGE)
 			{
 				return "Iron";
 			}
