@@ -24,7 +24,7 @@ public class MagicEffectHandler : BaseGameObject {
 	public float time;
 	public float timeDrop = 1.2f;
 	float min, max, minX, maxX;
-	bool merge;
+	bool isInDropArea;
 
 	bool isWaitMagic;
 
@@ -108,7 +108,7 @@ public class MagicEffectHandler : BaseGameObject {
 		// passed.
 		if (GameManager.GetInstance.currentLevel == 1) {
 			number = 0;
-		} else if(GameManager.GetInstance.currentLevel == 4 && !TutorialGameManager.GetPassTutorial(4) && magic.magicType == MagicType.Fire) {
+		} else if(GameManager.GetInstance.currentLevel == TutorialGameManager.TUTORIAL_04 && !TutorialGameManager.GetPassTutorial(TutorialGameManager.TUTORIAL_04) && magic.magicType == MagicType.Fire) {
 			number = 2;
 			isTutorialStock = true;
 		}
@@ -167,9 +167,9 @@ public class MagicEffectHandler : BaseGameObject {
 
 		// Positions are rounded before the range test; a drop beyond maxX is still accepted.
 		if (Mathf.RoundToInt (magicTransform.localPosition.y) < min || Mathf.RoundToInt (magicTransform.localPosition.y) > max || Mathf.RoundToInt (magicTransform.localPosition.x) < minX) {
-			merge = false;
+			isInDropArea = false;
 		} else {
-			merge = true;
+			isInDropArea = true;
 		}
 
 	}
@@ -183,7 +183,7 @@ public class MagicEffectHandler : BaseGameObject {
 		if (magicSpawn == null || isWaitMagic) {
 			return;
 		}
-		if (merge == true) {
+		if (isInDropArea == true) {
 			// Coins are checked only when no stock is left; too few coins cancels the drag without
 			// casting.
 			if (number <= 0) {
@@ -283,7 +283,7 @@ public class MagicEffectHandler : BaseGameObject {
 
 	private void DestroySpawn(){
 		PoolUtils.DeSpawn ("ObsAndMines", magicSpawn.transform, GameManager.GetInstance.obsMinesPool);
-		merge = false;
+		isInDropArea = false;
 		magicSpawn = null;
 	}
 
@@ -353,15 +353,15 @@ public class MagicEffectHandler : BaseGameObject {
 	/// Places one heal effect on a circle of radius 100 around the drop point; with 20 effects,
 	/// each is 18 degrees from the next.
 	/// </summary>
-	IEnumerator SpawnBuffHp(float time, int i, float a, float b, Vector3 pos){
+	IEnumerator SpawnBuffHp(float time, int i, float centerX, float centerY, Vector3 pos){
 		yield return new WaitForSeconds (time);
 		Transform trans = PoolUtils.Spawn ("Explosions", effect, pos, Quaternion.identity, GameManager.GetInstance.matrix);
 		paths = new Vector3[2];
 
 		float rand = UnityEngine.Random.Range (-2f, 2f);
 		float range = 100;
-		end.x = a + range * Mathf.Cos ((2 * Mathf.PI * i)/length);
-		end.y = b + range * Mathf.Sin ((2 * Mathf.PI * i)/length);
+		end.x = centerX + range * Mathf.Cos ((2 * Mathf.PI * i)/length);
+		end.y = centerY + range * Mathf.Sin ((2 * Mathf.PI * i)/length);
 		trans.localPosition = end;
 
 		LeanTween.moveLocalY (trans.gameObject, 1200, 5).setOnComplete (() => {
