@@ -51,6 +51,7 @@ static class TestClient
 		ConnectionManager connection = ConnectionManager.Instance;
 		connection.isOnline = false;
 		connection.isReceivedUserInfo = false;
+		connection.validationCode = 0;
 		Stream stream = (Stream)Stream.GetValue(connection);
 		if (stream != null)
 			stream.Close();
