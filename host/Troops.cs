@@ -132,12 +132,11 @@ public static class Troops
 	}
 
 	/// <summary>
-	/// A unit with the parts Troop reads: sprite, animator, collider, body, range line, shot point
-	/// and bullet; stats from troop_power's numbers for its kind.
+	/// The object of a unit on the tag's layer, with the parts that every unit has: sprite, animator,
+	/// collider, body and trace follower.
 	/// </summary>
-	static TroopAI Unit(string name, string prefix, Kind kind, string tag, GameObject holder)
+	public static GameObject Body(string name, GameObject holder, string tag)
 	{
-		bool enemy = tag == TAG_ENEMIES;
 		GameObject go = Make.Obj(name, holder, tag);
 		go.layer = LayerMask.NameToLayer(tag);
 		// in the world's scale (a lane scales 0.01), so a unit is BASE_SCALE in its lane
@@ -147,6 +146,17 @@ public static class Troops
 		go.AddComponent<BoxCollider2D>();
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<TroopProcessAI>();
+		return go;
+	}
+
+	/// <summary>
+	/// A unit with the parts Troop reads: sprite, animator, collider, body, range line, shot point
+	/// and bullet; stats from troop_power's numbers for its kind.
+	/// </summary>
+	static TroopAI Unit(string name, string prefix, Kind kind, string tag, GameObject holder)
+	{
+		bool enemy = tag == TAG_ENEMIES;
+		GameObject go = Body(name, holder, tag);
 		TroopAI ai = kind.IsDefence ? go.AddComponent<TowerAI>() : go.AddComponent<TroopAI>();
 
 		TroopPower.Power power = Power(kind.prefix);

@@ -229,14 +229,7 @@ public class UnitRulesTests : IDisposable
 	{
 		GameObject holder = new GameObject("bosses");
 		holder.SetActive(false);
-		GameObject go = Make.Obj("boss", holder, Troops.TAG_ENEMIES);
-		go.layer = LayerMask.NameToLayer(Troops.TAG_ENEMIES);
-		go.transform.localScale = new Vector3(BaseGameObject.BASE_SCALE / 100f, BaseGameObject.BASE_SCALE / 100f, 1);
-		go.AddComponent<tk2dSprite>();
-		go.AddComponent<tk2dSpriteAnimator>();
-		go.AddComponent<BoxCollider2D>();
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<TroopProcessAI>();
+		GameObject go = Troops.Body("boss", holder, Troops.TAG_ENEMIES);
 		BossAI boss = go.AddComponent<BossAI>();
 		boss.prefix = "boss";
 		boss.type = TroopType.Boss;
