@@ -206,7 +206,18 @@ public static class Troops
 		BoxCollider2D box = bullet.AddComponent<BoxCollider2D>();
 		box.isTrigger = true;
 		bullet.AddComponent<Rigidbody2D>();
-		ai.bullet = bullet.AddComponent<SwordBullet>();
+		// the shot that the unit's fire code takes: a tower's flies a tile in 0.1 s, so it crosses
+		// the tower's range before it is taken back (0.9 s); a siege unit's lobs and explodes
+		if (ai.IsTower()) {
+			ai.bullet = bullet.AddComponent<BulletTower>();
+			ai.bullet.speed = 10;
+		} else if (ai.IsCannon()) {
+			BulletCatapult catapult = bullet.AddComponent<BulletCatapult>();
+			catapult.explo = Make.Add<Explosion>(name + "_explosion", holder).transform;
+			ai.bullet = catapult;
+		} else {
+			ai.bullet = bullet.AddComponent<SwordBullet>();
+		}
 		return ai;
 	}
 

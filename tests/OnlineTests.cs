@@ -276,6 +276,29 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 		Assert.Equal(0, ActiveEnemyBullets());
 	}
 
+	// Stone throwers placed in the arena (column 1, rows 0 and 2) lob their shots onto the
+	// opponent's units, whose hp bars show the hit: the player has no other unit to hurt them.
+	[Fact]
+	public void PlacedStoneThrowersHurtTheOpponentsUnits()
+	{
+		using OnlineServer own = new OnlineServer();
+		port = own.Port;
+		Arena("thrower");
+		BattleData army = BattleManager.GetInstance.battleDataMain;
+		army.pass_tutorial = 1;
+		foreach (BattleData.Element cell in army.elements.Where(e => e.column == 1 && (e.row == 0 || e.row == 2)))
+			cell.name = "stone_thrower";
+		BattleUtils.GetInstance.SaveChange(army);
+		ClientConnection.GetInstance.SaveBattle();
+		Until(() => false, 1);
+		Arena("thrower");
+		Board();
+		Tap("ButtonAttack");
+		Scene("MainGameScene");
+
+		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<TroopAI>().Any(t => t.name.Contains("_enm(Clone)") && t.progressHp.hpBar.ClipRect.width < 1), 60, 0), "no opponent's unit is hurt");
+	}
+
 	// A new account meets the arena tutorial: the fight, then a troop of each age placed, the next
 	// age between them, a placed troop taken off and the fight button; the server then keeps it as
 	// passed, and the next visit shows no tutorial.

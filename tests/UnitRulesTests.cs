@@ -143,6 +143,18 @@ public class UnitRulesTests : IDisposable
 		Assert.Equal(100f, Hp(second));
 	}
 
+	// A tower fires on the "Fire" frame of its animation; its shot flies to the troop in its range.
+	[Fact]
+	public void TowerShotFliesToATroopInItsRangeAndHurtsIt()
+	{
+		StartLevel();
+		Spawned(3, () => Spawner.GetInstance.SCSpawnEnemy("watch_tower_enm", 3, 0));
+		TroopAI troop = Troop("club_man", 3, 1);
+		float hp = Hp(troop);
+
+		Assert.True(TestClient.Until(() => Hp(troop) < hp, 20, 0));
+	}
+
 	// The ice spell idles a tower for its time; the tower takes up its fire when it thaws.
 	[Fact]
 	public void FrozenTowerHoldsItsFireUntilItThaws()
