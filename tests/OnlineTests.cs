@@ -283,15 +283,10 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 	{
 		using OnlineServer own = new OnlineServer();
 		port = own.Port;
-		Arena("thrower");
-		BattleData army = BattleManager.GetInstance.battleDataMain;
-		army.pass_tutorial = 1;
-		foreach (BattleData.Element cell in army.elements.Where(e => e.column == 1 && (e.row == 0 || e.row == 2)))
-			cell.name = "stone_thrower";
-		BattleUtils.GetInstance.SaveChange(army);
-		ClientConnection.GetInstance.SaveBattle();
-		Until(() => false, 1);
-		Arena("thrower");
+		PassedArena("thrower", army => {
+			foreach (BattleData.Element cell in army.elements.Where(e => e.column == 1 && (e.row == 0 || e.row == 2)))
+				cell.name = "stone_thrower";
+		});
 		Board();
 		Tap("ButtonAttack");
 		Scene("MainGameScene");
@@ -343,11 +338,13 @@ public class OnlineTests : IClassFixture<OnlineServer>, IDisposable
 	}
 
 	// An account past the arena tutorial, as its end leaves it: the army JSON marked as passed,
-	// kept and sent with the next search.
-	void PassedArena(string login)
+	// with the change given, kept and sent with the next search.
+	void PassedArena(string login, Action<BattleData> change = null)
 	{
 		Arena(login);
 		BattleManager.GetInstance.battleDataMain.pass_tutorial = 1;
+		if (change != null)
+			change(BattleManager.GetInstance.battleDataMain);
 		BattleUtils.GetInstance.SaveChange(BattleManager.GetInstance.battleDataMain);
 		ClientConnection.GetInstance.SaveBattle();
 		Until(() => false, 1);
